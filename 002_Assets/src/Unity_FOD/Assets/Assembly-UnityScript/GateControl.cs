@@ -1,0 +1,370 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+[Serializable]
+public class GateControl : MonoBehaviour
+{
+	public string storeName = string.Empty;
+
+	public bool haveGate = false;
+
+	public PaxControl paxControl;
+
+	public AirportWaypoint startPoint;
+
+	public int gateType = 0;
+
+	public string gateName = string.Empty;
+
+	public GameObject fingerObject;
+
+	public float fingerDist = 6f;
+
+	public float workingDir = 0f;
+
+	public float groundAlt = 0.15f;
+
+	private string aircraftName = string.Empty;
+
+	private float waitTime = 0f;
+
+	private float outTimeStart = 0f;
+
+	private float outTimeEnd = 0f;
+
+	private float inTimeStart = 0f;
+
+	private float inTimeEnd = 0f;
+
+	private float currentTime = 0f;
+
+	private bool isFull = false;
+
+	private bool isFree = true;
+
+	private bool isWaiting = false;
+
+	private bool isOpen = false;
+
+	private int paxOk = 0;
+
+	private bool isLocked = false;
+
+	private Animator gateAnimator;
+
+	private GameObject padObject;
+
+	private bool fingerInit = false;
+
+	private GameObject paxObj;
+
+	private Animator paxAnimator;
+
+	private float paxSpeed = 1.1f;
+
+	private float localDir = 0f;
+
+	private int workingFunc = 0;
+
+	private float workingSec = 0f;
+
+	private float stopTime = 0f;
+
+	private bool fingerApproaching = false;
+
+	public virtual void Start()
+	{
+		gateAnimator = (Animator)((Component)((Component)this).transform).GetComponent("Animator");
+		padObject = ((Component)((Component)this).transform.FindChild("Pad")).gameObject;
+		if (MainVars.isOwn(storeName))
+		{
+			gateUnlock();
+		}
+		else
+		{
+			gateLock();
+		}
+	}
+
+	public virtual void Update()
+	{
+		GateControl gateControl = this;
+		if (MainVars.GamePaused)
+		{
+			return;
+		}
+		float deltaTime = Time.deltaTime;
+		if (fingerInit && (UnityEngine.Object)paxAnimator != (UnityEngine.Object)null)
+		{
+			switch (workingFunc)
+			{
+			case 0:
+				workingSec -= deltaTime;
+				if (!(workingSec > 0f))
+				{
+					workingSec = 0f;
+					if (fingerApproaching)
+					{
+						paxAnimator.SetTrigger("Approach");
+					}
+					else
+					{
+						paxAnimator.SetTrigger("Idle");
+					}
+					workingFunc = 1;
+				}
+				else
+				{
+					paxObj.transform.position = gateControl.DegreesXY((double)(workingDir + localDir), (double)(deltaTime * 0.132f), paxObj.transform.position);
+				}
+				break;
+			case 2:
+				stopTime -= deltaTime;
+				if (stopTime <= 0f)
+				{
+					stopTime = 0f;
+					paxAnimator.SetTrigger("Walk");
+					workingFunc = 3;
+				}
+				break;
+			case 3:
+				localDir -= deltaTime * 180f;
+				if (localDir <= 0f)
+				{
+					localDir = 0f;
+					workingFunc = 4;
+				}
+				paxObj.transform.eulerAngles = new Vector3(0f, workingDir + localDir);
+				paxObj.transform.position = gateControl.DegreesXY((double)(workingDir + localDir), (double)(deltaTime * 0.132f), paxObj.transform.position);
+				break;
+			case 4:
+				workingSec += deltaTime;
+				if (!(workingSec < 30f))
+				{
+					workingSec = 0f;
+					fingerKill();
+				}
+				else
+				{
+					paxObj.transform.position = gateControl.DegreesXY((double)(workingDir + localDir), (double)(deltaTime * 0.132f), paxObj.transform.position);
+				}
+				break;
+			}
+		}
+		if (haveGate && isWaiting)
+		{
+			currentTime -= deltaTime;
+			if (!(currentTime >= waitTime - 2f) && !isOpen && (UnityEngine.Object)gateAnimator != (UnityEngine.Object)null)
+			{
+				isOpen = true;
+				gateAnimator.SetTrigger(RuntimeServices.op_Addition(aircraftName, "Extend"));
+			}
+			if (!(currentTime >= outTimeStart) && paxOk == 0 && (UnityEngine.Object)paxControl != (UnityEngine.Object)null)
+			{
+				paxOk = 1;
+				paxControl.paxStart(0);
+			}
+			if (!(currentTime >= outTimeEnd) && paxOk == 1 && (UnityEngine.Object)paxControl != (UnityEngine.Object)null)
+			{
+				paxOk = 2;
+				paxControl.paxStop();
+			}
+			if (!(currentTime >= inTimeStart) && paxOk == 2 && (UnityEngine.Object)paxControl != (UnityEngine.Object)null)
+			{
+				paxOk = 3;
+				paxControl.paxStart(1);
+			}
+			if (!(currentTime >= inTimeEnd) && paxOk == 3 && (UnityEngine.Object)paxControl != (UnityEngine.Object)null)
+			{
+				paxOk = 4;
+				paxControl.paxStop();
+			}
+			if (currentTime <= 0f && isOpen && (UnityEngine.Object)gateAnimator != (UnityEngine.Object)null)
+			{
+				isWaiting = false;
+				isOpen = false;
+				currentTime = 0f;
+				gateAnimator.SetTrigger(RuntimeServices.op_Addition(aircraftName, "Retract"));
+			}
+		}
+	}
+
+	public virtual void gateStartClosed(string acName)
+	{
+		aircraftName = acName;
+		isWaiting = false;
+		if ((UnityEngine.Object)gateAnimator != (UnityEngine.Object)null)
+		{
+			isOpen = true;
+			gateAnimator.SetTrigger(RuntimeServices.op_Addition(aircraftName, "Extend"));
+		}
+	}
+
+	public virtual void gateStartBoarding(string acName, float cTime)
+	{
+		aircraftName = acName;
+		if (haveGate)
+		{
+			isWaiting = false;
+			waitTime = cTime;
+			outTimeStart = -1f;
+			outTimeEnd = -1f;
+			inTimeStart = waitTime - 25f;
+			inTimeEnd = 25f;
+			currentTime = waitTime;
+			paxOk = 2;
+			isWaiting = true;
+		}
+	}
+
+	public virtual void gateStart(string acName, float cTime)
+	{
+		aircraftName = acName;
+		if (haveGate)
+		{
+			isWaiting = false;
+			waitTime = cTime;
+			outTimeStart = waitTime - 25f;
+			outTimeEnd = waitTime * 0.6f;
+			inTimeStart = waitTime * 0.4f;
+			inTimeEnd = 25f;
+			currentTime = waitTime;
+			paxOk = 0;
+			isWaiting = true;
+		}
+	}
+
+	public virtual void gateUnselect()
+	{
+		isFull = false;
+		isFree = true;
+	}
+
+	public virtual void gateSelect()
+	{
+		isFull = true;
+		isFree = false;
+	}
+
+	public virtual void freeGate()
+	{
+		isFree = true;
+	}
+
+	public virtual bool gateFree()
+	{
+		return isFree;
+	}
+
+	public virtual bool gateFull()
+	{
+		return isFull;
+	}
+
+	public virtual void forceKill()
+	{
+		if ((UnityEngine.Object)paxControl != (UnityEngine.Object)null)
+		{
+			paxControl.paxKill();
+		}
+		fingerKill();
+	}
+
+	public virtual void gateLock()
+	{
+		isLocked = true;
+		if ((UnityEngine.Object)padObject != (UnityEngine.Object)null)
+		{
+			padObject.SetActive(true);
+		}
+	}
+
+	public virtual void gateUnlock()
+	{
+		isLocked = false;
+		if ((UnityEngine.Object)padObject != (UnityEngine.Object)null)
+		{
+			padObject.SetActive(false);
+		}
+	}
+
+	public virtual bool gateLocked()
+	{
+		return isLocked;
+	}
+
+	public virtual void fingerStart()
+	{
+		GateControl gateControl = this;
+		if (MainVars.graphicQuality > 0 && (UnityEngine.Object)fingerObject != (UnityEngine.Object)null && (UnityEngine.Object)paxObj == (UnityEngine.Object)null)
+		{
+			fingerApproaching = false;
+			paxObj = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)fingerObject);
+			paxAnimator = (Animator)((Component)paxObj.transform.FindChild("Object")).GetComponent("Animator");
+			localDir = 180f;
+			paxObj.transform.eulerAngles = new Vector3(0f, workingDir + localDir, 0f);
+			Vector3 val = gateControl.DegreesXY((double)workingDir, (double)(fingerDist + 2f), ((Component)this).transform.position);
+			val.y = groundAlt;
+			paxObj.transform.position = val;
+			workingFunc = 0;
+			workingSec = 20f;
+			paxAnimator.SetTrigger("Walk");
+			fingerInit = true;
+		}
+	}
+
+	public virtual void fingerKill()
+	{
+		if (fingerInit)
+		{
+			fingerInit = false;
+			fingerApproaching = false;
+			UnityEngine.Object.Destroy((UnityEngine.Object)paxObj);
+			paxObj = null;
+			paxAnimator = null;
+		}
+	}
+
+	public virtual void fingerApproach()
+	{
+		if ((UnityEngine.Object)paxAnimator != (UnityEngine.Object)null && !fingerApproaching)
+		{
+			fingerApproaching = true;
+			if (workingFunc == 1)
+			{
+				paxAnimator.SetTrigger("Approach");
+			}
+		}
+	}
+
+	public virtual void fingerStop()
+	{
+		if ((UnityEngine.Object)paxAnimator != (UnityEngine.Object)null)
+		{
+			paxAnimator.SetTrigger("Stop");
+			stopTime = 5f;
+			workingFunc = 2;
+		}
+	}
+
+	public virtual void fingerAbort()
+	{
+		if ((UnityEngine.Object)paxAnimator != (UnityEngine.Object)null)
+		{
+			paxAnimator.SetTrigger("Walk");
+			workingFunc = 3;
+		}
+	}
+
+	private Vector3 DegreesXY(double Degs, double Rad, Vector3 tPos)
+	{
+		Vector3 val = default(Vector3);
+		val.x = tPos.x;
+		val.y = tPos.y;
+		val.z = tPos.z;
+		val.x = (float)((double)tPos.x + Math.Cos((Degs - 90.0) * 0.017453292519943295) * Rad);
+		val.z = (float)((double)tPos.z - Math.Sin((Degs - 90.0) * 0.017453292519943295) * Rad);
+		return val;
+	}
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+using Boo.Lang.Runtime;
+using UnityScript.Lang;
+using System;
+
+[Serializable]
+public class GateList : MonoBehaviour
+{
+	public GateControl[] gateList;
+
+	public GateList() {}
+	// Mata todas las puertas.
+	public virtual void killAll() {
+		if(!RuntimeServices.EqualityOperator(gateList, null)) {
+			// Recorremos cada puerta.
+			for(int gateCounter=0; gateCounter < gateList.Length; gateCounter++) {
+				gateList[gateCounter].forceKill();
+			} // for
+		} // if
+	} // killAll
+	public virtual void Main(){}
+} // GateList
