@@ -184,6 +184,11 @@ public class AircraftControl : MonoBehaviour
 	/// Is delayed.
 	/// </summary>
 	public bool isDelayed;
+
+	/// <summary>
+	/// The delay shown in the flight list.
+	/// </summary>
+	public bool isDelayedShow;
 	
 	/// <summary>
 	/// The flight hour.

@@ -30,8 +30,8 @@ public class IntroMessage : MonoBehaviour
 		Application.targetFrameRate = 300;
 		Resources.UnloadUnusedAssets();
 		Time.timeScale = 1f;
-		fadeControl.setFunction(new CompilerGenerated.f(nextScreen));
-		loadingBar.setFunction(new CompilerGenerated.f(dataLoad));
+		fadeControl.setFunction(new ActionCallable(nextScreen));
+		loadingBar.setFunction(new ActionCallable(dataLoad));
 		MainVars.FBStart();
 	}
 

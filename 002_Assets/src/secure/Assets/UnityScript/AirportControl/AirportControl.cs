@@ -226,11 +226,11 @@ public class AirportControl : MonoBehaviour
       Resources.UnloadUnusedAssets();
       AudioListener.volume = 1;
       AudioListener.pause = MainVars.masterVolume == 0;
-      fadeControl.setFunction(exitGame);
-      wndTry.setFunction(reloadGame);
-      loadingBar.setFunction(dataLoad);
-      gateVars.setFunction(gateAssign);
-      gateBuy.setFunction(gateBuyStore);
+      fadeControl.setFunction(new ActionCallable(exitGame));
+      wndTry.setFunction(new ActionCallable(reloadGame));
+      loadingBar.setFunction(new ActionCallable(dataLoad));
+      gateVars.setFunction(new IndexActionCallable(gateAssign));
+      gateBuy.setFunction(new ActionCallable(gateBuyStore));
       tchX = 0;
       tchY = 0;
       tchW = Screen.width * 0.75f;
@@ -252,10 +252,10 @@ public class AirportControl : MonoBehaviour
         if (UnityEngine.Random.Range(0, 100) > 50) runway = 1;
         minTime = 200 - MainVars.AirportData[MainVars.CurrentAirport].CurrentLevel * 5;
         if (!(minTime >= 50)) minTime = 50;
-        menuVars.SetProcess(menuClick);
+        menuVars.SetProcess(new IndexActionCallable(menuClick));
         camLook = (SmoothLookAt)mainCamera.transform.GetComponent("SmoothLookAt");
         camFollow = (SmoothFollow)mainCamera.gameObject.transform.GetComponent("SmoothFollow");
-        listVars.SetProcess((Action<int>)aircraftClick, (Action<int>)aircraftItem, null);
+        listVars.SetProcess(new IndexActionCallable(aircraftClick), new IndexActionCallable(aircraftItem), null);
         int qual_ = MainVars.graphicQuality;
         if (qual_ == 0)
           maxAircrafts = 8;
@@ -358,9 +358,9 @@ public class AirportControl : MonoBehaviour
               bool alert_ = acfData[i].getAlert();
               if (alert_ != acfData[i].isAlert) listVars.setAlert(iD_, alert_);
               acfData[i].isAlert = alert_;
-              if (acfData[i].isDelayed != acfData[i].isDelayed)
+              if (acfData[i].isDelayed != acfData[i].isDelayedShow)
               {
-                acfData[i].isDelayed = acfData[i].isDelayed;
+                acfData[i].isDelayedShow = acfData[i].isDelayed;
                 listVars.setFlightStatus(iD_, acfData[i].isDelayed);
               }
             }
@@ -676,7 +676,7 @@ public class AirportControl : MonoBehaviour
       {
         wndVoice.playMessage(acfData[flightIndex].pilotVoice, acfData[flightIndex].companyCode, acfData[flightIndex].flightCode, 9);
         acfData[flightIndex].canLand = true;
-        listVars.setFlightFlag(index, (int)acfData[flightIndex].aircraftStatus, acfData[flightIndex].canLand, acfData[flightIndex].gateName);
+        listVars.setFlightFlag(getIndex(flightIndex), (int)acfData[flightIndex].aircraftStatus, acfData[flightIndex].canLand, acfData[flightIndex].gateName);
       }
       else if (option_ == 1)
       {
