@@ -31,7 +31,7 @@ namespace Example
 			for (float end = Time.time + seconds; Time.time < end && !Application.quitting;) Engine.Frame();
 		}
 
-		/// <summary>Where a camera shows the active object named X, or else the active text showing X.</summary>
+		/// <summary>Where a camera (the first in the scene) shows the active object named X, or else the active text or logo showing X.</summary>
 		public static Vector3? Find(string name)
 		{
 			List<GameObject> scene = Engine.sceneObjects.Where(o => o.activeInHierarchy).ToList();
@@ -40,13 +40,13 @@ namespace Example
 				o => o.name == name,
 				o => o.GetComponent<TextMesh>()?.text == name,
 				o => o.GetComponent<SpriteRenderer>()?.sprite?.texture?.name == name })
-				foreach (GameObject o in scene.Where(match))
-				{
-					BoxCollider box = o.GetComponent<BoxCollider>();
-					Vector3 at = box != null ? o.transform.TransformPoint(box.center) : o.transform.position;
-					foreach (Camera c in cams)
+				foreach (Camera c in cams)
+					foreach (GameObject o in scene.Where(match))
+					{
+						BoxCollider box = o.GetComponent<BoxCollider>();
+						Vector3 at = box != null ? o.transform.TransformPoint(box.center) : o.transform.position;
 						if (c.Shows(o, at)) return c.WorldToScreenPoint(at);
-				}
+					}
 			return null;
 		}
 

@@ -33,7 +33,7 @@ namespace Example
 					livery.Name = airlines[l].name;
 					livery.ICAO = airlines[l].icao;
 					livery.CompanyCode = l;
-					livery.Icon = Tex(airlines[l].name);
+					livery.Icon = Tex(airlines[l].icao);
 					livery.Flag = Tex("flag");
 					livery.Textures = new[] { new livery { texture = Tex(livery.productID) } };
 				}

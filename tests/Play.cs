@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -10,11 +11,17 @@ using Xunit;
 
 public static class Play
 {
-	/// <summary>Starts the game in a new data folder and runs the intro until the menu takes taps.</summary>
-	public static string Start(bool toMenu = true)
+	/// <summary>The static fields of the game and of the SDK stand-ins as a new process has them.</summary>
+	static readonly (FieldInfo, object)[] pristine = new[] { typeof(MainVars), typeof(GooglePlayGames.PlayGamesPlatform), typeof(Soomla.Store.SoomlaStore) }
+		.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+		.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null) is Array a ? a.Clone() : f.GetValue(null))).ToArray();
+
+	/// <summary>Starts the game as a new process would (in a new data folder unless one is given),
+	/// and runs the intro until the menu takes taps.</summary>
+	public static string Start(bool toMenu = true, string folder = null)
 	{
-		string folder = Path.Combine(Path.GetTempPath(), "uatc-" + Guid.NewGuid().ToString("N"));
-		Soomla.Store.StoreInventory.marketPays = false;
+		folder = folder ?? Path.Combine(Path.GetTempPath(), "uatc-" + Guid.NewGuid().ToString("N"));
+		foreach (var (f, value) in pristine) f.SetValue(null, value is Array a ? a.Clone() : value);
 		Host.Start(folder);
 		if (toMenu) Menu();
 		return folder;

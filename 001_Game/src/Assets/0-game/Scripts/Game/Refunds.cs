@@ -55,6 +55,7 @@ public class Refunds : MonoBehaviour
         
     }
     
+    MainVars.refunds += refund;
     PlayerPrefs.SetFloat ("refund", refund + refunds);
     PlayerPrefs.Save ();
   }
