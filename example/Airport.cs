@@ -133,7 +133,7 @@ namespace Example
 			doors.mainDoor = Anim(Obj("MainDoor", doors.gameObject));
 
 			GameObject tracks = Obj("Tracks", a);
-			string[] wait = { "", "", "WAIT" };
+			string[] wait = { "", "", "WAIT", "", "END" };
 			foreach (var (name, x, z) in new[] { ("FuelTruck", 14f, 2f), ("CateringTruck", 8f, 12f), ("Baggage1", -10f, 8f), ("Baggage2", -10f, -8f),
 				("Stair", -6f, 12f), ("Bus1", -24f, 8f), ("Bus2", -24f, -2f), ("Supervisor", 20f, -10f) })
 			{
@@ -147,7 +147,7 @@ namespace Example
 			GameObject tug = Obj("Tug", tracks);
 			AircraftStaff tugStaff = tug.Add<AircraftStaff>();
 			tugStaff.mainObject = Vehicle(tug, "Vehicle", false, false);
-			tugStaff.startWaypoint = new[] { Track(tug, "Way", 5, new[] { "", "", "TUG" }, -40, 80, -10, 45, 0, 21, -30, 30, -60, 60) };
+			tugStaff.startWaypoint = new[] { Track(tug, "Way", 5, new[] { "", "", "TUG", "", "END" }, -40, 80, -10, 45, 0, 21, -30, 30, -60, 60) };
 			return a;
 		}
 
@@ -157,14 +157,14 @@ namespace Example
 			GameObject root = Obj("Airport");
 			AirportControl ac = root.Add<AirportControl>();
 			ac.camData = new[] {
-				new CameraData { camName = new[] { "TOWER", "TORRE", "TORRE" }, camPosition = new Vector3(0, 60, 480) },
+				new CameraData { camName = new[] { "TOWER", "TORRE", "TORRE" }, camPosition = new Vector3(0, 100, 900) },
 				new CameraData { camName = new[] { "RUNWAY 09", "PISTA 09", "PISTA 09" }, camPosition = new Vector3(-750, 25, 120) },
 				new CameraData { camName = new[] { "RUNWAY 27", "PISTA 27", "PISTA 27" }, camPosition = new Vector3(750, 25, 120) } };
 			Camera main = ac.mainCamera = Cam("MainCamera", root, ac.camData[0].camPosition, new Rect(0, 0.15f, 0.75f, 0.85f), false);
 			main.fieldOfView = 50;
 			main.farClipPlane = 5000;
 			main.cullingMask = ~(1 << 9 | 1 << 10);
-			main.transform.LookAt(Vector3.zero);
+			main.transform.LookAt(new Vector3(0, 0, 300));
 			main.gameObject.Add<SmoothLookAt>();
 			main.gameObject.Add<SmoothFollow>();
 			Camera wcam = ac.windowCamera = Cam("WindowCamera", root, ui + new Vector3(0, 0, -10), new Rect(0, 0, 1, 1));
@@ -258,7 +258,7 @@ namespace Example
 				if (gate.haveGate) gate.paxControl = Pax(gate.gameObject, paxData, 1, 0, -10);
 				Box(Obj("Pad" + g, Obj("Pad", gate.gameObject), 0, 2, -30), 30, 4, 36);
 				AirportWaypoint lead = W(ways, "GateLead" + g, x, 0, 300, 4), stand = W(ways, "Gate" + g, x, 0, 400, 1, "GATE"),
-					push = W(ways, "Pushback" + g, x, 0, 330, 2), taxi = W(ways, "GateTaxi" + g, x, 0, 300, 1, "TAXI"), apron = W(ways, "Apron" + g, x, 0, 250, 8);
+					push = W(ways, "Pushback" + g, x, 0, 330, 4), taxi = W(ways, "GateTaxi" + g, x, 0, 300, 2, "TAXI"), apron = W(ways, "Apron" + g, x, 0, 250, 8);
 				push.isInverted = taxi.isInverted = true;
 				gate.startPoint = lead;
 				gateSelect.Next[g] = lead;

@@ -14,6 +14,7 @@ namespace Example
 		public static void Start(string dataFolder)
 		{
 			Engine.Clear();
+			UnityEngine.Random.InitState(1);
 			Application.persistentDataPath = Path.GetFullPath(dataFolder);
 			Application.quitting = false;
 			Engine.scenes["intro_message"] = Menus.Intro;

@@ -1,0 +1,55 @@
+// Helpers for the airport's tests: the airport started from the menu, its flights, waiting for a state.
+using System;
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+
+public static class Field
+{
+	public static AirportControl Start(int level = 1)
+	{
+		Play.Start();
+		MainVars.AirportData[0].CurrentLevel = level;
+		MainVars.AirportData[0].Clear();
+		Play.Tap("ButtonPlay");
+		Host.Wait(3);
+		Assert.Equal("Airport00", Engine.sceneName);
+		Host.Wait(2);
+		return Play.Find<AirportControl>();
+	}
+
+	public static AircraftControl[] Flights()
+	{
+		return Engine.sceneObjects.Select(o => o.GetComponent<AircraftControl>()).Where(a => a != null && a.listShow).ToArray();
+	}
+
+	/// <summary>Runs frames until the condition holds, at most that many seconds of game time.</summary>
+	public static void Until(Func<bool> condition, float seconds)
+	{
+		for (float end = Time.time + seconds; !condition() && Time.time < end;) Engine.Frame();
+		Assert.True(condition(), "not reached in " + seconds + " s");
+	}
+
+	public static AircraftControl Arrival()
+	{
+		Until(() => Flights().Any(a => a.aircraftStatus == 0 && a.onFlight), 120);
+		return Flights().First(a => a.aircraftStatus == 0);
+	}
+
+	/// <summary>Picks the flight in the list and gives a command from the bar.</summary>
+	public static void Command(AircraftControl a, string command)
+	{
+		Play.Tap(a.flightCode);
+		Play.Tap(command);
+	}
+
+	/// <summary>The last state MenuCam gave a command button: Disable, On or Blink (none before it was enabled).</summary>
+	public static string Button(string command)
+	{
+		Animator anim = Engine.sceneObjects.First(o => o.name == command && o.activeInHierarchy).GetComponent<Animator>();
+		return anim.triggers.LastOrDefault() ?? "Disable";
+	}
+
+	public static string Subtitle() { return Play.Find<VoiceControl>().labelBoxes[0].text; }
+}
