@@ -29,6 +29,7 @@ public static class Field
 	{
 		for (float end = Time.time + seconds; !condition() && Time.time < end;) Engine.Frame();
 		Assert.True(condition(), "not reached in " + seconds + " s");
+		Host.Wait(0.2f);
 	}
 
 	public static AircraftControl Arrival()

@@ -44,3 +44,51 @@ public class AirportTests
 		Assert.Equal(string.Empty, Field.Subtitle());
 	}
 }
+
+public class FlightLifeTests
+{
+	[Fact]
+	public void FlightLandsIsServicedAndDeparts()
+	{
+		Field.Start();
+		AircraftControl parked = Field.Flights().OrderBy(a => a.serviceMaxTime).First();
+		int gate = parked.currentGate;
+		AircraftControl a = Field.Arrival();
+		Field.Command(a, "Land");
+		Field.Until(() => a.aircraftStatus == 2, 120);
+		Assert.True(Play.Shows("TAXI"));
+		Field.Until(() => a.aircraftStatus == 3 && a.isWaiting, 120);
+		Assert.True(Play.Shows("CROSS"));
+		Field.Command(a, "Hold");
+		Field.Until(() => a.aircraftStatus == 4, 120);
+		Assert.True(Play.Shows("WAITING GATE"));
+		Field.Until(() => parked.aircraftStatus == 6, 60);
+		Field.Command(parked, "Pushback");
+		Field.Until(() => parked.aircraftStatus == 8, 200);
+		Field.Command(parked, "Taxi");
+		Field.Until(() => parked.aircraftStatus == 10, 300);
+		Field.Command(a, "Gate");
+		Host.Wait(1);
+		Assert.True(Play.Shows("GATE TO " + a.flightCode));
+		Play.Tap("GateA" + (gate + 1));
+		Host.Wait(1);
+		Assert.Equal(gate, a.currentGate);
+		Field.Command(parked, "Takeoff");
+		Field.Until(() => a.aircraftStatus == 5, 200);
+		Assert.True(Play.Shows("GATE A" + (gate + 1)));
+		Time.fixedStep = 0.25f;
+		try { Field.Until(() => a.aircraftStatus == 6, 800); }
+		finally { Time.fixedStep = 1f / 24; }
+		Field.Command(a, "Pushback");
+		Field.Until(() => a.aircraftStatus == 8, 200);
+		Field.Command(a, "Taxi");
+		Field.Until(() => a.aircraftStatus == 10, 300);
+		Field.Command(a, "LineUp");
+		Field.Until(() => a.aircraftStatus == 12, 60);
+		Field.Command(a, "Takeoff");
+		Field.Until(() => a.aircraftStatus == 14, 60);
+		Assert.Equal(2, MainVars.AirportData[0].TotalAircrafts);
+		Field.Until(() => a == null, 200);
+		Assert.False(Play.Shows(a.flightCode));
+	}
+}

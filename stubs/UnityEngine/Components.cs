@@ -119,10 +119,11 @@ namespace UnityEngine
 		internal static void Collide()
 		{
 			List<BoxCollider> boxes = Engine.Live<BoxCollider>();
+			List<GameObject> bodies = boxes.Select(Body).ToList();
 			for (int i = 0; i < boxes.Count; i++)
 				for (int j = i + 1; j < boxes.Count; j++)
 				{
-					GameObject a = Body(boxes[i]), b = Body(boxes[j]);
+					GameObject a = bodies[i], b = bodies[j];
 					if (a == b || (a.rigidbody == null && b.rigidbody == null) || !Overlap(boxes[i], boxes[j])) continue;
 					if (a.rigidbody != null) a.SendMessage("OnCollisionStay", new Collision { gameObject = b, collider = boxes[j] });
 					if (b.rigidbody != null) b.SendMessage("OnCollisionStay", new Collision { gameObject = a, collider = boxes[i] });
@@ -138,6 +139,7 @@ namespace UnityEngine
 		/// <summary>Boxes turned about Y: separating axes on the ground plane, and their heights.</summary>
 		static bool Overlap(BoxCollider a, BoxCollider b)
 		{
+			if (Vector3.Distance(a.worldCenter, b.worldCenter) > (Vector3.Scale(a.size, a.transform.lossyScale).magnitude + Vector3.Scale(b.size, b.transform.lossyScale).magnitude) / 2) return false;
 			Vector3[] ca = Corners(a), cb = Corners(b);
 			if (ca.Max(p => p.y) < cb.Min(p => p.y) || cb.Max(p => p.y) < ca.Min(p => p.y)) return false;
 			foreach (Vector3 axis in new[] { a.transform.right, a.transform.forward, b.transform.right, b.transform.forward })

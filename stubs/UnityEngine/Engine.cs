@@ -74,8 +74,15 @@ namespace UnityEngine
 		{
 			var list = new List<T>();
 			foreach (GameObject go in objects.ToList())
-				if (go.inScene && go.activeInHierarchy) list.AddRange(go.components.OfType<T>());
+				if (go.transform.parent == null && !go.isPrefab && !go.destroyed) Collect(go, list);
 			return list;
+		}
+
+		static void Collect<T>(GameObject go, List<T> list) where T : Component
+		{
+			if (!go.activeSelf) return;
+			foreach (Component c in go.components) if (c is T t) list.Add(t);
+			foreach (Transform child in go.transform.children) Collect(child.gameObject, list);
 		}
 
 		static void EndFrame()
