@@ -222,8 +222,8 @@ namespace Example
 					onTaxi.canGate = taxiway.canGate = true;
 					exit.Next[k] = turn; Link(turn, onTaxi); Link(onTaxi, taxiway); Link(taxiway, south);
 				}
-				AirportWaypoint taxi = W(ways, "TaxiOut" + n, -d * 650, 0, 250, 8), holdShort = W(ways, "HoldShort" + n, -d * 650, 0, 60, 3, "WTAKEOFF"),
-					lineUp = W(ways, "LineUp" + n, -d * 600, 0, 0, 2, "TAKEOFF"), abort = W(ways, "Abort" + n, -d * 300, 0, 0, 45, "ABORT"),
+				AirportWaypoint taxi = W(ways, "TaxiOut" + n, -d * 650, 0, 250, 8), holdShort = W(ways, "HoldShort" + n, -d * 650, 0, 60, 5, "WTAKEOFF"),
+					lineUp = W(ways, "LineUp" + n, -d * 600, 0, 0, 4, "TAKEOFF"), abort = W(ways, "Abort" + n, -d * 300, 0, 0, 45, "ABORT"),
 					rotate = W(ways, "Rotate" + n, d * 100, 0, 0, 65), air = W(ways, "Airborne" + n, d * 500, 40, 0, 70, "ONAIR"),
 					depart = W(ways, "Departure" + n, d * 3000, 500, 0, 80), stop = W(ways, "AbortStop" + n, d * 100, 0, 0, 10),
 					vacate = W(ways, "AbortExit" + n, d * 100, 0, 60, 8, "ONTAXI");

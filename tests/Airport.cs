@@ -7,10 +7,11 @@ using Xunit;
 
 public static class Field
 {
-	public static AirportControl Start(int level = 1)
+	public static AirportControl Start(int level = 1, int landed = 0)
 	{
 		Play.Start();
 		MainVars.AirportData[0].CurrentLevel = level;
+		MainVars.AirportData[0].LevelAircrafts = landed;
 		MainVars.AirportData[0].Clear();
 		Play.Tap("ButtonPlay");
 		Host.Wait(3);
@@ -32,6 +33,9 @@ public static class Field
 		Host.Wait(0.2f);
 	}
 
+	/// <summary>The parked flight with the shortest service.</summary>
+	public static AircraftControl Parked() { return Flights().Where(f => f.aircraftStatus >= 5).OrderBy(f => f.serviceMaxTime).First(); }
+
 	public static AircraftControl Arrival()
 	{
 		Until(() => Flights().Any(a => a.aircraftStatus == 0 && a.onFlight), 120);
@@ -50,6 +54,27 @@ public static class Field
 	{
 		Animator anim = Engine.sceneObjects.First(o => o.name == command && o.activeInHierarchy).GetComponent<Animator>();
 		return anim.triggers.LastOrDefault() ?? "Disable";
+	}
+
+	/// <summary>The parked flight first ready, pushed back, taxied and cleared for take-off.</summary>
+	public static AircraftControl Depart()
+	{
+		AircraftControl a = Parked();
+		Until(() => a.aircraftStatus == 6, 60);
+		Command(a, "Pushback");
+		Until(() => a.aircraftStatus == 8, 200);
+		Command(a, "Taxi");
+		Until(() => a.aircraftStatus == 10, 300);
+		Command(a, "Takeoff");
+		return a;
+	}
+
+	/// <summary>Runs game time in bigger steps.</summary>
+	public static void Fast(Action run)
+	{
+		Time.fixedStep = 0.25f;
+		try { run(); }
+		finally { Time.fixedStep = 1f / 24; }
 	}
 
 	public static string Subtitle() { return Play.Find<VoiceControl>().labelBoxes[0].text; }

@@ -51,7 +51,7 @@ public class FlightLifeTests
 	public void FlightLandsIsServicedAndDeparts()
 	{
 		Field.Start();
-		AircraftControl parked = Field.Flights().OrderBy(a => a.serviceMaxTime).First();
+		AircraftControl parked = Field.Parked();
 		int gate = parked.currentGate;
 		AircraftControl a = Field.Arrival();
 		Field.Command(a, "Land");
@@ -90,5 +90,230 @@ public class FlightLifeTests
 		Assert.Equal(2, MainVars.AirportData[0].TotalAircrafts);
 		Field.Until(() => a == null, 200);
 		Assert.False(Play.Shows(a.flightCode));
+	}
+}
+
+public class ScoreTests
+{
+	[Fact]
+	public void DepartureCountsALandingAndRaisesTheLevelWithCoins()
+	{
+		Field.Start(1, 2);
+		AircraftControl a = Field.Depart();
+		Field.Until(() => a.aircraftStatus == 14, 120);
+		Assert.Equal(2, MainVars.AirportData[0].CurrentLevel);
+		Assert.Equal(300 + a.cycleValue, MainVars.getCash());
+		Host.Wait(0.5f);
+		Assert.True(Play.Shows("LEVEL UP!"));
+		Assert.Equal("2", Play.Find<TitleBar>().levelText.textMesh[0].text);
+		Assert.Equal("0/5", Play.Find<TitleBar>().missedText.textMesh[0].text);
+	}
+
+	[Fact]
+	public void LateFlightIsDelayedAndMissedApproachesFailTheLevel()
+	{
+		Field.Start(20);
+		AircraftControl a = Field.Parked();
+		Field.Fast(() => Field.Until(() => a.isDelayed, 200));
+		Host.Wait(0.5f);
+		Assert.True(Play.Shows("DELAYED"));
+		Field.Fast(() => Field.Until(() => MainVars.AirportData[0].LevelFail, 600));
+		Assert.Equal(1, MainVars.AirportData[0].CurrentMissed);
+		Host.Wait(0.5f);
+		Assert.True(Play.Shows("TOO MANY MISSED APPROACHES"));
+		Host.Wait(7);
+		Assert.True(Play.Shows("TRY AGAIN?"));
+	}
+}
+
+public class GateTests
+{
+	[Fact]
+	public void MoreGatesAreAskedForAndALockedGateIsBought()
+	{
+		AirportControl ac = Field.Start(3);
+		Host.Wait(2);
+		Assert.True(Play.Shows("MORE GATES NEEDED:") && Play.Shows("4"));
+		Play.Tap("Pad3");
+		Host.Wait(1);
+		Assert.True(Play.Shows("PURCHASE GATE A4") && Play.Shows("$2400"));
+		Play.Tap("btnYes");
+		Host.Wait(1);
+		Assert.True(Play.Shows("YOU NEED $2400"));
+		Play.Tap("Close");
+		Host.Wait(1);
+		MainVars.giveItem("currency_coins", 2500);
+		Play.Tap("Pad3");
+		Host.Wait(1);
+		Play.Tap("btnYes");
+		Host.Wait(2);
+		Assert.False(ac.gates.gateList[3].gateLocked());
+		Assert.Null(Host.Find("Pad3"));
+		Assert.Equal(100, MainVars.getCash());
+		Assert.False(Play.Shows("MORE GATES NEEDED:"));
+	}
+}
+
+public class CameraTests
+{
+	[Fact]
+	public void ControlKeysSwitchCamerasZoomSpeedAndFollow()
+	{
+		AirportControl ac = Field.Start();
+		string Label() { return ac.camLabel.textMesh[0].text; }
+		Play.Tap("KeySpeed");
+		Assert.Equal(3, Time.timeScale);
+		Field.Until(() => Play.Find<VoiceControl>().isTalking, 30);
+		Assert.Equal(1, Time.timeScale);
+		AircraftControl a = Field.Flights().First(f => f.aircraftStatus == 5);
+		Play.Tap(a.flightCode);
+		Play.Tap("KeyCamera");
+		Assert.Equal("RUNWAY 09", Label());
+		Assert.Equal(new Vector3(-750, 25, 120), ac.mainCamera.transform.position);
+		Play.Tap("KeyZoom");
+		Host.Wait(0.2f);
+		Assert.True(ac.binocularMask.activeSelf);
+		Assert.Equal(10, ac.mainCamera.fieldOfView);
+		Play.Tap("KeyZoom");
+		Host.Wait(0.2f);
+		Assert.Equal(50, ac.mainCamera.fieldOfView);
+		Play.Tap("KeyFollow");
+		Host.Wait(0.2f);
+		Assert.Equal(a.flightCode, Label());
+		Assert.Equal(a.mainObject.transform, ac.mainCamera.GetComponent<SmoothFollow>().target);
+		Host.Wait(1);
+		Play.Tap("KeyBack");
+		Assert.Equal("TOWER", Label());
+		Assert.Null(ac.mainCamera.GetComponent<SmoothFollow>().target);
+	}
+
+	[Fact]
+	public void DraggingTurnsTheCameraWithinItsLimits()
+	{
+		AirportControl ac = Field.Start();
+		Vector3 before = ac.mainCamera.transform.localEulerAngles;
+		Host.Drag("TitleBar", 200, 0);
+		Vector3 turned = ac.mainCamera.transform.localEulerAngles;
+		Assert.NotEqual(before.y, turned.y);
+		Assert.Null(ac.mainCamera.GetComponent<SmoothLookAt>().target);
+		Host.Drag("TitleBar", 0, -2000);
+		Assert.Equal(345, ac.mainCamera.transform.localEulerAngles.x, 1);
+		Host.Drag("TitleBar", 0, 2000);
+		Assert.Equal(70, ac.mainCamera.transform.localEulerAngles.x, 1);
+	}
+}
+
+public class SafetyTests
+{
+	[Fact]
+	public void CollisionCrashesAndTryAgainReloadsOrLeaves()
+	{
+		foreach (string answer in new[] { "btnYes", "btnNo" })
+		{
+			if (answer == "btnYes") Field.Start();
+			AircraftControl[] parked = Field.Flights();
+			parked[0].transform.position = parked[1].transform.position;
+			Host.Wait(1);
+			Assert.True(parked[0].crashed && parked[1].crashed);
+			Assert.True(Play.Shows("CRASH!"));
+			Host.Wait(7);
+			Assert.True(Play.Shows("TRY AGAIN?"));
+			Play.Tap(answer);
+			Host.Wait(6);
+			Assert.Equal(answer == "btnYes" ? "Airport00" : "main_menu", Engine.sceneName);
+			Host.Wait(1);
+		}
+	}
+
+	[Fact]
+	public void DepartureWhileALandedFlightIsOnTheRunwayIsDangerous()
+	{
+		Field.Start();
+		AircraftControl arrival = Field.Arrival();
+		Field.Command(arrival, "Land");
+		Field.Until(() => !arrival.onFlight, 120);
+		AircraftControl departing = Field.Flights().First(a => a != arrival);
+		departing.aircraftStatus = 14;
+		departing.newStatus = true;
+		Host.Wait(0.5f);
+		Assert.True(Play.Shows("DANGER! RUNWAY OCCUPIED"));
+		Assert.Equal(0, MainVars.AirportData[0].TotalAircrafts);
+	}
+}
+
+public class WeatherTests
+{
+	[Fact]
+	public void NightFallsWithLightsAndAStormLocksDepartures()
+	{
+		Play.Start();
+		MainVars.AirportData[0].weatherTime = 150;
+		MainVars.AirportData[0].CurrentLevel = 2;
+		Play.Tap("ButtonPlay");
+		Host.Wait(3);
+		AirportControl ac = Play.Find<AirportControl>();
+		float daySmoke = ac.weather.smokeColor(), dayLight = RenderSettings.ambientLight.r;
+		Assert.False(ac.weather.lightStatus());
+		Host.Wait(25);
+		Assert.True(ac.weather.lightStatus());
+		Assert.True(ac.weather.nightLights[0].activeSelf);
+		Assert.True(ac.weather.smokeColor() < daySmoke);
+		Assert.True(RenderSettings.ambientLight.r < dayLight);
+		Assert.Contains(Host.Look(), t => t.StartsWith("SPEED ") && t.EndsWith("KT"));
+		Assert.True(Play.Shows("RWY 09") || Play.Shows("RWY 27"));
+		ac.towerMonitor2.precipitation(2);
+		ac.weather.startRain();
+		ac.rainAnimator.SetTrigger("Storm");
+		Host.Wait(0.5f);
+		Assert.True(ac.rainVars.isDanger && Play.Shows("STORM"));
+		AircraftControl a = Field.Parked();
+		Field.Until(() => a.aircraftStatus == 6, 60);
+		Field.Command(a, "Pushback");
+		Host.Wait(1);
+		Assert.False(a.canPushback);
+		Assert.Contains(Engine.sceneObjects, o => o.name == "Storm" && o.activeInHierarchy);
+		Field.Fast(() => Host.Wait(125));
+		Assert.False(ac.rainVars.isRaining || ac.rainVars.isDanger);
+		Assert.True(Play.Shows("CLEAR"));
+	}
+}
+
+public class PauseTests
+{
+	[Fact]
+	public void PauseStopsTheGameUntilContinueAndExitGoesToTheMenu()
+	{
+		Field.Start();
+		AircraftControl a = Field.Arrival();
+		Play.Tap("Pause");
+		Host.Wait(1);
+		Assert.True(Play.Shows("PAUSED") && MainVars.GamePaused && AudioListener.pause);
+		Assert.False(Play.Object("Windsock").GetComponent<Animator>().enabled);
+		Vector3 at = a.transform.position;
+		Host.Wait(3);
+		Assert.Equal(at, a.transform.position);
+		Play.Tap("btnContinue");
+		Host.Wait(1);
+		Assert.False(MainVars.GamePaused);
+		Assert.NotEqual(at, a.transform.position);
+		Play.Tap("Pause");
+		Host.Wait(1);
+		Play.Tap("btnExit");
+		Host.Wait(5);
+		Assert.Equal("main_menu", Engine.sceneName);
+	}
+}
+
+public class RoadTests
+{
+	[Fact]
+	public void CarsRunAlongTheRoadAndAreRemovedAtItsEnd()
+	{
+		Field.Start();
+		GameObject car = Engine.sceneObjects.First(o => o.name == "Car(Clone)");
+		Vector3 at = car.transform.position;
+		Host.Wait(2);
+		Assert.NotEqual(at, car.transform.position);
+		Field.Fast(() => Field.Until(() => car == null, 200));
 	}
 }
