@@ -117,8 +117,8 @@ namespace Example
 			Anim(eng);
 			for (int i = 1; i <= 2; i++) Obj("EngineSmoke", Obj("Smoke", Obj("Engine" + i, eng, i == 1 ? -6 : 6, 0, 2))).Add<ParticleAnimator>();
 			GameObject sensors = Obj("StopSensors", a);
-			foreach (var (s, x, z) in new[] { ("SensorFront", 0f, 18f), ("SensorRear", 0f, -18f), ("SensorLeft", -15f, 0f), ("SensorRight", 15f, 0f),
-				("SensorFrontRight", 10f, 15f), ("SensorRearRight", 10f, -15f), ("SensorFrontLeft", -10f, 15f), ("SensorRearLeft", -10f, -15f) })
+			foreach (var (s, x, z) in new[] { ("SensorFront", 0f, 18f), ("SensorRear", 0f, -18f), ("SensorLeft", -15f, -3f), ("SensorRight", 15f, -3f),
+				("SensorFrontRight", 12f, 5f), ("SensorRearRight", 10f, -15f), ("SensorFrontLeft", -12f, 5f), ("SensorRearLeft", -10f, -15f) })
 				Obj(s, sensors, x, 0, z);
 			GameObject lights = Obj("Lights", a);
 			foreach (string l in new[] { "Landing Lights", "Taxi Lights", "Strobe Lights", "Nav Lights", "Beacon Lights" })

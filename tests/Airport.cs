@@ -77,5 +77,12 @@ public static class Field
 		finally { Time.fixedStep = 1f / 24; }
 	}
 
+	/// <summary>The flight flag shown on that flight's row of the list.</summary>
+	public static string Flag(string code)
+	{
+		GameObject row = Engine.sceneObjects.First(o => o.name == "FlightRow(Clone)" && o.transform.FindChild("Flight").GetComponent<TextMesh>().text == code);
+		return row.transform.FindChild("FlightFlag").FindChild("Text").GetComponent<TextMesh>().text;
+	}
+
 	public static string Subtitle() { return Play.Find<VoiceControl>().labelBoxes[0].text; }
 }

@@ -1,0 +1,264 @@
+// The rules the jobs rest on, grouped by the part that holds them.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Example;
+using GooglePlayGames;
+using UnityEngine;
+using Xunit;
+using static Example.Make;
+
+public class BinaryFileTests
+{
+	[Fact]
+	public void WordsDoubleWordsEndianSignAndEncryptedStringsRoundTrip()
+	{
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "uatc-" + Guid.NewGuid().ToString("N"));
+		BinaryFile f = new BinaryFile("data");
+		f.writeWord(0x1234);
+		f.setEndian(1);
+		f.writeWord(0x1234);
+		f.writeDWord(0x12345678);
+		f.setEndian(2);
+		f.writeDWord(0x12345678);
+		f.writeWord(0xFFFE);
+		f.writeEncryptString("b737_3");
+		f.writePrefixString("GATE");
+		f.Close();
+		byte[] raw = File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "data"));
+		Assert.Equal(new byte[] { 0x34, 0x12, 0x12, 0x34, 0x12, 0x34, 0x56, 0x78, 0x78, 0x56, 0x34, 0x12 }, raw.Take(12));
+		Assert.DoesNotContain("b737_3", System.Text.Encoding.UTF8.GetString(raw));
+		f = new BinaryFile("data");
+		Assert.Equal(0x1234, f.readWord());
+		f.setEndian(1);
+		Assert.Equal(0x1234, f.readWord());
+		Assert.Equal(0x12345678, f.readDWord());
+		f.setEndian(0);
+		Assert.Equal(0x12345678, f.readDWord());
+		f.setSigned(true);
+		Assert.Equal(-2, f.readWord());
+		Assert.Equal("b737_3", f.readEncryptString());
+		Assert.Equal("GATE", f.readPrefixString());
+		f.Close();
+	}
+}
+
+public class MainVarsTests
+{
+	[Fact]
+	public void SaveAndReadKeepLevelsSettingsAndWeather()
+	{
+		string folder = Play.Start(false);
+		MainVars.AirportData[3].CurrentLevel = 7;
+		MainVars.AirportData[3].TotalAircrafts = 321;
+		MainVars.AirportData[3].LevelAircrafts = 9;
+		MainVars.AirportData[3].weatherTime = 123.5f;
+		MainVars.SavedAirport = 3;
+		MainVars.pilotSubtitles = false;
+		MainVars.saveVars();
+		Host.Stop();
+		Play.Start(false, folder);
+		Assert.Equal(new[] { 7, 321, 9 }, new[] { MainVars.AirportData[3].CurrentLevel, MainVars.AirportData[3].TotalAircrafts, MainVars.AirportData[3].LevelAircrafts });
+		Assert.Equal(123.5f, MainVars.AirportData[3].weatherTime);
+		Assert.Equal(3, MainVars.CurrentAirport);
+		Assert.False(MainVars.pilotSubtitles);
+	}
+
+	[Fact]
+	public void StorePricesFollowTheAssetsAndPurchasesAreChecked()
+	{
+		Play.Start(false);
+		Assert.Equal(0, MainVars.getPrice("gate_1_3"));
+		Assert.Equal(2400, MainVars.getPrice("gate_1_4"));
+		Assert.Equal(6400, MainVars.getPrice("gate_20_14"));
+		Assert.Equal(2000, MainVars.getPrice("b747_1"));
+		Assert.True(MainVars.isOwn("b747_0"));
+		Assert.Equal(60000, MainVars.getPrice("airport_4"));
+		MainVars.giveItem("currency_coins", 3000);
+		Assert.True(MainVars.buyProduct("gate_1_4"));
+		Assert.True(MainVars.buyProduct("gate_1_4"));
+		Assert.Equal(600, MainVars.getCash());
+		Assert.True(MainVars.isOwn("gate_1_4"));
+		Assert.Equal(0, MainVars.getPrice("gate_1_4"));
+		Assert.True(MainVars.buyCoins("coins_5k"));
+		Assert.Equal(600, MainVars.getCash());
+		Assert.False(MainVars.buyProduct("airport_1"));
+		Assert.True(Application.quitting);
+	}
+}
+
+public class LevelDataTests
+{
+	[Fact]
+	public void CoinsComeEveryFifthFlightAndAtALevelUp()
+	{
+		Play.Start(false);
+		LevelData d = MainVars.AirportData[0];
+		d.CurrentLevel = 3;
+		d.Clear();
+		for (int i = 0; i < 4; i++) d.AddAircraft(10, true);
+		Assert.Equal(0, MainVars.getCash());
+		d.AddAircraft(10, true);
+		Assert.Equal(50, MainVars.getCash());
+		Assert.Equal(5, d.LevelAircrafts);
+		for (int i = 0; i < 3; i++) d.AddAircraft(10, false);
+		Assert.Equal(3, d.CurrentLevel);
+		d.AddAircraft(10, true);
+		Assert.Equal(4, d.CurrentLevel);
+		Assert.True(d.LevelAdd);
+		Assert.Equal(50 + 340, MainVars.getCash());
+		Assert.Equal(new[] { 0, 0, 12, 3 }, new[] { d.LevelAircrafts, d.CurrentAircrafts, d.MaxAircraft, d.MaxMissed });
+		d.AddAircraft(10, true);
+		Assert.Equal(9, d.TotalAircrafts);
+	}
+
+	[Fact]
+	public void MissedApproachesCountFromLevelTwoAndFailTheLevel()
+	{
+		Play.Start(false);
+		LevelData d = MainVars.AirportData[0];
+		d.AddMissed();
+		Assert.Equal(0, d.CurrentMissed);
+		d.CurrentLevel = 6;
+		d.Clear();
+		d.TotalNoMissed = 40;
+		d.AddMissed();
+		Assert.Equal(0, d.TotalNoMissed);
+		Assert.False(d.LevelFail);
+		d.AddMissed();
+		Assert.True(d.LevelFail);
+		Assert.Equal(1, d.CurrentMissed);
+		d.AddAircraft(100, true);
+		Assert.Equal(0, d.TotalAircrafts);
+	}
+
+	[Fact]
+	public void AchievementsAreReportedAsFlightsAddUp()
+	{
+		Play.Start();
+		LevelData d = MainVars.AirportData[0];
+		var list = new[] {
+			new AchievementData { dataType = 0, maxValue = 4, androidID = GooglePlayServices.achievement_green_valley_20, completed = false },
+			new AchievementData { dataType = 2, maxValue = 2, androidID = GooglePlayServices.achievement_copper_medal, completed = false },
+			new AchievementData { dataType = 1, maxValue = 99, androidID = GooglePlayServices.achievement_iron_medal, completed = false } };
+		d.CurrentLevel = 9;
+		d.Clear(list);
+		d.AddAircraft(1, true);
+		Assert.Equal(25, PlayGamesPlatform.Instance.progress[GooglePlayServices.achievement_green_valley_20]);
+		d.AddAircraft(1, true);
+		Assert.Equal(100, PlayGamesPlatform.Instance.progress[GooglePlayServices.achievement_copper_medal]);
+		Assert.True(list[1].completed);
+		Assert.False(list[2].completed);
+		Assert.False(PlayGamesPlatform.Instance.progress.ContainsKey(GooglePlayServices.achievement_iron_medal));
+	}
+}
+
+public class TrafficTests
+{
+	static AircraftControl[] Two(AirportControl ac)
+	{
+		AircraftControl[] a = Engine.sceneObjects.Select(o => o.GetComponent<AircraftControl>()).Where(x => x != null).Take(2).ToArray();
+		foreach (AircraftControl x in a) x.aircraftStatus = 2;
+		a[0].transform.position = new Vector3(0, 0.2f, 100);
+		a[0].transform.eulerAngles = new Vector3(0, 0, 0);
+		return a;
+	}
+
+	[Fact]
+	public void TaxiingAircraftBrakesForOneAheadAndNosesMeetingCrash()
+	{
+		AirportControl ac = Field.Start();
+		AircraftControl[] a = Two(ac);
+		a[1].transform.position = new Vector3(0, 0.2f, 100 + 36 + 10);
+		a[1].transform.eulerAngles = new Vector3(0, 0, 0);
+		Assert.True(ac.trafficDetection(0));
+		Assert.False(ac.trafficDetection(1));
+		Assert.False(a[0].noseCrash);
+		a[1].transform.position = new Vector3(150, 0.2f, 100);
+		Assert.False(ac.trafficDetection(0));
+		a[1].transform.position = new Vector3(0, 0.2f, 100 + 36 + 10);
+		a[1].transform.eulerAngles = new Vector3(0, 180, 0);
+		Assert.True(ac.trafficDetection(0));
+		Assert.True(a[0].noseCrash && a[1].noseCrash);
+		Host.Wait(1);
+		Assert.True(Play.Shows("NOSE TO NOSE!"));
+	}
+
+	[Fact]
+	public void ClearedFlightGoesAroundWhileTheRunwayIsTaken()
+	{
+		Field.Start();
+		AircraftControl departing = Field.Parked();
+		Field.Until(() => departing.aircraftStatus == 6, 60);
+		Field.Command(departing, "Pushback");
+		Field.Until(() => departing.aircraftStatus == 8, 200);
+		Field.Command(departing, "Taxi");
+		Field.Until(() => departing.aircraftStatus == 10, 300);
+		Field.Command(departing, "LineUp");
+		Field.Until(() => departing.aircraftStatus == 12 && departing.onRunway, 60);
+		AircraftControl arrival = null;
+		Field.Fast(() => Field.Until(() => (arrival = Field.Flights().FirstOrDefault(f => f.aircraftStatus == 0 && f.listShow)) != null, 300));
+		Field.Command(arrival, "Land");
+		Assert.True(arrival.canLand);
+		Field.Until(() => arrival.aircraftStatus == 1, 120);
+		Assert.Equal(12, departing.aircraftStatus);
+	}
+
+	[Fact]
+	public void AbortedTakeOffLeavesTheRunwayForAGate()
+	{
+		Field.Start(4);
+		AircraftControl a = Field.Depart();
+		typeof(AircraftControl).GetField("aborted", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(a, true);
+		a.abortMsg = true;
+		a.engines.BlowEngine();
+		Field.Until(() => Field.Subtitle() == a.flightCode + " ABORTING TAKEOFF", 60);
+		Field.Until(() => a.aircraftStatus == 4, 200);
+		Assert.True(a.canGate);
+		Assert.Contains("Blow", a.engines.GetComponent<Animator>().triggers);
+		Assert.Equal(0, MainVars.AirportData[0].TotalAircrafts);
+	}
+
+}
+
+public class CarTests
+{
+	[Fact]
+	public void CarWaitsDrivesOpensItsDoorsAndEndsItsTrack()
+	{
+		Play.Start(false);
+		GameObject car = Obj("Bus");
+		CarControl cc = car.Add<CarControl>();
+		Obj("PointCalc", car);
+		Animator doors = Anim(Obj("Doors", Obj("MasterObject", car)));
+		CarWaypoint start = Example.Airport.Track(Obj("Road"), "W", 10, new[] { "", "WAIT", "", "END" }, 0, 0, 20, 0, 40, 0, 60, 0);
+		cc.carStart(start, 2, 5, "", 0);
+		Host.Wait(1.5f);
+		Assert.Equal(0, car.transform.position.x, 1);
+		Host.Wait(3);
+		Assert.Contains("Open", doors.triggers);
+		Host.Wait(4);
+		Assert.Contains("Close", doors.triggers);
+		Field.Until(() => cc.killMe, 20);
+		Assert.True(car.transform.position.x > 50);
+	}
+
+	[Fact]
+	public void WagonsFollowTheirPivotAtTheirDistance()
+	{
+		Play.Start(false);
+		GameObject tractor = Obj("Tractor");
+		GameObject hitch = Obj("TractorJoint1", tractor, 0, 0, -2);
+		GameObject wagon = Obj("Wagon");
+		CarControl w = wagon.Add<CarControl>();
+		Obj("PointCalc", wagon);
+		Obj("TractorJoint1", wagon, 0, 0, 1.5f);
+		w.wagonStart(90, hitch, 0);
+		Assert.Equal(-1.5f, wagon.transform.position.x, 2);
+		Assert.Equal(-2, wagon.transform.position.z, 2);
+		tractor.transform.position = new Vector3(0, 0, 10);
+		w.wagonRecalc(0.1f, 1);
+		Assert.Equal(1.5f, Vector3.Distance(wagon.transform.position, hitch.transform.position), 2);
+	}
+}
