@@ -76,6 +76,11 @@ public class FlightLifeTests
 		Field.Command(parked, "Takeoff");
 		Field.Until(() => a.aircraftStatus == 5, 200);
 		Assert.True(Play.Shows("GATE A" + (gate + 1)));
+		Host.Wait(40);
+		Assert.True(a.transform.FindChild("DoorControl").GetComponent<DoorControl>().doorOpen(0));
+		Assert.Contains(Engine.sceneObjects, o => o.name == "Wagon(Clone)");
+		Assert.Contains(Engine.sceneObjects, o => o.GetComponent<PeopleControl>() != null);
+		Assert.Equal(gate < 2, Play.Find<AirportControl>().gates.gateList[gate].GetComponent<Animator>().triggers.Contains(a.AircraftName + "Extend"));
 		Time.fixedStep = 0.25f;
 		try { Field.Until(() => a.aircraftStatus == 6, 800); }
 		finally { Time.fixedStep = 1f / 24; }
