@@ -56,15 +56,21 @@ public static class Field
 		return anim.triggers.LastOrDefault() ?? "Disable";
 	}
 
-	/// <summary>The parked flight first ready, pushed back, taxied and cleared for take-off.</summary>
-	public static AircraftControl Depart()
+	/// <summary>A flight ready at its gate, pushed back and taxied to the runway's holding point.</summary>
+	public static AircraftControl ToRunway(AircraftControl a)
 	{
-		AircraftControl a = Parked();
 		Until(() => a.aircraftStatus == 6, 60);
 		Command(a, "Pushback");
 		Until(() => a.aircraftStatus == 8, 200);
 		Command(a, "Taxi");
 		Until(() => a.aircraftStatus == 10, 300);
+		return a;
+	}
+
+	/// <summary>The parked flight first ready, taken to the runway and cleared for take-off.</summary>
+	public static AircraftControl Depart()
+	{
+		AircraftControl a = ToRunway(Parked());
 		Command(a, "Takeoff");
 		return a;
 	}

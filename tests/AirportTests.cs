@@ -62,11 +62,7 @@ public class FlightLifeTests
 		Field.Command(a, "Hold");
 		Field.Until(() => a.aircraftStatus == 4, 120);
 		Assert.True(Play.Shows("WAITING GATE"));
-		Field.Until(() => parked.aircraftStatus == 6, 60);
-		Field.Command(parked, "Pushback");
-		Field.Until(() => parked.aircraftStatus == 8, 200);
-		Field.Command(parked, "Taxi");
-		Field.Until(() => parked.aircraftStatus == 10, 300);
+		Field.ToRunway(parked);
 		Field.Command(a, "Gate");
 		Host.Wait(1);
 		Assert.True(Play.Shows("GATE TO " + a.flightCode));
@@ -81,13 +77,8 @@ public class FlightLifeTests
 		Assert.Contains(Engine.sceneObjects, o => o.name == "Wagon(Clone)");
 		Assert.Contains(Engine.sceneObjects, o => o.GetComponent<PeopleControl>() != null);
 		Assert.Equal(gate < 2, Play.Find<AirportControl>().gates.gateList[gate].GetComponent<Animator>().triggers.Contains(a.AircraftName + "Extend"));
-		Time.fixedStep = 0.25f;
-		try { Field.Until(() => a.aircraftStatus == 6, 800); }
-		finally { Time.fixedStep = 1f / 24; }
-		Field.Command(a, "Pushback");
-		Field.Until(() => a.aircraftStatus == 8, 200);
-		Field.Command(a, "Taxi");
-		Field.Until(() => a.aircraftStatus == 10, 300);
+		Field.Fast(() => Field.Until(() => a.aircraftStatus == 6, 800));
+		Field.ToRunway(a);
 		Field.Command(a, "LineUp");
 		Field.Until(() => a.aircraftStatus == 12, 60);
 		Field.Command(a, "Takeoff");

@@ -189,12 +189,7 @@ public class TrafficTests
 	public void ClearedFlightGoesAroundWhileTheRunwayIsTaken()
 	{
 		Field.Start();
-		AircraftControl departing = Field.Parked();
-		Field.Until(() => departing.aircraftStatus == 6, 60);
-		Field.Command(departing, "Pushback");
-		Field.Until(() => departing.aircraftStatus == 8, 200);
-		Field.Command(departing, "Taxi");
-		Field.Until(() => departing.aircraftStatus == 10, 300);
+		AircraftControl departing = Field.ToRunway(Field.Parked());
 		Field.Command(departing, "LineUp");
 		Field.Until(() => departing.aircraftStatus == 12 && departing.onRunway, 60);
 		AircraftControl arrival = null;
