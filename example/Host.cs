@@ -2,6 +2,7 @@
 // and prints what is on screen.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -100,10 +101,10 @@ namespace Example
 			string arg = string.Join(" ", p.Skip(1));
 			switch (p[0])
 			{
-				case "wait": Wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
+				case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); break;
 				case "tap": if (!Tap(arg)) Console.WriteLine("nothing shows " + arg); break;
 				case "drag":
-					if (p.Length < 4 || !Drag(string.Join(" ", p.Skip(1).Take(p.Length - 3)), float.Parse(p[p.Length - 2]), float.Parse(p[p.Length - 1])))
+					if (p.Length < 4 || !Drag(string.Join(" ", p.Skip(1).Take(p.Length - 3)), float.Parse(p[p.Length - 2], CultureInfo.InvariantCulture), float.Parse(p[p.Length - 1], CultureInfo.InvariantCulture)))
 						Console.WriteLine("nothing shows " + arg);
 					break;
 				case "look": foreach (string s in Look()) Console.WriteLine(s); break;

@@ -16,11 +16,17 @@ public static class Play
 		.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 		.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null) is Array a ? a.Clone() : f.GetValue(null))).ToArray();
 
+	static string last;
+
 	/// <summary>Starts the game as a new process would (in a new data folder unless one is given),
 	/// and runs the intro until the menu takes taps.</summary>
 	public static string Start(bool toMenu = true, string folder = null)
 	{
-		folder = folder ?? Path.Combine(Path.GetTempPath(), "uatc-" + Guid.NewGuid().ToString("N"));
+		if (folder == null)
+		{
+			if (last != null && Directory.Exists(last)) Directory.Delete(last, true);
+			folder = last = Path.Combine(Path.GetTempPath(), "uatc-" + Guid.NewGuid().ToString("N"));
+		}
 		foreach (var (f, value) in pristine) f.SetValue(null, value is Array a ? a.Clone() : value);
 		Host.Start(folder);
 		if (toMenu) Menu();

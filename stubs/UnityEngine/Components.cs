@@ -66,7 +66,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public bool useGravity;
-		public bool isKinematic;
 		public RigidbodyConstraints constraints = RigidbodyConstraints.FreezeAll;
 	}
 

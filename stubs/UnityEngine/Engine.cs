@@ -224,7 +224,6 @@ namespace UnityEngine
 		public static int targetFrameRate;
 		/// <summary>True once the game has asked to quit; the host stops.</summary>
 		public static bool quitting;
-		public static string loadedLevelName { get { return Engine.sceneName; } }
 		public static void Quit() { quitting = true; PlayerPrefs.Save(); }
 		public static void LoadLevel(string name) { Engine.pendingScene = name; }
 		public static AsyncOperation LoadLevelAsync(string name)
@@ -247,22 +246,19 @@ namespace UnityEngine
 			{
 				string[] p = line.Split('\t');
 				if (p.Length < 3) continue;
-				values[p[1]] = p[0] == "i" ? int.Parse(p[2]) : p[0] == "f" ? float.Parse(p[2], CultureInfo.InvariantCulture) : (object)p[2];
+				values[p[1]] = p[0] == "i" ? int.Parse(p[2]) : (object)float.Parse(p[2], CultureInfo.InvariantCulture);
 			}
 		}
 		public static void Save()
 		{
-			File.WriteAllLines(file, values.Select(v => (v.Value is int ? "i" : v.Value is float ? "f" : "s") + "\t" + v.Key + "\t" +
+			File.WriteAllLines(file, values.Select(v => (v.Value is int ? "i" : "f") + "\t" + v.Key + "\t" +
 				Convert.ToString(v.Value, CultureInfo.InvariantCulture)));
 		}
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static int GetInt(string key) { return values.TryGetValue(key, out object v) && v is int i ? i : 0; }
 		public static float GetFloat(string key) { return values.TryGetValue(key, out object v) && v is float f ? f : 0; }
-		public static string GetString(string key) { return values.TryGetValue(key, out object v) && v is string s ? s : string.Empty; }
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static void SetFloat(string key, float value) { values[key] = value; }
-		public static void SetString(string key, string value) { values[key] = value; }
-		public static void DeleteAll() { values.Clear(); }
 	}
 
 	public static class Debug

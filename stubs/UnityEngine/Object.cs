@@ -28,7 +28,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 		public override bool Equals(object o) { return o is Object u ? this == u : o == null && IsNull(this); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name; }
 
 		/// <summary>Destroyed at the end of the frame.</summary>
 		public static void Destroy(Object o)
@@ -122,7 +121,6 @@ namespace UnityEngine
 		public bool activeSelf { get; internal set; } = true;
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -170,7 +168,6 @@ namespace UnityEngine
 		}
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public GameObject gameObject { get { return this; } }
 
 		/// <summary>Calls the named method on every script of this object, as Unity's SendMessage.</summary>
 		public void SendMessage(string method, object value = null)
@@ -193,7 +190,6 @@ namespace UnityEngine
 		public Component[] GetComponentsInChildren(Type t) { return owner.GetComponentsInChildren(t); }
 		public Camera camera { get { return owner.camera; } }
 		public Rigidbody rigidbody { get { return owner.rigidbody; } }
-		public void SendMessage(string method, object value = null) { owner.SendMessage(method, value); }
 	}
 
 	public class Behaviour : Component
@@ -205,7 +201,6 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal bool started;
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public void print(object message) { Debug.Log(message); }
 	}
 
 	public class Coroutine
@@ -238,12 +233,9 @@ namespace UnityEngine
 			p?.children.Add(this);
 		}
 		public Transform root { get { return parentT == null ? this : parentT.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 		/// <summary>The direct child of that name.</summary>
 		public Transform FindChild(string n) { return children.FirstOrDefault(c => !c.gameObject.destroyed && c.name == n); }
-		public Transform Find(string n) { return FindChild(n); }
 
 		public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
 		public Quaternion rotation
