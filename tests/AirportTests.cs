@@ -84,6 +84,8 @@ public class FlightLifeTests
 		Field.Command(a, "Takeoff");
 		Field.Until(() => a.aircraftStatus == 14, 60);
 		Assert.Equal(2, MainVars.AirportData[0].TotalAircrafts);
+		Assert.Equal(new[] { "Full", "Retract", "TakeOff", "Retract" }, a.transform.FindChild("Flaps").GetComponent<Animator>().triggers);
+		Assert.Equal(new[] { "On", "Reverse", "Shutdown", "Start" }, a.engines.GetComponent<Animator>().triggers);
 		Field.Until(() => a == null, 200);
 		Assert.False(Play.Shows(a.flightCode));
 	}
