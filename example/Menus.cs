@@ -175,7 +175,6 @@ namespace Example
 			menu.wndSetup.clickSnd = menu.clickSnd;
 			menu.wndSetup.menuButton = new[] { Button(w, "Close", 4, -4, "CLOSE", "FECHAR", "CERRAR").gameObject, Button(w, "Reset", -4, -4, "RESET", "REINICIAR", "REINICIAR").gameObject };
 			string[] selections = { "Low", "Med", "High", "Subtitles", "Voices", "Volume" };
-			string[] mute = { "", "", "", "", "", " MUTED" };
 			menu.wndSetup.menuSelection = new GameObject[6];
 			for (int i = 0; i < 6; i++)
 			{
