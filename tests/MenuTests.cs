@@ -280,8 +280,9 @@ public class MenuTests
 		Assert.Contains("PLACEHOLDER_achievement_green_valley_20 0%", output.ToString());
 		MainVars.AirportData[1].CurrentLevel = 6;
 		MainVars.AirportData[1].TotalAircrafts = 50;
+		MainVars.AirportData[0].TotalAircrafts = 7;
 		MainVars.AirportData[0].SaveLevel();
-		Assert.Equal(0, PlayGamesPlatform.Instance.scores["LEADERBOARD_ID_0"]);
+		Assert.Equal(7, PlayGamesPlatform.Instance.scores["LEADERBOARD_ID_0"]);
 		MainVars.cloudSave();
 		MainVars.AirportData[1].CurrentLevel = 2;
 		MainVars.saveVars();
