@@ -97,7 +97,7 @@ namespace UnityEngine
 			if (pendingAsync != null && pendingScene == null)
 			{
 				pendingAsync.progress = Math.Min(0.9f, pendingAsync.progress + 0.9f / 12);
-				if (pendingAsync.progress >= 0.9f) { pendingScene = pendingAsync.scene; pendingAsync.progress = 1; pendingAsync.isDone = true; }
+				if (pendingAsync.progress >= 0.9f) { pendingScene = pendingAsync.scene; pendingAsync.progress = 1; }
 			}
 			if (pendingScene != null)
 			{
@@ -201,7 +201,6 @@ namespace UnityEngine
 	{
 		internal string scene;
 		public float progress;
-		public bool isDone;
 	}
 
 	public static class Application
