@@ -93,7 +93,7 @@ namespace Example
 			menu.rightSelectorIndex = buttons.Count;
 			B(main, "RightSelector", 9, 2, ">");
 			GameObject exitKey = B(root, "ExitKey", 8.5f, 95);
-			menu.exitBtn = Text(exitKey, "Exit", "EXIT").gameObject;
+			menu.exitBtn = Text(exitKey, "ExitText", "EXIT").gameObject;
 			menu.backBtn = Text(exitKey, "Back", "BACK").gameObject;
 			menu.backBtn.SetActive(false);
 			menu.aircraftSelectLeft = B(page, "AircraftLeftSelector", -9.5f, 4.5f, "<<");

@@ -251,7 +251,7 @@ public class WeatherTests
 		Host.Wait(3);
 		AirportControl ac = Play.Find<AirportControl>();
 		float daySmoke = ac.weather.smokeColor(), dayLight = RenderSettings.ambientLight.r;
-		Assert.False(ac.weather.lightStatus());
+		Assert.False(ac.weather.lightStatus() || ac.weather.nightLights[0].activeSelf);
 		Host.Wait(25);
 		Assert.True(ac.weather.lightStatus());
 		Assert.True(ac.weather.nightLights[0].activeSelf);

@@ -207,6 +207,11 @@ public class MenuTests
 			Assert.Equal(answer == "btnNo" ? 4 : 1, MainVars.AirportData[2].CurrentLevel);
 			Assert.Equal(answer == "btnNo" ? 30 : 0, MainVars.AirportData[2].TotalAircrafts);
 		}
+		Assert.False(MainVars.GamePaused);
+		Play.Tap("ButtonAircrafts");
+		Host.Wait(1);
+		Play.Tap("SUN");
+		Assert.True(Play.Shows("$400"));
 	}
 
 	[Fact]

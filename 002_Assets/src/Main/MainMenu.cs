@@ -530,7 +530,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
 	
 	public virtual void  nextScreen()
 	{
-		if (exitApp)
+		if (wndExit.exitApp)
 		{
 			UnityEngine.Application.Quit();
 		}

@@ -131,6 +131,7 @@ public class ResetWindow : MonoBehaviour{
 	public virtual void WindowClosed(){
 		MainVars.InputLocked = false;
 		MainVars.WindowLocked = false;
+		MainVars.GamePaused = false;
 		
 		if(isReset && resetFunc != null)resetFunc.Call(new object[0]);
 	}

@@ -13,7 +13,7 @@ public class ExitWindow : MonoBehaviour
     bool							wndOpen;
     InputData						inputData;
     string							buttonName;
-    bool							exitApp;
+    public bool						exitApp;
 
     public ExitWindow()
     {

@@ -26,7 +26,7 @@ public class DayControl : MonoBehaviour
 	{
 		data = MainVars.AirportData [MainVars.CurrentAirport];
 		data.weatherTime = data.weatherTime % dayLength;
-		refresh ();
+		refresh (true);
 	}
 
 	public virtual void Update ()
@@ -45,12 +45,12 @@ public class DayControl : MonoBehaviour
 		return 0.5f + 0.5f * (float)Math.Cos (2 * Math.PI * data.weatherTime / dayLength);
 	}
 
-	private void refresh ()
+	private void refresh (bool start = false)
 	{
 		float sun = sunLight ();
 		data.weatherState = (int)(data.weatherTime * 4 / dayLength);
 		bool lights = sun < 0.4f;
-		if (lights != (data.weatherLights == 1) && nightLights != null)
+		if ((start || lights != (data.weatherLights == 1)) && nightLights != null)
 			for (int i = 0; i < nightLights.Length; i++)
 				nightLights [i].SetActive (lights);
 		data.weatherLights = lights ? 1 : 0;
