@@ -33,7 +33,7 @@ namespace Example
 			for (float end = Time.time + seconds; Time.time < end && !Application.quitting;) Engine.Frame();
 		}
 
-		/// <summary>Where a camera (the first in the scene) shows the active object named X, or else the active text or logo showing X.</summary>
+		/// <summary>Where the first enabled camera, in scene order, that shows it shows the active object named X, or else the active text or logo showing X.</summary>
 		public static Vector3? Find(string name)
 		{
 			List<GameObject> scene = Engine.sceneObjects.Where(o => o.activeInHierarchy).ToList();

@@ -73,7 +73,7 @@ public class FlightLifeTests
 		Field.Until(() => a.aircraftStatus == 5, 200);
 		Assert.True(Play.Shows("GATE A" + (gate + 1)));
 		Host.Wait(40);
-		Assert.True(a.transform.FindChild("DoorControl").GetComponent<DoorControl>().doorOpen(0));
+		Assert.Contains("Open", a.transform.FindChild("DoorControl").GetComponent<DoorControl>().serviceDoor.triggers);
 		Assert.Contains(Engine.sceneObjects, o => o.name == "Wagon(Clone)");
 		Assert.Contains(Engine.sceneObjects, o => o.GetComponent<PeopleControl>() != null);
 		Assert.Equal(gate < 2, Play.Find<AirportControl>().gates.gateList[gate].GetComponent<Animator>().triggers.Contains(a.AircraftName + "Extend"));

@@ -292,6 +292,7 @@ public class MenuTests
 		MainVars.AirportData[1].CurrentLevel = 2;
 		MainVars.saveVars();
 		Play.Start(true, folder);
+		Assert.Equal(7, PlayGamesPlatform.Instance.scores["LEADERBOARD_ID_0"]);
 		Assert.Equal(6, MainVars.AirportData[1].CurrentLevel);
 		Assert.Equal(50, MainVars.AirportData[1].TotalAircrafts);
 	}

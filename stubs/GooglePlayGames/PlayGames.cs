@@ -1,9 +1,10 @@
 // Stand-in for the Google Play Games plugin (GooglePlayGames, .BasicApi, .BasicApi.SavedGame): a sign-in service and its
 // cloud, replaced by a local player. Activate makes Social use it; Authenticate signs the local player in; achievements
-// (the ids the host defines, as the Play console would) and scores are kept, and the Show...UI calls print them; each
-// saved game (description and bytes) is kept in a file in Application.persistentDataPath.
+// (the ids the host defines, as the Play console would) and scores are kept in a file in Application.persistentDataPath,
+// and the Show...UI calls print them; each saved game (description and bytes) is kept in a file there too.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -13,7 +14,7 @@ using GooglePlayGames.BasicApi.SavedGame;
 
 namespace GooglePlayGames.BasicApi
 {
-	public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
+	public enum DataSource { ReadNetworkOnly }
 
 	public class PlayGamesClientConfiguration
 	{
@@ -30,9 +31,9 @@ namespace GooglePlayGames.BasicApi
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-	public enum SavedGameRequestStatus { Success, TimeoutError, InternalError, AuthenticationError, BadInputError }
+	public enum SavedGameRequestStatus { Success, AuthenticationError }
 
-	public enum ConflictResolutionStrategy { UseLongestPlaytime, UseOriginal, UseUnmerged }
+	public enum ConflictResolutionStrategy { UseUnmerged }
 
 	public interface ISavedGameMetadata
 	{
@@ -129,6 +130,22 @@ namespace GooglePlayGames
 			Instance.config = configuration;
 		}
 
+		/// <summary>The achievements' progress and the scores, one a line, kept as the service keeps them.</summary>
+		static string KeptFile { get { return Path.Combine(Application.persistentDataPath, "playgames.txt"); } }
+
+		PlayGamesPlatform()
+		{
+			if (File.Exists(KeptFile))
+				foreach (string[] p in File.ReadAllLines(KeptFile).Select(l => l.Split(' ')))
+					if (p[0] == "score") scores[p[1]] = long.Parse(p[2]); else progress[p[1]] = double.Parse(p[2], CultureInfo.InvariantCulture);
+		}
+
+		void Keep()
+		{
+			File.WriteAllLines(KeptFile, progress.Select(p => "achievement " + p.Key + " " + p.Value.ToString(CultureInfo.InvariantCulture))
+				.Concat(scores.Select(s => "score " + s.Key + " " + s.Value)));
+		}
+
 		public static PlayGamesPlatform Activate()
 		{
 			Social.Active = Instance;
@@ -141,14 +158,14 @@ namespace GooglePlayGames
 		public void ReportProgress(string id, double value, Action<bool> callback)
 		{
 			bool ok = user.authenticated && achievementIds.Contains(id);
-			if (ok) progress[id] = Math.Max(value, progress.TryGetValue(id, out double p) ? p : 0);
+			if (ok) { progress[id] = Math.Max(value, progress.TryGetValue(id, out double p) ? p : 0); Keep(); }
 			if (callback != null) callback(ok);
 		}
 
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
 			bool ok = user.authenticated;
-			if (ok) scores[board] = Math.Max(score, scores.TryGetValue(board, out long s) ? s : 0);
+			if (ok) { scores[board] = Math.Max(score, scores.TryGetValue(board, out long s) ? s : 0); Keep(); }
 			if (callback != null) callback(ok);
 		}
 

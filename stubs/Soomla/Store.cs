@@ -20,8 +20,8 @@ namespace Soomla.Store
 
 	public class VirtualItem
 	{
-		public string Name, Description, ID;
-		public VirtualItem(string name, string description, string itemId) { Name = name; Description = description; ID = itemId; }
+		public string ID;
+		public VirtualItem(string name, string description, string itemId) { ID = itemId; }
 	}
 
 	public class VirtualCurrency : VirtualItem
@@ -42,9 +42,7 @@ namespace Soomla.Store
 
 	public class PurchaseWithMarket : PurchaseType
 	{
-		public string ProductId;
-		public double Price;
-		public PurchaseWithMarket(string productId, double price) { ProductId = productId; Price = price; }
+		public PurchaseWithMarket(string productId, double price) { }
 	}
 
 	public class PurchasableVirtualItem : VirtualItem

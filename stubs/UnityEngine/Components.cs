@@ -61,26 +61,23 @@ namespace UnityEngine
 		internal Vector3 worldCenter { get { return transform.TransformPoint(center); } }
 	}
 
-	public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
+	public enum RigidbodyConstraints { None = 0 }
 
 	public class Rigidbody : Component
 	{
 		public bool useGravity;
-		public RigidbodyConstraints constraints = RigidbodyConstraints.FreezeAll;
+		public RigidbodyConstraints constraints;
 	}
 
 	public class Collision
 	{
 		public GameObject gameObject;
-		public Collider collider;
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider;
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Vector3 point;
-		public float distance;
 	}
 
 	public static class Physics
@@ -107,7 +104,7 @@ namespace UnityEngine
 					tMax = Math.Min(tMax, Math.Max(t1, t2));
 					miss = tMin > tMax;
 				}
-				if (!miss && tMin < best) { best = tMin; hit = new RaycastHit { collider = b, distance = tMin, point = origin + direction * tMin }; }
+				if (!miss && tMin < best) { best = tMin; hit = new RaycastHit { collider = b }; }
 			}
 			return hit.collider != null;
 		}
@@ -124,8 +121,8 @@ namespace UnityEngine
 				{
 					GameObject a = bodies[i], b = bodies[j];
 					if (a == b || (a.rigidbody == null && b.rigidbody == null) || !Overlap(boxes[i], boxes[j])) continue;
-					if (a.rigidbody != null) a.SendMessage("OnCollisionStay", new Collision { gameObject = b, collider = boxes[j] });
-					if (b.rigidbody != null) b.SendMessage("OnCollisionStay", new Collision { gameObject = a, collider = boxes[i] });
+					if (a.rigidbody != null) a.SendMessage("OnCollisionStay", new Collision { gameObject = b });
+					if (b.rigidbody != null) b.SendMessage("OnCollisionStay", new Collision { gameObject = a });
 				}
 		}
 
@@ -236,9 +233,8 @@ namespace UnityEngine
 		public AudioClip clip;
 		public int priority = 128;
 		public float volume = 1;
-		[NonSerialized] public bool isPlaying;
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	public static class AudioListener
@@ -276,9 +272,7 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-		public void SetTexture(string property, Texture texture) { textures[property] = texture; }
-		public Texture GetTexture(string property) { return textures.TryGetValue(property, out Texture t) ? t : null; }
+		public void SetTexture(string property, Texture texture) { }
 	}
 
 	public class Renderer : Component

@@ -19,7 +19,7 @@ public class DoorControl : MonoBehaviour
 	/// <summary>
 	/// Seconds since the service started, -1 when none.
 	/// </summary>
-	public float serviceClock = -1;
+	private float serviceClock = -1;
 
 	private bool[] needed = new bool[4];
 
@@ -82,10 +82,5 @@ public class DoorControl : MonoBehaviour
 					anim [i].SetTrigger (open ? "Open" : "Close");
 			}
 		}
-	}
-
-	public virtual bool doorOpen (int door)
-	{
-		return isOpen [door];
 	}
 }

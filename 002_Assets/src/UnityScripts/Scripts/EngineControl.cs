@@ -23,11 +23,6 @@ public class EngineControl : MonoBehaviour
 	/// </summary>
 	public float power;
 
-	/// <summary>
-	/// An engine failed.
-	/// </summary>
-	public bool blown;
-
 	private void trigger (string name)
 	{
 		Animator anim = (Animator)gameObject.GetComponent ("Animator");
@@ -84,7 +79,6 @@ public class EngineControl : MonoBehaviour
 
 	public virtual void BlowEngine ()
 	{
-		blown = true;
 		trigger ("Blow");
 	}
 
