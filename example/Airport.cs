@@ -164,7 +164,7 @@ namespace Example
 			main.fieldOfView = 50;
 			main.farClipPlane = 5000;
 			main.cullingMask = ~(1 << 9 | 1 << 10);
-			main.transform.LookAt(new Vector3(0, 0, 300));
+			main.transform.LookAt(new Vector3(0, 0, 150));
 			main.gameObject.Add<SmoothLookAt>();
 			main.gameObject.Add<SmoothFollow>();
 			Camera wcam = ac.windowCamera = Cam("WindowCamera", root, ui + new Vector3(0, 0, -10), new Rect(0, 0, 1, 1));
@@ -186,18 +186,19 @@ namespace Example
 			ac.binocularMask = Obj("Binocular", u);
 			ac.binocularMask.SetActive(false);
 
-			// Waypoints: runway 09/27 along X from -600 to 600, the apron north of it, the gates at z = 400.
+			// Waypoints: runway 09/27 along X from -600 to 600, the gates at z = 260. Taxi speeds stay at 2.5 or less, where the
+			// game's traffic detection and brakes work. Arrivals leave the runway before its middle and cross it at x = 0;
+			// departures line up just before the middle, so a take-off roll passes the crossing but never meets a landing roll.
 			GameObject ways = Obj("Waypoints", root);
-			AirportWaypoint gateWait = W(ways, "GateWait", 0, 0, 150, 5, "GATEWAIT"), gateSelect = W(ways, "GateSelect", 0, 0, 200, 5, "GATESELECT");
+			AirportWaypoint gateWait = W(ways, "GateWait", 0, 0, 90, 2.5f, "GATEWAIT"), gateSelect = W(ways, "GateSelect", 0, 0, 115, 2.5f, "GATESELECT");
 			gateWait.canGate = true;
 			Link(gateWait, gateSelect);
-			AirportWaypoint north = W(ways, "CrossNorth", 0, 0, 60, 8), cross = W(ways, "Cross", 0, 0, 0, 8), hold = W(ways, "CrossHold", 0, 0, -60, 5, "CROSSWAIT"),
-				south = W(ways, "SouthTaxiway", 0, 0, -120, 8);
-			Link(south, hold); Link(hold, cross); Link(cross, north); Link(north, gateWait);
+			AirportWaypoint north = W(ways, "CrossNorth", 0, 0, 40, 2.5f), cross = W(ways, "Cross", 0, 0, 0, 2.5f), hold = W(ways, "CrossHold", 0, 0, -40, 2.5f, "CROSSWAIT");
+			Link(hold, cross); Link(cross, north); Link(north, gateWait);
 			cross.onRunway = true;
 			hold.canWait = true;
-			foreach (AirportWaypoint wp in new[] { south, hold, cross, north }) wp.canGate = true;
-			AirportWaypoint rwySelect = W(ways, "RunwaySelect", 0, 0, 250, 8, "RWYSELECT");
+			foreach (AirportWaypoint wp in new[] { hold, cross, north }) wp.canGate = true;
+			AirportWaypoint rwySelect = W(ways, "RunwaySelect", 0, 0, 150, 2.5f, "RWYSELECT");
 			rwySelect.Next = new AirportWaypoint[2];
 			var start = new AirportWaypoint[2];
 			for (int r = 0; r < 2; r++)
@@ -208,25 +209,25 @@ namespace Example
 				start[r] = W(ways, "Approach" + n, -d * 4500, 350, 0, 70);
 				AirportWaypoint final = W(ways, "Final" + n, -d * 1800, 120, 0, 65), missed = W(ways, "Missed" + n, -d * 800, 30, 0, 60, "MISSED"),
 					around = W(ways, "GoAround" + n, d * 300, 150, 0, 70), climb = W(ways, "GoAroundClimb" + n, d * 3000, 600, 300, 80),
-					touch = W(ways, "Touchdown" + n, -d * 550, 0, 0, 55), exit = W(ways, "Exit" + n, -d * 250, 0, 0, 25, "EXIT");
+					touch = W(ways, "Touchdown" + n, -d * 550, 0, 0, 55), exit = W(ways, "Exit" + n, -d * 300, 0, 0, 25, "EXIT");
 				final.Pitch = missed.Pitch = 4;
 				touch.onRunway = exit.onRunway = true;
 				Link(start[r], final); Link(final, missed); Link(missed, around, touch); Link(around, climb); Link(climb, end); Link(touch, exit);
 				exit.Next = new AirportWaypoint[3];
 				for (int k = 0; k < 3; k++)
 				{
-					float x = d * (-150 + 250 * k);
-					AirportWaypoint turn = W(ways, "Exit" + n + "_" + k, x, 0, 0, 12), onTaxi = W(ways, "ExitTaxi" + n + "_" + k, x, 0, -60, 8, "ONTAXI"),
-						taxiway = W(ways, "ExitTaxiway" + n + "_" + k, x, 0, -120, 8);
+					float x = -d * (240 - 40 * k);
+					AirportWaypoint turn = W(ways, "Exit" + n + "_" + k, x, 0, 0, 12), taxiway = W(ways, "ExitTaxiway" + n + "_" + k, x, 0, -40, 2.5f),
+						onTaxi = W(ways, "ExitTaxi" + n + "_" + k, x, 0, -80, 2.5f, "ONTAXI");
 					turn.onRunway = true;
 					onTaxi.canGate = taxiway.canGate = true;
-					exit.Next[k] = turn; Link(turn, onTaxi); Link(onTaxi, taxiway); Link(taxiway, south);
+					exit.Next[k] = turn; Link(turn, taxiway); Link(taxiway, onTaxi); Link(onTaxi, hold);
 				}
-				AirportWaypoint taxi = W(ways, "TaxiOut" + n, -d * 650, 0, 250, 8), holdShort = W(ways, "HoldShort" + n, -d * 650, 0, 60, 5, "WTAKEOFF"),
-					lineUp = W(ways, "LineUp" + n, -d * 600, 0, 0, 4, "TAKEOFF"), abort = W(ways, "Abort" + n, -d * 300, 0, 0, 45, "ABORT"),
-					rotate = W(ways, "Rotate" + n, d * 100, 0, 0, 65), air = W(ways, "Airborne" + n, d * 500, 40, 0, 70, "ONAIR"),
-					depart = W(ways, "Departure" + n, d * 3000, 500, 0, 80), stop = W(ways, "AbortStop" + n, d * 100, 0, 0, 10),
-					vacate = W(ways, "AbortExit" + n, d * 100, 0, 60, 8, "ONTAXI");
+				AirportWaypoint taxi = W(ways, "TaxiOut" + n, -d * 60, 0, 110, 2.5f), holdShort = W(ways, "HoldShort" + n, -d * 60, 0, 40, 2.5f, "WTAKEOFF"),
+					lineUp = W(ways, "LineUp" + n, -d * 40, 0, 0, 4, "TAKEOFF"), abort = W(ways, "Abort" + n, d * 60, 0, 0, 45, "ABORT"),
+					rotate = W(ways, "Rotate" + n, d * 320, 0, 0, 65), air = W(ways, "Airborne" + n, d * 520, 40, 0, 70, "ONAIR"),
+					depart = W(ways, "Departure" + n, d * 3000, 500, 0, 80), stop = W(ways, "AbortStop" + n, d * 260, 0, 0, 10),
+					vacate = W(ways, "AbortExit" + n, d * 260, 0, 40, 2.5f, "ONTAXI");
 				lineUp.onRunway = abort.onRunway = rotate.onRunway = stop.onRunway = true;
 				holdShort.canWait = true;
 				vacate.canGate = true;
@@ -235,7 +236,7 @@ namespace Example
 				Link(stop, vacate); Link(vacate, gateWait);
 			}
 
-			// Gates: three free, two to buy; the first two with a jetway.
+			// Gates: three free, two to buy; the first two with a jetway; A3 and A5 for medium aircraft, A5 for long ones where they fly.
 			PaxData paxData = Obj("PaxData", root).Add<PaxData>();
 			paxData.maleObjectRamp = Person("MaleRamp");
 			paxData.femaleObjectRamp = Person("FemaleRamp");
@@ -248,17 +249,17 @@ namespace Example
 			gateSelect.Next = new AirportWaypoint[5];
 			for (int g = 0; g < 5; g++)
 			{
-				float x = -200 + 100 * g;
-				GateControl gate = Obj("Gate" + g, root, x, 0, 430).Add<GateControl>();
+				float x = -120 + 60 * g;
+				GateControl gate = Obj("Gate" + g, root, x, 0, 290).Add<GateControl>();
 				Anim(gate.gameObject);
 				gate.storeName = "gate_" + (ap + 1) + "_" + (g + 1);
 				gate.gateName = "A" + (g + 1);
-				gate.gateType = g == 2 ? 1 : g == 4 ? 2 : 0;
+				gate.gateType = g == 4 && ap == 4 ? 2 : g == 2 || g == 4 ? 1 : 0;
 				gate.haveGate = g < 2;
 				if (gate.haveGate) gate.paxControl = Pax(gate.gameObject, paxData, 1, 0, -10);
 				Box(Obj("Pad" + g, Obj("Pad", gate.gameObject), 0, 2, -30), 30, 4, 36);
-				AirportWaypoint lead = W(ways, "GateLead" + g, x, 0, 300, 4), stand = W(ways, "Gate" + g, x, 0, 400, 1, "GATE"),
-					push = W(ways, "Pushback" + g, x, 0, 330, 4), taxi = W(ways, "GateTaxi" + g, x, 0, 300, 2, "TAXI"), apron = W(ways, "Apron" + g, x, 0, 250, 8);
+				AirportWaypoint lead = W(ways, "GateLead" + g, x, 0, 200, 2), stand = W(ways, "Gate" + g, x, 0, 260, 1, "GATE"),
+					push = W(ways, "Pushback" + g, x, 0, 215, 2), taxi = W(ways, "GateTaxi" + g, x, 0, 200, 2, "TAXI"), apron = W(ways, "Apron" + g, x, 0, 170, 2.5f);
 				push.isInverted = taxi.isInverted = true;
 				gate.startPoint = lead;
 				gateSelect.Next[g] = lead;
@@ -433,7 +434,7 @@ namespace Example
 			buildings.minGraphics = 1;
 			buildings.shadowCorrect = new[] { new ShadowList { shadowName = "Hangar", shadowSize = new Vector3(2, 1, 2) } };
 			Obj("Shadow", Obj("Shadow", Obj("MasterObject", Obj("Hangar", buildings.gameObject))));
-			ATCControl atc = Obj("TowerStaff", root, 0, 50, 480).Add<ATCControl>();
+			ATCControl atc = Obj("TowerStaff", root, 0, 50, 320).Add<ATCControl>();
 			atc.mainCamera = main.gameObject;
 			atc.wardrobe = new Texture[] { Tex("uniform") };
 			Obj("H_DDS_CrowdRes", Obj("Object", atc.gameObject)).Add<Renderer>().materials = new[] { new Material() };

@@ -42,7 +42,18 @@ public static class Field
 		return Flights().First(a => a.aircraftStatus == 0);
 	}
 
-	/// <summary>Picks the flight in the list and gives a command from the bar.</summary>
+	/// <summary>The next arrival cleared to land, across the runway and on to wait for a gate.</summary>
+	public static AircraftControl ToGateWait()
+	{
+		AircraftControl a = Arrival();
+		Command(a, "Land");
+		Fast(() => Until(() => a.aircraftStatus == 3 && a.isWaiting, 300));
+		Command(a, "Hold");
+		Fast(() => Until(() => a.aircraftStatus == 4, 300));
+		return a;
+	}
+
+	/// <summary>Picks the flight (the aircraft where the tower shows it, or else its row in the list) and gives a command from the bar.</summary>
 	public static void Command(AircraftControl a, string command)
 	{
 		Play.Tap(a.flightCode);

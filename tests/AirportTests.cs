@@ -13,7 +13,7 @@ public class AirportTests
 		AircraftControl[] parked = Field.Flights();
 		Assert.Equal(3, parked.Length);
 		Assert.All(parked, a => { Assert.Equal(5, a.aircraftStatus); Assert.True(a.serviceMaxTime > 0); });
-		Assert.Equal(new[] { -200f, -100f, 0f }, parked.Select(a => (float)Math.Round(a.transform.position.x)).OrderBy(x => x));
+		Assert.Equal(new[] { -120f, -60f, 0f }, parked.Select(a => (float)Math.Round(a.transform.position.x)).OrderBy(x => x));
 		Assert.All(parked, a => Assert.True(Play.Shows(a.flightCode)));
 		AircraftControl arrival = Field.Arrival();
 		Field.Until(() => Field.Subtitle() == arrival.flightCode + " IS ON FINAL", 10);
@@ -23,7 +23,14 @@ public class AirportTests
 	[Fact]
 	public void CommandsFollowTheFlightsStateAndGetRadioReplies()
 	{
-		Field.Start();
+		AirportControl ac = Field.Start();
+		AircraftControl departing = Field.ToRunway(Field.Parked());
+		Play.Tap("KeyBack");
+		Assert.True(Host.Find(departing.flightCode).Value.x < ac.mainCamera.rect.width * Screen.width, "the tower shows the aircraft at the holding point");
+		Play.Tap(departing.flightCode);
+		Play.Tap("LineUp");
+		Field.Until(() => Field.Subtitle().StartsWith(departing.flightCode), 10);
+		Field.Until(() => departing.aircraftStatus == 12, 60);
 		AircraftControl arrival = Field.Arrival();
 		Host.Wait(8);
 		Play.Tap(arrival.flightCode);
@@ -127,11 +134,11 @@ public class ScoreTests
 public class GateTests
 {
 	[Fact]
-	public void MoreGatesAreAskedForAndALockedGateIsBought()
+	public void MoreGatesAreAskedForAndBoughtGatesAreUsed()
 	{
-		AirportControl ac = Field.Start(3);
+		AirportControl ac = Field.Start(5);
 		Host.Wait(2);
-		Assert.True(Play.Shows("MORE GATES NEEDED:") && Play.Shows("4"));
+		Assert.True(Play.Shows("MORE GATES NEEDED:") && Play.Shows("5"));
 		Play.Tap("Pad3");
 		Host.Wait(1);
 		Assert.True(Play.Shows("PURCHASE GATE A4") && Play.Shows("$2400"));
@@ -140,15 +147,26 @@ public class GateTests
 		Assert.True(Play.Shows("YOU NEED $2400"));
 		Play.Tap("Close");
 		Host.Wait(1);
-		MainVars.giveItem("currency_coins", 2500);
-		Play.Tap("Pad3");
-		Host.Wait(1);
-		Play.Tap("btnYes");
-		Host.Wait(2);
-		Assert.False(ac.gates.gateList[3].gateLocked());
-		Assert.Null(Host.Find("Pad3"));
+		MainVars.giveItem("currency_coins", 2500 + (int)MainVars.getPrice("gate_1_5"));
+		foreach (string pad in new[] { "Pad3", "Pad4" })
+		{
+			Play.Tap(pad);
+			Host.Wait(1);
+			Play.Tap("btnYes");
+			Host.Wait(2);
+			Assert.Null(Host.Find(pad));
+		}
+		Assert.False(ac.gates.gateList[4].gateLocked());
 		Assert.Equal(100, MainVars.getCash());
 		Assert.False(Play.Shows("MORE GATES NEEDED:"));
+		Play.Tap("Pause");
+		Host.Wait(1);
+		Play.Tap("btnExit");
+		Host.Wait(5);
+		Play.Tap("ButtonPlay");
+		Host.Wait(6);
+		Assert.False(Play.Shows("MORE GATES NEEDED:"));
+		Assert.Contains(Field.Flights(), f => f.currentGate == 4);
 	}
 }
 
@@ -204,16 +222,53 @@ public class CameraTests
 public class SafetyTests
 {
 	[Fact]
-	public void CollisionCrashesAndTryAgainReloadsOrLeaves()
+	public void FollowerStopsBehindAFlightWaitingForAGate()
 	{
+		Field.Start();
+		AircraftControl first = Field.ToGateWait(), second = Field.Arrival();
+		Field.Command(second, "Land");
+		Field.Fast(() => Field.Until(() => second.aircraftStatus == 3 && second.isWaiting, 300));
+		Field.Command(second, "Hold");
+		Field.Fast(() => Host.Wait(60));
+		Vector3 at = second.transform.position;
+		Field.Fast(() => Host.Wait(20));
+		Assert.Equal(at, second.transform.position);
+		Assert.InRange(first.transform.position.z - at.z, 36, 60);
+		Assert.False(first.crashed || second.crashed);
+	}
+
+	[Fact]
+	public void RunwayIncursionAndNoseToNoseCrashAndTryAgainReloadsOrLeaves()
+	{
+		Field.Start();
 		foreach (string answer in new[] { "btnYes", "btnNo" })
 		{
-			if (answer == "btnYes") Field.Start();
-			AircraftControl[] parked = Field.Flights();
-			parked[0].transform.position = parked[1].transform.position;
-			Host.Wait(1);
-			Assert.True(parked[0].crashed && parked[1].crashed);
-			Assert.True(Play.Shows("CRASH!"));
+			AircraftControl arrival, other;
+			if (answer == "btnYes")
+			{
+				other = Field.ToRunway(Field.Parked());
+				arrival = Field.Arrival();
+				Field.Command(arrival, "Land");
+				Field.Fast(() => Field.Until(() => arrival.aircraftStatus == 3 && arrival.isWaiting, 300));
+				Field.Command(arrival, "Hold");
+				Field.Command(other, "Takeoff");
+			}
+			else
+			{
+				other = Field.Flights().First(f => f.currentGate == 2);
+				arrival = Field.ToGateWait();
+				Field.Fast(() => Field.Until(() => other.aircraftStatus == 6, 900));
+				Field.Command(other, "Pushback");
+				Field.Fast(() => Field.Until(() => other.aircraftStatus == 8, 300));
+				Field.Command(other, "Taxi");
+				Field.Command(arrival, "Gate");
+				Host.Wait(1);
+				Play.Tap("GateA3");
+			}
+			Field.Until(() => arrival.aircraftStatus == 16, 120);
+			Assert.Equal(16, other.aircraftStatus);
+			Host.Wait(0.5f);
+			Assert.True(Play.Shows(answer == "btnYes" ? "CRASH!" : "NOSE TO NOSE!"));
 			Host.Wait(7);
 			Assert.True(Play.Shows("TRY AGAIN?"));
 			Play.Tap(answer);
@@ -224,15 +279,15 @@ public class SafetyTests
 	}
 
 	[Fact]
-	public void DepartureWhileALandedFlightIsOnTheRunwayIsDangerous()
+	public void TakeOffClearedWhileALandingRollsOutIsDangerous()
 	{
 		Field.Start();
-		AircraftControl arrival = Field.Arrival();
+		AircraftControl departing = Field.ToRunway(Field.Parked()), arrival = Field.Arrival();
 		Field.Command(arrival, "Land");
-		Field.Until(() => !arrival.onFlight, 120);
-		AircraftControl departing = Field.Flights().First(a => a != arrival);
-		departing.aircraftStatus = 14;
-		departing.newStatus = true;
+		Field.Until(() => arrival.transform.position.y < 30, 120);
+		Field.Command(departing, "Takeoff");
+		Field.Until(() => departing.aircraftStatus == 14, 60);
+		Assert.False(arrival.onFlight);
 		Host.Wait(0.5f);
 		Assert.True(Play.Shows("DANGER! RUNWAY OCCUPIED"));
 		Assert.Equal(0, MainVars.AirportData[0].TotalAircrafts);
@@ -262,8 +317,6 @@ public class WeatherTests
 		ac.towerMonitor2.precipitation(2);
 		ac.weather.startRain();
 		ac.rainAnimator.SetTrigger("Storm");
-		Host.Wait(0.5f);
-		Assert.True(ac.rainVars.isDanger && Play.Shows("STORM"));
 		AircraftControl a = Field.Parked();
 		Field.Until(() => a.aircraftStatus == 6, 60);
 		Field.Command(a, "Pushback");

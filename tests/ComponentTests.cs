@@ -61,8 +61,9 @@ public class ComponentTests
 		Assert.Equal(-2, wagon.transform.position.z, 3);
 		tractor.transform.position = new Vector3(10, 0, 0);
 		wagon.recalcPos();
-		Assert.Equal(2, Vector3.Distance(wagon.transform.position, tractor.transform.position), 3);
 		Assert.Equal(Math.Atan2(10, 2) * 180 / Math.PI, wagon.transform.eulerAngles.y, 1);
+		Assert.Equal(10 - 2 * Math.Sin(Math.Atan2(10, 2)), wagon.transform.position.x, 3);
+		Assert.Equal(-2 * Math.Cos(Math.Atan2(10, 2)), wagon.transform.position.z, 3);
 	}
 
 	[Fact]

@@ -48,12 +48,14 @@ public class MenuTests
 		string folder = Play.Start();
 		Play.Tap("ButtonPlay");
 		Host.Wait(5);
-		MainVars.AirportData[0].AddAircraft(100, true);
+		AircraftControl a = Field.Depart();
+		Field.Until(() => a.aircraftStatus == 14, 60);
 		Play.Tap("Pause");
 		Host.Wait(1);
 		Play.Tap("btnExit");
 		Host.Wait(5);
 		Assert.Equal("main_menu", Engine.sceneName);
+		float time = MainVars.AirportData[0].weatherTime;
 		Play.Tap("ExitKey");
 		Host.Wait(1);
 		Play.Tap("btnYes");
@@ -61,13 +63,14 @@ public class MenuTests
 		Assert.True(Application.quitting);
 		Play.Start(true, folder);
 		Assert.Equal(1, MainVars.AirportData[0].TotalAircrafts);
+		Assert.Equal(time, MainVars.AirportData[0].weatherTime);
 		Assert.Equal("1", Play.Find<TitleBar>().landingText.textMesh[0].text);
 	}
 
 	[Fact]
 	public void OldVersionSaveIsReadAndRemoved()
 	{
-		string folder = Path.Combine(Path.GetTempPath(), "uatc-" + Guid.NewGuid().ToString("N"));
+		string folder = Play.Folder();
 		Application.persistentDataPath = folder;
 		BinaryFile old = new BinaryFile("1A20B0C8D1EF000");
 		old.writeDWord(2); old.writeByte(1); old.writeByte(2);

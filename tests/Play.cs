@@ -1,13 +1,16 @@
 // Test helpers: each test starts the game through the example, in a data folder of its own.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using Example;
 using UnityEngine;
 using Xunit;
+using Xunit.Sdk;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: Play.RemoveFolders]
 
 public static class Play
 {
@@ -16,17 +19,29 @@ public static class Play
 		.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 		.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null) is Array a ? a.Clone() : f.GetValue(null))).ToArray();
 
-	static string last;
+	static readonly List<string> folders = new List<string>();
+
+	/// <summary>A new data folder, removed when the test ends.</summary>
+	public static string Folder()
+	{
+		folders.Add(Path.Combine(Path.GetTempPath(), "uatc-" + Guid.NewGuid().ToString("N")));
+		return folders[folders.Count - 1];
+	}
+
+	public class RemoveFoldersAttribute : BeforeAfterTestAttribute
+	{
+		public override void After(MethodInfo test)
+		{
+			foreach (string f in folders) if (Directory.Exists(f)) Directory.Delete(f, true);
+			folders.Clear();
+		}
+	}
 
 	/// <summary>Starts the game as a new process would (in a new data folder unless one is given),
 	/// and runs the intro until the menu takes taps.</summary>
 	public static string Start(bool toMenu = true, string folder = null)
 	{
-		if (folder == null)
-		{
-			if (last != null && Directory.Exists(last)) Directory.Delete(last, true);
-			folder = last = Path.Combine(Path.GetTempPath(), "uatc-" + Guid.NewGuid().ToString("N"));
-		}
+		folder = folder ?? Folder();
 		foreach (var (f, value) in pristine) f.SetValue(null, value is Array a ? a.Clone() : value);
 		Host.Start(folder);
 		if (toMenu) Menu();

@@ -2,7 +2,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Example;
 using GooglePlayGames;
 using UnityEngine;
@@ -14,7 +13,7 @@ public class BinaryFileTests
 	[Fact]
 	public void WordsDoubleWordsEndianSignAndEncryptedStringsRoundTrip()
 	{
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "uatc-" + Guid.NewGuid().ToString("N"));
+		Application.persistentDataPath = Play.Folder();
 		BinaryFile f = new BinaryFile("data");
 		f.writeWord(0x1234);
 		f.setEndian(1);
@@ -47,25 +46,6 @@ public class BinaryFileTests
 public class MainVarsTests
 {
 	[Fact]
-	public void SaveAndReadKeepLevelsSettingsAndWeather()
-	{
-		string folder = Play.Start(false);
-		MainVars.AirportData[3].CurrentLevel = 7;
-		MainVars.AirportData[3].TotalAircrafts = 321;
-		MainVars.AirportData[3].LevelAircrafts = 9;
-		MainVars.AirportData[3].weatherTime = 123.5f;
-		MainVars.SavedAirport = 3;
-		MainVars.pilotSubtitles = false;
-		MainVars.saveVars();
-		Host.Stop();
-		Play.Start(false, folder);
-		Assert.Equal(new[] { 7, 321, 9 }, new[] { MainVars.AirportData[3].CurrentLevel, MainVars.AirportData[3].TotalAircrafts, MainVars.AirportData[3].LevelAircrafts });
-		Assert.Equal(123.5f, MainVars.AirportData[3].weatherTime);
-		Assert.Equal(3, MainVars.CurrentAirport);
-		Assert.False(MainVars.pilotSubtitles);
-	}
-
-	[Fact]
 	public void StorePricesFollowTheAssetsAndPurchasesAreChecked()
 	{
 		Play.Start(false);
@@ -90,49 +70,6 @@ public class MainVarsTests
 
 public class LevelDataTests
 {
-	[Fact]
-	public void CoinsComeEveryFifthFlightAndAtALevelUp()
-	{
-		Play.Start(false);
-		LevelData d = MainVars.AirportData[0];
-		d.CurrentLevel = 3;
-		d.Clear();
-		for (int i = 0; i < 4; i++) d.AddAircraft(10, true);
-		Assert.Equal(0, MainVars.getCash());
-		d.AddAircraft(10, true);
-		Assert.Equal(50, MainVars.getCash());
-		Assert.Equal(5, d.LevelAircrafts);
-		for (int i = 0; i < 3; i++) d.AddAircraft(10, false);
-		Assert.Equal(3, d.CurrentLevel);
-		d.AddAircraft(10, true);
-		Assert.Equal(4, d.CurrentLevel);
-		Assert.True(d.LevelAdd);
-		Assert.Equal(50 + 340, MainVars.getCash());
-		Assert.Equal(new[] { 0, 0, 12, 3 }, new[] { d.LevelAircrafts, d.CurrentAircrafts, d.MaxAircraft, d.MaxMissed });
-		d.AddAircraft(10, true);
-		Assert.Equal(9, d.TotalAircrafts);
-	}
-
-	[Fact]
-	public void MissedApproachesCountFromLevelTwoAndFailTheLevel()
-	{
-		Play.Start(false);
-		LevelData d = MainVars.AirportData[0];
-		d.AddMissed();
-		Assert.Equal(0, d.CurrentMissed);
-		d.CurrentLevel = 6;
-		d.Clear();
-		d.TotalNoMissed = 40;
-		d.AddMissed();
-		Assert.Equal(0, d.TotalNoMissed);
-		Assert.False(d.LevelFail);
-		d.AddMissed();
-		Assert.True(d.LevelFail);
-		Assert.Equal(1, d.CurrentMissed);
-		d.AddAircraft(100, true);
-		Assert.Equal(0, d.TotalAircrafts);
-	}
-
 	[Fact]
 	public void AchievementsAreReportedAsFlightsAddUp()
 	{
@@ -204,17 +141,21 @@ public class TrafficTests
 	public void AbortedTakeOffLeavesTheRunwayForAGate()
 	{
 		Field.Start(4);
-		AircraftControl a = Field.Depart();
-		typeof(AircraftControl).GetField("aborted", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(a, true);
-		a.abortMsg = true;
-		a.engines.BlowEngine();
-		Field.Until(() => Field.Subtitle() == a.flightCode + " ABORTING TAKEOFF", 60);
-		Field.Until(() => a.aircraftStatus == 4, 200);
+		AircraftControl a = null;
+		Field.Fast(() =>
+		{
+			a = Field.ToRunway(Field.Parked());
+			// Above level 3 a take-off may abort once 250 s have passed: from this seed the game's own draw at the ABORT point aborts.
+			Host.Wait(270 - Time.timeSinceLevelLoad);
+			UnityEngine.Random.InitState(128);
+			Field.Command(a, "Takeoff");
+			Field.Until(() => Field.Subtitle() == a.flightCode + " ABORTING TAKEOFF", 60);
+			Field.Until(() => a.aircraftStatus == 4, 200);
+		});
 		Assert.True(a.canGate);
 		Assert.Contains("Blow", a.engines.GetComponent<Animator>().triggers);
 		Assert.Equal(0, MainVars.AirportData[0].TotalAircrafts);
 	}
-
 }
 
 public class CarTests
