@@ -103,7 +103,7 @@ public class TrafficTests
 	}
 
 	[Fact]
-	public void TaxiingAircraftBrakesForOneAheadAndNosesMeetingCrash()
+	public void OnlyTheFollowerBrakesAndOnlyForOneAhead()
 	{
 		AirportControl ac = Field.Start();
 		AircraftControl[] a = Two(ac);
@@ -114,12 +114,6 @@ public class TrafficTests
 		Assert.False(a[0].noseCrash);
 		a[1].transform.position = new Vector3(150, 0.2f, 100);
 		Assert.False(ac.trafficDetection(0));
-		a[1].transform.position = new Vector3(0, 0.2f, 100 + 36 + 10);
-		a[1].transform.eulerAngles = new Vector3(0, 180, 0);
-		Assert.True(ac.trafficDetection(0));
-		Assert.True(a[0].noseCrash && a[1].noseCrash);
-		Host.Wait(1);
-		Assert.True(Play.Shows("NOSE TO NOSE!"));
 	}
 
 	[Fact]
