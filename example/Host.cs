@@ -33,7 +33,8 @@ namespace Example
 			for (float end = Time.time + seconds; Time.time < end && !Application.quitting;) Engine.Frame();
 		}
 
-		/// <summary>Where the first enabled camera, in scene order, that shows it shows the active object named X, or else the active text or logo showing X.</summary>
+		/// <summary>Where a camera shows the active object named X, or else the active text or logo showing X
+		/// (the first enabled camera, in scene order, that shows it).</summary>
 		public static Vector3? Find(string name)
 		{
 			List<GameObject> scene = Engine.sceneObjects.Where(o => o.activeInHierarchy).ToList();

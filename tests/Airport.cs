@@ -42,13 +42,20 @@ public static class Field
 		return Flights().First(a => a.aircraftStatus == 0);
 	}
 
-	/// <summary>The next arrival cleared to land, across the runway and on to wait for a gate.</summary>
-	public static AircraftControl ToGateWait()
+	/// <summary>The next arrival cleared to land and, once it holds short of the crossing, on across the runway.</summary>
+	public static AircraftControl Cross()
 	{
 		AircraftControl a = Arrival();
 		Command(a, "Land");
 		Fast(() => Until(() => a.aircraftStatus == 3 && a.isWaiting, 300));
 		Command(a, "Hold");
+		return a;
+	}
+
+	/// <summary>The next arrival cleared to land, across the runway and on to wait for a gate.</summary>
+	public static AircraftControl ToGateWait()
+	{
+		AircraftControl a = Cross();
 		Fast(() => Until(() => a.aircraftStatus == 4, 300));
 		return a;
 	}

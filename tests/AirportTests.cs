@@ -225,10 +225,7 @@ public class SafetyTests
 	public void FollowerStopsBehindAFlightWaitingForAGate()
 	{
 		Field.Start();
-		AircraftControl first = Field.ToGateWait(), second = Field.Arrival();
-		Field.Command(second, "Land");
-		Field.Fast(() => Field.Until(() => second.aircraftStatus == 3 && second.isWaiting, 300));
-		Field.Command(second, "Hold");
+		AircraftControl first = Field.ToGateWait(), second = Field.Cross();
 		Field.Fast(() => Host.Wait(60));
 		Vector3 at = second.transform.position;
 		Field.Fast(() => Host.Wait(20));
@@ -247,10 +244,7 @@ public class SafetyTests
 			if (answer == "btnYes")
 			{
 				other = Field.ToRunway(Field.Parked());
-				arrival = Field.Arrival();
-				Field.Command(arrival, "Land");
-				Field.Fast(() => Field.Until(() => arrival.aircraftStatus == 3 && arrival.isWaiting, 300));
-				Field.Command(arrival, "Hold");
+				arrival = Field.Cross();
 				Field.Command(other, "Takeoff");
 			}
 			else

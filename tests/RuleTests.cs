@@ -93,20 +93,14 @@ public class LevelDataTests
 
 public class TrafficTests
 {
-	static AircraftControl[] Two(AirportControl ac)
-	{
-		AircraftControl[] a = Engine.sceneObjects.Select(o => o.GetComponent<AircraftControl>()).Where(x => x != null).Take(2).ToArray();
-		foreach (AircraftControl x in a) x.aircraftStatus = 2;
-		a[0].transform.position = new Vector3(0, 0.2f, 100);
-		a[0].transform.eulerAngles = new Vector3(0, 0, 0);
-		return a;
-	}
-
 	[Fact]
 	public void OnlyTheFollowerBrakesAndOnlyForOneAhead()
 	{
 		AirportControl ac = Field.Start();
-		AircraftControl[] a = Two(ac);
+		AircraftControl[] a = Field.Flights();
+		a[0].aircraftStatus = a[1].aircraftStatus = 2;
+		a[0].transform.position = new Vector3(0, 0.2f, 100);
+		a[0].transform.eulerAngles = new Vector3(0, 0, 0);
 		a[1].transform.position = new Vector3(0, 0.2f, 100 + 36 + 10);
 		a[1].transform.eulerAngles = new Vector3(0, 0, 0);
 		Assert.True(ac.trafficDetection(0));
