@@ -102,10 +102,15 @@ namespace Example
 			string arg = string.Join(" ", p.Skip(1));
 			switch (p[0])
 			{
-				case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+				case "wait":
+					if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) goto default;
+					Wait(seconds);
+					break;
 				case "tap": if (!Tap(arg)) Console.WriteLine("nothing shows " + arg); break;
 				case "drag":
-					if (p.Length < 4 || !Drag(string.Join(" ", p.Skip(1).Take(p.Length - 3)), float.Parse(p[p.Length - 2], CultureInfo.InvariantCulture), float.Parse(p[p.Length - 1], CultureInfo.InvariantCulture)))
+					if (p.Length < 4 || !float.TryParse(p[p.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out float dx)
+						|| !float.TryParse(p[p.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out float dy)) goto default;
+					if (!Drag(string.Join(" ", p.Skip(1).Take(p.Length - 3)), dx, dy))
 						Console.WriteLine("nothing shows " + arg);
 					break;
 				case "look": foreach (string s in Look()) Console.WriteLine(s); break;

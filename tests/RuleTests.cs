@@ -24,6 +24,7 @@ public class BinaryFileTests
 		f.writeWord(0xFFFE);
 		f.writeEncryptString("b737_3");
 		f.writePrefixString("GATE");
+		f.writeDWord(0xF0000000);
 		f.Close();
 		byte[] raw = File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "data"));
 		Assert.Equal(new byte[] { 0x34, 0x12, 0x12, 0x34, 0x12, 0x34, 0x56, 0x78, 0x78, 0x56, 0x34, 0x12 }, raw.Take(12));
@@ -39,6 +40,8 @@ public class BinaryFileTests
 		Assert.Equal(-2, f.readWord());
 		Assert.Equal("b737_3", f.readEncryptString());
 		Assert.Equal("GATE", f.readPrefixString());
+		f.setSigned(false);
+		Assert.Equal(0xF0000000, f.readDWord());
 		f.Close();
 	}
 }

@@ -168,6 +168,7 @@ public class CarControl : MonoBehaviour
 								if(carTimer < 30 && isPax)
 								{
 									isPax = false;
+									canPax = false;
 									paxControl.paxStop(); 
 								}
 							}

@@ -130,6 +130,7 @@ public class MainVars : MonoBehaviour
 				SavedAirport = binaryFile.readWord();
 				CurrentAirport = SavedAirport;
 			}
+			binaryFile.Close();
 		}
 		if (PlayerPrefs.HasKey("quality"))
 		{

@@ -9,7 +9,7 @@ public class MenuButton : MonoBehaviour
 	public TextMesh textMesh;
 	
 	public void Start() {
-		if((textMesh != null) && (buttonText != null)) {
+		if((textMesh != null) && (buttonText != null) && (buttonText.Length > 2)) {
 			textMesh.richText = true;
 			textMesh.text = MainVars.correctString(buttonText[0], buttonText[1], buttonText[2]);
 		}

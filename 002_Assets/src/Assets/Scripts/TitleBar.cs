@@ -45,7 +45,7 @@ public class TitleBar : MonoBehaviour
 	    {
 	        lastLevel = zData.CurrentLevel;
 	        tString = lastLevel.ToString("00");
-	        tIndex = int.Parse(tString.Substring(0, 1));
+	        tIndex = int.Parse(tString.Substring(0, tString.Length - 1));
 	        if (tIndex > shields.Length-1)
 	            tIndex = shields.Length-1;
 	        

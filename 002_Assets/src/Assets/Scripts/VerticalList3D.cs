@@ -448,7 +448,7 @@ public class VerticalList3D : MonoBehaviour
         }
         if (!tData.activeSelf)
             tData.SetActive(true);
-        if (gateMaxTime <= 0 || gateTime > gateMaxTime)
+        if (gateMaxTime <= 0)
             return;
 
 

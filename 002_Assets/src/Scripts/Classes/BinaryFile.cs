@@ -181,7 +181,7 @@ public virtual byte readUnsignedByte()
 	{
 		try
 		{
-			tByte = (byte)(fs.ReadByte() & 0xFF);
+			tByte = (byte)(Math.Max(fs.ReadByte(), 0) & 0xFF);
 		}
 		catch(Exception )
 		{
@@ -221,9 +221,9 @@ public virtual byte readByte()
 		try
 		{
 			if(signed)
-				tByte = (byte)fs.ReadByte();
+				tByte = (byte)Math.Max(fs.ReadByte(), 0);
 			else
-				tByte = (byte)(fs.ReadByte() & 0xFF);
+				tByte = (byte)(Math.Max(fs.ReadByte(), 0) & 0xFF);
 		}
 		catch(Exception )
 		{
@@ -322,7 +322,7 @@ public virtual long readDWord()
 	int	tInt2;
 	int	tInt3;
 	int	tInt4;
-	int tInt = 0;
+	long tInt = 0;
 	
 	
 	if(isOk)
@@ -333,9 +333,9 @@ public virtual long readDWord()
 			tInt4 = this.readUnsignedByte();
 	
 			if(endian == 1)
-				tInt = (tInt1 << 24) | (tInt2 << 16) | (tInt3 << 8) | tInt4;
+				tInt = (uint)((tInt1 << 24) | (tInt2 << 16) | (tInt3 << 8) | tInt4);
 			else
-				tInt = tInt1 | (tInt2 << 8) | (tInt3 << 16) | (tInt4 << 24);
+				tInt = (uint)(tInt1 | (tInt2 << 8) | (tInt3 << 16) | (tInt4 << 24));
 	
 			if(signed && ((tInt & 0x80000000) == 0x80000000))
 				tInt = (int)(0L - (0x100000000L - tInt));

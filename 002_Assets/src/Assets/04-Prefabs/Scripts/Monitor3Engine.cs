@@ -16,8 +16,10 @@ public class Monitor3Engine : MonoBehaviour {
 	}
 
 	public virtual void dataClear () {
-		for (int i = 0; i < dataList.Count; i++)
+		for (int i = 0; i < dataList.Count; i++) {
+			GameObject.Destroy(((SpriteRenderer)dataList[i].transform.FindChild("Airline").GetComponent("SpriteRenderer")).sprite);
 			GameObject.Destroy(dataList[i]);
+		}
 		dataList.Clear();
 		currentLine = 0.85f;
 	}

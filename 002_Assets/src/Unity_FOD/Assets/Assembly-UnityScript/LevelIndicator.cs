@@ -37,7 +37,7 @@ public class LevelIndicator : MonoBehaviour
 		{
 			lastLevel = levelData.CurrentLevel;
 			text = lastLevel.ToString("00");
-			num = int.Parse(text.Substring(0, 1));
+			num = int.Parse(text.Substring(0, text.Length - 1));
 			if (num > shields.Length - 1)
 			{
 				num = shields.Length - 1;
