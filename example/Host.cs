@@ -103,13 +103,13 @@ namespace Example
 			switch (p[0])
 			{
 				case "wait":
-					if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) goto default;
+					if (!float.TryParse(arg, CultureInfo.InvariantCulture, out float seconds)) goto default;
 					Wait(seconds);
 					break;
 				case "tap": if (!Tap(arg)) Console.WriteLine("nothing shows " + arg); break;
 				case "drag":
-					if (p.Length < 4 || !float.TryParse(p[p.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out float dx)
-						|| !float.TryParse(p[p.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out float dy)) goto default;
+					if (p.Length < 4 || !float.TryParse(p[p.Length - 2], CultureInfo.InvariantCulture, out float dx)
+						|| !float.TryParse(p[p.Length - 1], CultureInfo.InvariantCulture, out float dy)) goto default;
 					if (!Drag(string.Join(" ", p.Skip(1).Take(p.Length - 3)), dx, dy))
 						Console.WriteLine("nothing shows " + arg);
 					break;
