@@ -10,7 +10,7 @@ public class LoadingBar : UnityEngine.MonoBehaviour
 	private Boo.Lang.ICallable ldgFunction;
 		public virtual void  Start()
 	{
-		ldgControl = ((UnityEngine.Animator)(object)(this.gameObject.GetComponent("Animator")));
+		ldgControl = (UnityEngine.Animator)gameObject.GetComponent("Animator");
 	}
 	
 	
@@ -23,22 +23,12 @@ public class LoadingBar : UnityEngine.MonoBehaviour
 		if (dayControl != null)
 		{
 			dayControl.SetActive(false);
-			int alpha = 1;
-			UnityEngine.Color alphaColor = UnityEngine.RenderSettings.ambientLight;
-			alphaColor.a = alpha;
-			UnityEngine.RenderSettings.ambientLight = alphaColor;
-			int red = 1;
-			UnityEngine.Color redColor = UnityEngine.RenderSettings.ambientLight;
-			redColor.r = red;
-			UnityEngine.RenderSettings.ambientLight = redColor;
-			int green = 1;
-			UnityEngine.Color greenColor = UnityEngine.RenderSettings.ambientLight;
-			greenColor.g = green;
-			UnityEngine.RenderSettings.ambientLight = greenColor;
-			int blue = 1;
-			UnityEngine.Color blueColor = UnityEngine.RenderSettings.ambientLight;
-			blueColor.b = blue;
-			UnityEngine.RenderSettings.ambientLight = blueColor;
+			UnityEngine.Color ambientColor = UnityEngine.RenderSettings.ambientLight;
+			ambientColor.a = 1;
+			ambientColor.r = 1;
+			ambientColor.g = 1;
+			ambientColor.b = 1;
+			UnityEngine.RenderSettings.ambientLight = ambientColor;
 		}
 		ldgControl.SetTrigger("Start");
 	}
@@ -51,12 +41,12 @@ public class LoadingBar : UnityEngine.MonoBehaviour
 	public virtual void  setValue( float  newVal)
 	{
 		float val = newVal * 100;
-		loadingText.setText(Boo.Lang.Runtime.RuntimeServices.op_Addition(val.ToString("0"),"%"));
+		loadingText.setText(val.ToString("0") + "%");
 	}
 	
 	public virtual void  Refresh()
 	{
-		if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(ldgFunction, null))
+		if (ldgFunction != null)
 		{
 			ldgFunction.Call(new object[] {});
 		}

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -75,8 +74,8 @@ public class GateControl : MonoBehaviour
 
 	public virtual void Start()
 	{
-		gateAnimator = (Animator)((Component)((Component)this).transform).GetComponent("Animator");
-		padObject = ((Component)((Component)this).transform.FindChild("Pad")).gameObject;
+		gateAnimator = (Animator)transform.GetComponent("Animator");
+		padObject = transform.FindChild("Pad").gameObject;
 		if (MainVars.isOwn(storeName))
 		{
 			gateUnlock();
@@ -89,19 +88,18 @@ public class GateControl : MonoBehaviour
 
 	public virtual void Update()
 	{
-		GateControl gateControl = this;
 		if (MainVars.GamePaused)
 		{
 			return;
 		}
 		float deltaTime = Time.deltaTime;
-		if (fingerInit && (UnityEngine.Object)paxAnimator != (UnityEngine.Object)null)
+		if (fingerInit && paxAnimator != null)
 		{
 			switch (workingFunc)
 			{
 			case 0:
 				workingSec -= deltaTime;
-				if (!(workingSec > 0f))
+				if (workingSec <= 0f)
 				{
 					workingSec = 0f;
 					if (fingerApproaching)
@@ -116,7 +114,7 @@ public class GateControl : MonoBehaviour
 				}
 				else
 				{
-					paxObj.transform.position = gateControl.DegreesXY((double)(workingDir + localDir), (double)(deltaTime * 0.132f), paxObj.transform.position);
+					paxObj.transform.position = DegreesXY(workingDir + localDir, deltaTime * 0.132f, paxObj.transform.position);
 				}
 				break;
 			case 2:
@@ -136,18 +134,18 @@ public class GateControl : MonoBehaviour
 					workingFunc = 4;
 				}
 				paxObj.transform.eulerAngles = new Vector3(0f, workingDir + localDir);
-				paxObj.transform.position = gateControl.DegreesXY((double)(workingDir + localDir), (double)(deltaTime * 0.132f), paxObj.transform.position);
+				paxObj.transform.position = DegreesXY(workingDir + localDir, deltaTime * 0.132f, paxObj.transform.position);
 				break;
 			case 4:
 				workingSec += deltaTime;
-				if (!(workingSec < 30f))
+				if (workingSec >= 30f)
 				{
 					workingSec = 0f;
 					fingerKill();
 				}
 				else
 				{
-					paxObj.transform.position = gateControl.DegreesXY((double)(workingDir + localDir), (double)(deltaTime * 0.132f), paxObj.transform.position);
+					paxObj.transform.position = DegreesXY(workingDir + localDir, deltaTime * 0.132f, paxObj.transform.position);
 				}
 				break;
 			}
@@ -155,37 +153,37 @@ public class GateControl : MonoBehaviour
 		if (haveGate && isWaiting)
 		{
 			currentTime -= deltaTime;
-			if (!(currentTime >= waitTime - 2f) && !isOpen && (UnityEngine.Object)gateAnimator != (UnityEngine.Object)null)
+			if (currentTime < waitTime - 2f && !isOpen && gateAnimator != null)
 			{
 				isOpen = true;
-				gateAnimator.SetTrigger(RuntimeServices.op_Addition(aircraftName, "Extend"));
+				gateAnimator.SetTrigger(aircraftName + "Extend");
 			}
-			if (!(currentTime >= outTimeStart) && paxOk == 0 && (UnityEngine.Object)paxControl != (UnityEngine.Object)null)
+			if (currentTime < outTimeStart && paxOk == 0 && paxControl != null)
 			{
 				paxOk = 1;
 				paxControl.paxStart(0);
 			}
-			if (!(currentTime >= outTimeEnd) && paxOk == 1 && (UnityEngine.Object)paxControl != (UnityEngine.Object)null)
+			if (currentTime < outTimeEnd && paxOk == 1 && paxControl != null)
 			{
 				paxOk = 2;
 				paxControl.paxStop();
 			}
-			if (!(currentTime >= inTimeStart) && paxOk == 2 && (UnityEngine.Object)paxControl != (UnityEngine.Object)null)
+			if (currentTime < inTimeStart && paxOk == 2 && paxControl != null)
 			{
 				paxOk = 3;
 				paxControl.paxStart(1);
 			}
-			if (!(currentTime >= inTimeEnd) && paxOk == 3 && (UnityEngine.Object)paxControl != (UnityEngine.Object)null)
+			if (currentTime < inTimeEnd && paxOk == 3 && paxControl != null)
 			{
 				paxOk = 4;
 				paxControl.paxStop();
 			}
-			if (currentTime <= 0f && isOpen && (UnityEngine.Object)gateAnimator != (UnityEngine.Object)null)
+			if (currentTime <= 0f && isOpen && gateAnimator != null)
 			{
 				isWaiting = false;
 				isOpen = false;
 				currentTime = 0f;
-				gateAnimator.SetTrigger(RuntimeServices.op_Addition(aircraftName, "Retract"));
+				gateAnimator.SetTrigger(aircraftName + "Retract");
 			}
 		}
 	}
@@ -194,10 +192,10 @@ public class GateControl : MonoBehaviour
 	{
 		aircraftName = acName;
 		isWaiting = false;
-		if ((UnityEngine.Object)gateAnimator != (UnityEngine.Object)null)
+		if (gateAnimator != null)
 		{
 			isOpen = true;
-			gateAnimator.SetTrigger(RuntimeServices.op_Addition(aircraftName, "Extend"));
+			gateAnimator.SetTrigger(aircraftName + "Extend");
 		}
 	}
 
@@ -264,7 +262,7 @@ public class GateControl : MonoBehaviour
 
 	public virtual void forceKill()
 	{
-		if ((UnityEngine.Object)paxControl != (UnityEngine.Object)null)
+		if (paxControl != null)
 		{
 			paxControl.paxKill();
 		}
@@ -274,7 +272,7 @@ public class GateControl : MonoBehaviour
 	public virtual void gateLock()
 	{
 		isLocked = true;
-		if ((UnityEngine.Object)padObject != (UnityEngine.Object)null)
+		if (padObject != null)
 		{
 			padObject.SetActive(true);
 		}
@@ -283,7 +281,7 @@ public class GateControl : MonoBehaviour
 	public virtual void gateUnlock()
 	{
 		isLocked = false;
-		if ((UnityEngine.Object)padObject != (UnityEngine.Object)null)
+		if (padObject != null)
 		{
 			padObject.SetActive(false);
 		}
@@ -296,17 +294,16 @@ public class GateControl : MonoBehaviour
 
 	public virtual void fingerStart()
 	{
-		GateControl gateControl = this;
-		if (MainVars.graphicQuality > 0 && (UnityEngine.Object)fingerObject != (UnityEngine.Object)null && (UnityEngine.Object)paxObj == (UnityEngine.Object)null)
+		if (MainVars.graphicQuality > 0 && fingerObject != null && paxObj == null)
 		{
 			fingerApproaching = false;
-			paxObj = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)fingerObject);
-			paxAnimator = (Animator)((Component)paxObj.transform.FindChild("Object")).GetComponent("Animator");
+			paxObj = (GameObject)Instantiate(fingerObject);
+			paxAnimator = (Animator)paxObj.transform.FindChild("Object").GetComponent("Animator");
 			localDir = 180f;
 			paxObj.transform.eulerAngles = new Vector3(0f, workingDir + localDir, 0f);
-			Vector3 val = gateControl.DegreesXY((double)workingDir, (double)(fingerDist + 2f), ((Component)this).transform.position);
-			val.y = groundAlt;
-			paxObj.transform.position = val;
+			Vector3 tPos = DegreesXY(workingDir, fingerDist + 2f, transform.position);
+			tPos.y = groundAlt;
+			paxObj.transform.position = tPos;
 			workingFunc = 0;
 			workingSec = 20f;
 			paxAnimator.SetTrigger("Walk");
@@ -320,7 +317,7 @@ public class GateControl : MonoBehaviour
 		{
 			fingerInit = false;
 			fingerApproaching = false;
-			UnityEngine.Object.Destroy((UnityEngine.Object)paxObj);
+			Destroy(paxObj);
 			paxObj = null;
 			paxAnimator = null;
 		}
@@ -328,7 +325,7 @@ public class GateControl : MonoBehaviour
 
 	public virtual void fingerApproach()
 	{
-		if ((UnityEngine.Object)paxAnimator != (UnityEngine.Object)null && !fingerApproaching)
+		if (paxAnimator != null && !fingerApproaching)
 		{
 			fingerApproaching = true;
 			if (workingFunc == 1)
@@ -340,7 +337,7 @@ public class GateControl : MonoBehaviour
 
 	public virtual void fingerStop()
 	{
-		if ((UnityEngine.Object)paxAnimator != (UnityEngine.Object)null)
+		if (paxAnimator != null)
 		{
 			paxAnimator.SetTrigger("Stop");
 			stopTime = 5f;
@@ -350,7 +347,7 @@ public class GateControl : MonoBehaviour
 
 	public virtual void fingerAbort()
 	{
-		if ((UnityEngine.Object)paxAnimator != (UnityEngine.Object)null)
+		if (paxAnimator != null)
 		{
 			paxAnimator.SetTrigger("Walk");
 			workingFunc = 3;
@@ -359,12 +356,9 @@ public class GateControl : MonoBehaviour
 
 	private Vector3 DegreesXY(double Degs, double Rad, Vector3 tPos)
 	{
-		Vector3 val = default(Vector3);
-		val.x = tPos.x;
-		val.y = tPos.y;
-		val.z = tPos.z;
-		val.x = (float)((double)tPos.x + Math.Cos((Degs - 90.0) * 0.017453292519943295) * Rad);
-		val.z = (float)((double)tPos.z - Math.Sin((Degs - 90.0) * 0.017453292519943295) * Rad);
-		return val;
+		Vector3 ret = tPos;
+		ret.x = (float)(tPos.x + Math.Cos((Degs - 90.0) * 0.017453292519943295) * Rad);
+		ret.z = (float)(tPos.z - Math.Sin((Degs - 90.0) * 0.017453292519943295) * Rad);
+		return ret;
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -47,10 +46,9 @@ public class HorizontalList3D : MonoBehaviour
 
 	public virtual void Update()
 	{
-		HorizontalList3D horizontalList3D = this;
 		if (isActive)
 		{
-			horizontalList3D.controlCheck();
+			controlCheck();
 		}
 	}
 
@@ -76,7 +74,7 @@ public class HorizontalList3D : MonoBehaviour
 		isActive = false;
 		for (int i = 0; i < dataList.Count; i++)
 		{
-			UnityEngine.Object.Destroy((UnityEngine.Object)dataList[i]);
+			Destroy(dataList[i]);
 		}
 		dataList.Clear();
 		maxCam = 0f;
@@ -86,59 +84,58 @@ public class HorizontalList3D : MonoBehaviour
 
 	public virtual void ListFill(int dataCount, bool resetPointer)
 	{
-		((Component)this).camera.orthographicSize = 10.65f / (float)Screen.width * (float)Screen.height;
-		tchX = (float)Screen.width * ((Component)this).camera.rect.xMin;
-		tchY = (float)Screen.height * (1f - ((Component)this).camera.rect.yMax);
-		tchW = (float)Screen.width * ((Component)this).camera.rect.width;
-		tchH = (float)Screen.height * ((Component)this).camera.rect.height;
-		float num = 0f;
-		bool flag = dataList.Count == 0;
+		camera.orthographicSize = 10.65f / Screen.width * Screen.height;
+		tchX = Screen.width * camera.rect.xMin;
+		tchY = Screen.height * (1f - camera.rect.yMax);
+		tchW = Screen.width * camera.rect.width;
+		tchH = Screen.height * camera.rect.height;
+		float tPosition = 0f;
+		bool empty = dataList.Count == 0;
 		Clear();
 		for (int i = 0; i < dataCount; i++)
 		{
 			if (i == 0)
 			{
-				Vector3 val = ((Component)this).camera.ScreenToWorldPoint(new Vector3(tchX + tchW / 2f, 0f, 0f));
-				Vector3 val2 = ((Component)this).camera.ScreenToWorldPoint(new Vector3(tchX, 0f, 0f));
-				Vector3 val3 = val2 - val;
-				minCam = num - (val3.x + fieldWidth / 2f);
+				Vector3 tPt1 = camera.ScreenToWorldPoint(new Vector3(tchX + tchW / 2f, 0f, 0f));
+				Vector3 tPt2 = camera.ScreenToWorldPoint(new Vector3(tchX, 0f, 0f));
+				Vector3 tDelta = tPt2 - tPt1;
+				minCam = tPosition - (tDelta.x + fieldWidth / 2f);
 			}
 			if (i == dataCount - 1)
 			{
-				Vector3 val4 = ((Component)this).camera.ScreenToWorldPoint(new Vector3(tchX + tchW / 2f, 0f, 0f));
-				Vector3 val5 = ((Component)this).camera.ScreenToWorldPoint(new Vector3(tchX, 0f, 0f));
-				Vector3 val6 = val5 - val4;
-				maxCam = num - (val6.x + fieldWidth / 2f);
+				Vector3 tPt1 = camera.ScreenToWorldPoint(new Vector3(tchX + tchW / 2f, 0f, 0f));
+				Vector3 tPt2 = camera.ScreenToWorldPoint(new Vector3(tchX, 0f, 0f));
+				Vector3 tDelta = tPt2 - tPt1;
+				maxCam = tPosition - (tDelta.x + fieldWidth / 2f);
 			}
-			dataList.Add((GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)dataField));
-			dataList[dataList.Count - 1].transform.position = new Vector3(num, 0f, 3f);
-			if (!RuntimeServices.EqualityOperator((object)callbackFunction, (object)null))
+			dataList.Add((GameObject)Instantiate(dataField));
+			dataList[dataList.Count - 1].transform.position = new Vector3(tPosition, 0f, 3f);
+			if (callbackFunction != null)
 			{
 				callbackFunction.Call(new object[] { i });
 			}
 			dataList[dataList.Count - 1].SetActive(true);
-			num += fieldWidth;
+			tPosition += fieldWidth;
 		}
-		float num2 = ((Component)this).transform.position.x;
-		if (resetPointer || flag)
+		float tCameraPos = transform.position.x;
+		if (resetPointer || empty)
 		{
-			num2 = minCam;
+			tCameraPos = minCam;
 		}
-		if (!(num2 >= minCam))
+		if (tCameraPos < minCam)
 		{
-			num2 = minCam;
+			tCameraPos = minCam;
 		}
-		if (!(num2 <= maxCam))
+		if (tCameraPos > maxCam)
 		{
-			num2 = maxCam;
+			tCameraPos = maxCam;
 		}
-		((Component)this).transform.position = new Vector3(num2, 0f, 0f);
+		transform.position = new Vector3(tCameraPos, 0f, 0f);
 		isActive = true;
 	}
 
 	private void controlCheck()
 	{
-		HorizontalList3D horizontalList3D = this;
 		if (MainVars.WindowLocked || MainVars.GamePaused)
 		{
 			touchSpeed = 0f;
@@ -146,26 +143,26 @@ public class HorizontalList3D : MonoBehaviour
 			spdList.Clear();
 			return;
 		}
-		Vector3 position = inputData.getPosition();
-		float x = position.x;
-		float num = (float)Screen.height - position.y;
-		float num2 = x - touchX;
-		float num3 = Math.Abs(touchX - selectX);
+		Vector3 inputPosition = inputData.getPosition();
+		float tX = inputPosition.x;
+		float tY = Screen.height - inputPosition.y;
+		float tDelta = tX - touchX;
+		float tSelect = Math.Abs(touchX - selectX);
 		if (inputData.getButtonDown())
 		{
-			if (!(x < tchX) && !(x >= tchX + tchW) && !(num < tchY) && !(num >= tchY + tchH))
+			if (tX >= tchX && tX < tchX + tchW && tY >= tchY && tY < tchY + tchH)
 			{
-				touchX = x;
-				num2 = 0f;
+				touchX = tX;
+				tDelta = 0f;
 				if (touchSpeed != 0f)
 				{
 					selectedItem = -1;
 				}
-				else if (!RuntimeServices.EqualityOperator((object)processCell, (object)null))
+				else if (processCell != null)
 				{
-					Vector3 val = ((Component)this).camera.ScreenToWorldPoint(new Vector3(x, 0f, 0f));
-					selectX = x;
-					selectedItem = (int)((val.x + (0f + fieldWidth / 2f)) / fieldWidth);
+					Vector3 inputWorld = camera.ScreenToWorldPoint(new Vector3(tX, 0f, 0f));
+					selectX = tX;
+					selectedItem = (int)((inputWorld.x + (0f + fieldWidth / 2f)) / fieldWidth);
 					if (selectedItem < 0 || selectedItem >= dataList.Count)
 					{
 						selectedItem = -1;
@@ -180,9 +177,9 @@ public class HorizontalList3D : MonoBehaviour
 		{
 			if (touchFinger >= 0)
 			{
-				if (!(num3 >= 150f) && selectedItem >= 0)
+				if (tSelect < 150f && selectedItem >= 0)
 				{
-					if (!RuntimeServices.EqualityOperator((object)processCell, (object)null))
+					if (processCell != null)
 					{
 						processCell.Call(new object[] { selectedItem });
 					}
@@ -191,7 +188,7 @@ public class HorizontalList3D : MonoBehaviour
 				}
 				else
 				{
-					spdList.Add((int)num2);
+					spdList.Add((int)tDelta);
 					touchSpeed = 0f;
 					for (int i = 0; i < spdList.Count; i++)
 					{
@@ -205,24 +202,24 @@ public class HorizontalList3D : MonoBehaviour
 		}
 		else if (touchFinger >= 0)
 		{
-			if (!(num3 < 150f))
+			if (tSelect >= 150f)
 			{
 				selectedItem = -1;
 			}
-			touchX = x;
-			spdList.Add((int)num2);
-			horizontalList3D.setPosition(num2);
+			touchX = tX;
+			spdList.Add((int)tDelta);
+			setPosition(tDelta);
 		}
 		if (touchFinger < 0 && touchSpeed != 0f)
 		{
-			float num4 = 0.95f - Time.deltaTime;
-			if (!(num4 >= 0f))
+			float tDec = 0.95f - Time.deltaTime;
+			if (tDec < 0f)
 			{
-				num4 = 0f;
+				tDec = 0f;
 			}
-			horizontalList3D.setPosition(touchSpeed);
-			touchSpeed *= num4;
-			if (!(Mathf.Abs(touchSpeed) >= 1f))
+			setPosition(touchSpeed);
+			touchSpeed *= tDec;
+			if (Mathf.Abs(touchSpeed) < 1f)
 			{
 				touchSpeed = 0f;
 			}
@@ -231,38 +228,38 @@ public class HorizontalList3D : MonoBehaviour
 
 	private void setPosition(float tDelta)
 	{
-		Vector3 val = ((Component)this).camera.ScreenToWorldPoint(new Vector3(0f, 0f, 0f));
-		Vector3 val2 = ((Component)this).camera.ScreenToWorldPoint(new Vector3(tDelta, 0f, 0f));
-		Vector3 val3 = val2 - val;
-		float num = ((Component)this).transform.position.x - val3.x;
-		if (!(num >= minCam))
+		Vector3 pos1 = camera.ScreenToWorldPoint(new Vector3(0f, 0f, 0f));
+		Vector3 pos2 = camera.ScreenToWorldPoint(new Vector3(tDelta, 0f, 0f));
+		Vector3 delta = pos2 - pos1;
+		float camPos = transform.position.x - delta.x;
+		if (camPos < minCam)
 		{
-			num = minCam;
+			camPos = minCam;
 			touchSpeed = 0f;
 		}
-		if (!(num <= maxCam))
+		if (camPos > maxCam)
 		{
-			num = maxCam;
+			camPos = maxCam;
 			touchSpeed = 0f;
 		}
-		((Component)this).transform.position = new Vector3(num, 0f, 0f);
+		transform.position = new Vector3(camPos, 0f, 0f);
 	}
 
 	public virtual void setCompany(int index, Texture2D tIcon, bool coinShow)
 	{
-		SpriteRenderer val = (SpriteRenderer)((Component)dataList[index].transform.FindChild("Airline")).GetComponent("SpriteRenderer");
-		GameObject val2 = ((Component)dataList[index].transform.FindChild("Coin")).gameObject;
-		Sprite val3 = Sprite.Create(tIcon, new Rect(0f, 0f, 100f, 100f), new Vector2(0.5f, 0.5f), 100f);
-		val2.SetActive(coinShow);
-		val.sprite = val3;
+		SpriteRenderer tData = (SpriteRenderer)dataList[index].transform.FindChild("Airline").GetComponent("SpriteRenderer");
+		GameObject tCoin = dataList[index].transform.FindChild("Coin").gameObject;
+		Sprite tSpt = Sprite.Create(tIcon, new Rect(0f, 0f, 100f, 100f), new Vector2(0.5f, 0.5f), 100f);
+		tCoin.SetActive(coinShow);
+		tData.sprite = tSpt;
 	}
 
 	public virtual void setMenuItem(int index, Texture2D tIcon, bool coinShow)
 	{
-		SpriteRenderer val = (SpriteRenderer)((Component)dataList[index].transform.FindChild("Airport")).GetComponent("SpriteRenderer");
-		GameObject val2 = ((Component)dataList[index].transform.FindChild("Coin")).gameObject;
-		Sprite val3 = Sprite.Create(tIcon, new Rect(0f, 0f, 333f, 512f), new Vector2(0.5f, 0.5f), 100f);
-		val2.SetActive(coinShow);
-		val.sprite = val3;
+		SpriteRenderer tData = (SpriteRenderer)dataList[index].transform.FindChild("Airport").GetComponent("SpriteRenderer");
+		GameObject tCoin = dataList[index].transform.FindChild("Coin").gameObject;
+		Sprite tSpt = Sprite.Create(tIcon, new Rect(0f, 0f, 333f, 512f), new Vector2(0.5f, 0.5f), 100f);
+		tCoin.SetActive(coinShow);
+		tData.sprite = tSpt;
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using Soomla.Store;
 
 [Serializable]
@@ -80,70 +79,68 @@ public class IAPAssets : IStoreAssets
 
 	public virtual VirtualGood[] GetGoods()
 	{
-		IAPAssets iAPAssets = this;
-		List<StoreItem> list = iAPAssets.gateStart();
-		List<StoreItem> list2 = iAPAssets.aircraftStart();
-		int num = list.Count * 20 + list2.Count * 50 + 20;
-		VirtualGood[] array = new VirtualGood[num];
-		int num2 = 0;
-		string text = string.Empty;
-		float num3 = 0f;
-		string text2 = string.Empty;
-		float num4 = 5000f;
+		List<StoreItem> gateList = gateStart();
+		List<StoreItem> aircraftList = aircraftStart();
+		int goodsCount = gateList.Count * 20 + aircraftList.Count * 50 + 20;
+		VirtualGood[] goods = new VirtualGood[goodsCount];
+		int goodIndex = 0;
+		string itemName = string.Empty;
+		float itemPrice = 0f;
+		string itemId = string.Empty;
+		float airportPrice = 5000f;
 		for (int i = 1; i <= 20; i++)
 		{
-			for (int j = 1; j <= list.Count; j++)
+			for (int j = 1; j <= gateList.Count; j++)
 			{
-				text2 = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("gate_", i.ToString("0")), "_"), j.ToString("0"));
-				array[num2] = new LifetimeVG(text2, text2, text2, new PurchaseWithVirtualItem(COINS_CURRENCY_ITEM_ID, (int)list[j - 1].Price));
-				num2++;
+				itemId = "gate_" + i.ToString("0") + "_" + j.ToString("0");
+				goods[goodIndex] = new LifetimeVG(itemId, itemId, itemId, new PurchaseWithVirtualItem(COINS_CURRENCY_ITEM_ID, (int)gateList[j - 1].Price));
+				goodIndex++;
 			}
 		}
-		for (int k = 0; k < list2.Count; k++)
+		for (int k = 0; k < aircraftList.Count; k++)
 		{
 			for (int l = 0; l < 50; l++)
 			{
-				num3 = list2[k].Price;
-				text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(list2[k].Name, "_"), l.ToString("0"));
-				text2 = RuntimeServices.op_Addition(list2[k].ID, l.ToString("0"));
+				itemPrice = aircraftList[k].Price;
+				itemName = aircraftList[k].Name + "_" + l.ToString("0");
+				itemId = aircraftList[k].ID + l.ToString("0");
 				if (l == 0)
 				{
-					num3 = 0f;
+					itemPrice = 0f;
 				}
-				array[num2] = new LifetimeVG(text, text, text2, new PurchaseWithVirtualItem(COINS_CURRENCY_ITEM_ID, (int)num3));
-				num2++;
+				goods[goodIndex] = new LifetimeVG(itemName, itemName, itemId, new PurchaseWithVirtualItem(COINS_CURRENCY_ITEM_ID, (int)itemPrice));
+				goodIndex++;
 			}
 		}
 		for (int m = 0; m < 20; m++)
 		{
-			num3 = num4;
-			text = RuntimeServices.op_Addition("AIRPORT_", m.ToString("0"));
-			text2 = RuntimeServices.op_Addition("airport_", m.ToString("0"));
+			itemPrice = airportPrice;
+			itemName = "AIRPORT_" + m.ToString("0");
+			itemId = "airport_" + m.ToString("0");
 			if (m == 0)
 			{
-				num3 = 0f;
+				itemPrice = 0f;
 			}
-			array[num2] = new LifetimeVG(text, text, text2, new PurchaseWithVirtualItem(COINS_CURRENCY_ITEM_ID, (int)num3));
-			num2++;
-			num4 *= 2f;
-			if (!(num4 <= 60000f))
+			goods[goodIndex] = new LifetimeVG(itemName, itemName, itemId, new PurchaseWithVirtualItem(COINS_CURRENCY_ITEM_ID, (int)itemPrice));
+			goodIndex++;
+			airportPrice *= 2f;
+			if (airportPrice > 60000f)
 			{
-				num4 = 60000f;
+				airportPrice = 60000f;
 			}
 		}
-		return array;
+		return goods;
 	}
 
 	public virtual VirtualCurrencyPack[] GetCurrencyPacks()
 	{
-		IAPAssets iAPAssets = this;
-		List<StoreItem> list = iAPAssets.coinStart();
-		VirtualCurrencyPack[] array = new VirtualCurrencyPack[list.Count];
-		for (int i = 0; i < list.Count; i++)
+		List<StoreItem> coinList = coinStart();
+		VirtualCurrencyPack[] packs = new VirtualCurrencyPack[coinList.Count];
+		for (int i = 0; i < coinList.Count; i++)
 		{
-			array[i] = new VirtualCurrencyPack(list[i].Name, list[i].Name, list[i].ID, (int)list[i].Qty, COINS_CURRENCY_ITEM_ID, new PurchaseWithMarket(list[i].ID, (double)list[i].Price));
+			packs[i] = new VirtualCurrencyPack(coinList[i].Name, coinList[i].Name, coinList[i].ID, (int)coinList[i].Qty, COINS_CURRENCY_ITEM_ID, new PurchaseWithMarket(coinList[i].ID, coinList[i].Price));
 		}
-		return array;
+		return packs;
 	}
 
 	public virtual VirtualCategory[] GetCategories()

@@ -16,10 +16,6 @@ public class InputData
 
 	public InputData(bool tWindow, bool tPause)
 	{
-		lastTouch = Vector3.zero;
-		isMouse = false;
-		lastTouch = Vector3.zero;
-		btnPressed = false;
 		onWindowLock = tWindow;
 		onPauseLock = tPause;
 	}

@@ -24,8 +24,8 @@ public class IntroMessage : MonoBehaviour
 
 	public virtual void Start()
 	{
-		thisCamera.orthographicSize = 10.65f / (float)Screen.width * (float)Screen.height;
-		UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object)IAPObject.transform);
+		thisCamera.orthographicSize = 10.65f / Screen.width * Screen.height;
+		DontDestroyOnLoad(IAPObject.transform);
 		Screen.sleepTimeout = -1;
 		Application.targetFrameRate = 300;
 		Resources.UnloadUnusedAssets();
@@ -37,25 +37,24 @@ public class IntroMessage : MonoBehaviour
 
 	public virtual void Update()
 	{
-		IntroMessage introMessage = this;
 		if (!isInit)
 		{
 			isInit = true;
 			MainVars.readVars();
 			messages[MainVars.lngCode].SetActive(true);
 		}
-		if (!MainVars.InputLocked && !(Time.timeSinceLevelLoad <= 20f))
+		if (!MainVars.InputLocked && Time.timeSinceLevelLoad > 20f)
 		{
 			fadeControl.fadeOut();
 		}
-		introMessage.controlCheck();
+		controlCheck();
 	}
 
 	private void controlCheck()
 	{
 		if (inputData.getButtonDown())
 		{
-			if ((UnityEngine.Object)clickSnd != (UnityEngine.Object)null)
+			if (clickSnd != null)
 			{
 				clickSnd.Play();
 			}

@@ -16,11 +16,10 @@ public class LevelIndicator : MonoBehaviour
 
 	public virtual void Start()
 	{
-		LevelIndicator levelIndicator = this;
 		if (!isInit)
 		{
 			isInit = true;
-			levelIndicator.startObjects();
+			startObjects();
 		}
 	}
 
@@ -30,42 +29,41 @@ public class LevelIndicator : MonoBehaviour
 
 	public virtual void setValues()
 	{
-		string text = string.Empty;
-		int num = 0;
+		string levelString = string.Empty;
+		int shieldIndex = 0;
 		LevelData levelData = MainVars.AirportData[MainVars.CurrentAirport];
 		if (levelData.CurrentLevel != lastLevel)
 		{
 			lastLevel = levelData.CurrentLevel;
-			text = lastLevel.ToString("00");
-			num = int.Parse(text.Substring(0, text.Length - 1));
-			if (num > shields.Length - 1)
+			levelString = lastLevel.ToString("00");
+			shieldIndex = int.Parse(levelString.Substring(0, levelString.Length - 1));
+			if (shieldIndex > shields.Length - 1)
 			{
-				num = shields.Length - 1;
+				shieldIndex = shields.Length - 1;
 			}
 			for (int i = 0; i < shields.Length; i++)
 			{
-				if ((UnityEngine.Object)shields[i] != (UnityEngine.Object)null)
+				if (shields[i] != null)
 				{
-					shields[i].SetActive(i == num);
+					shields[i].SetActive(i == shieldIndex);
 				}
 			}
 		}
 		levelText.setText(levelData.CurrentLevel.ToString("0"));
-		levelBar.setValue((float)levelData.LevelAircrafts, 0f, (float)levelData.MaxAircraft);
+		levelBar.setValue(levelData.LevelAircrafts, 0f, levelData.MaxAircraft);
 	}
 
 	private void startObjects()
 	{
-		GameObject gameObject = ((Component)((Component)this).transform.FindChild("Shields")).gameObject;
-		if (!((UnityEngine.Object)gameObject == (UnityEngine.Object)null))
+		GameObject shieldsObject = transform.FindChild("Shields").gameObject;
+		if (shieldsObject != null)
 		{
 			for (int i = 0; i < shields.Length; i++)
 			{
-				int num = i;
-				Component val = gameObject.transform.FindChild("Level" + num.ToString("0"));
-				if ((UnityEngine.Object)val != (UnityEngine.Object)null)
+				Component shield = shieldsObject.transform.FindChild("Level" + i.ToString("0"));
+				if (shield != null)
 				{
-					shields[i] = val.gameObject;
+					shields[i] = shield.gameObject;
 				}
 			}
 		}
