@@ -166,14 +166,13 @@ public class MainMenu : UnityEngine.MonoBehaviour
 	
 	public virtual void  Update()
 	{
-		MainMenu s = this;
 		if (MainVars.started)
 		{
 			if (!isInit)
 			{
 				isInit = true;
-				s.clearButtons();
-				s.setAirport();
+				clearButtons();
+				setAirport();
 				
 				MainVars.cloudSync();
 			}
@@ -198,7 +197,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
 				titleBar.setValues();
 				oldCash = currentCash;
 			}
-			s.controlCheck();
+			controlCheck();
 		}
 	}
 	
@@ -209,9 +208,8 @@ public class MainMenu : UnityEngine.MonoBehaviour
 	
 	private void resetData()
 	{
-		MainMenu s = this;
 		MainVars.dataReset();
-		s.setAirport();
+		setAirport();
 	}
 	
 	private void clearButtons()
@@ -232,7 +230,6 @@ public class MainMenu : UnityEngine.MonoBehaviour
 	
 	private void controlCheck()
 	{
-		MainMenu s = this;
 		if (inputData.getButtonDown())
 		{
 			UnityEngine.Vector3 fp = inputData.getPosition();
@@ -273,14 +270,13 @@ public class MainMenu : UnityEngine.MonoBehaviour
 		}
 		else if (inputData.getButtonUp())
 		{
-			s.clearButtons();
-			s.checkControl();
+			clearButtons();
+			checkControl();
 		}
 	}
 	
 	private void checkControl()
 	{
-		MainMenu s = this;
 		int i = MainVars.CurrentAirport;
 		float price = 0;
 		exitApp = false;
@@ -290,7 +286,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
 			{
 				aircraftSelectLeft.SetActive(false);
 				aircraftSelectRight.SetActive(true);
-				s.readAircraftSelected();
+				readAircraftSelected();
 				liveryPriceLabel.setValue(0);
 				liveryBuy.SetActive(false);
 				aircraftIndex = 0;
@@ -320,7 +316,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
 						{
 							cashSnd.Play();
 						}
-						s.setAirport(true);
+						setAirport(true);
 					}
 				}
 				break;
@@ -348,9 +344,9 @@ public class MainMenu : UnityEngine.MonoBehaviour
 						liveryListEngine.ListFill(sceneData[MainVars.CurrentAirport].aircraftData[aircraftIndex].liveries.Count, false);
 						fleetListEngine.ListFill(aptList.Count, true);
 						
-						s.recalcIncome();
-						s.setLivery();
-						s.saveAircraftSelected();
+						recalcIncome();
+						setLivery();
+						saveAircraftSelected();
 					}
 				}
 				break;
@@ -362,12 +358,12 @@ public class MainMenu : UnityEngine.MonoBehaviour
 			}
 		case "RightSelector":
 			{
-				s.nextAirport();
+				nextAirport();
 				break;
 			}
 		case "LeftSelector":
 			{
-				s.prevAirport();
+				prevAirport();
 				break;
 			}
 		case "AircraftLeftSelector":
@@ -377,7 +373,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
 				{
 					aircraftIndex = 0;
 				}
-				s.setAircraft(true,0);
+				setAircraft(true,0);
 				break;
 			}
 			case "AircraftRightSelector":
@@ -387,7 +383,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
 				{
 					aircraftIndex = this.sceneData[MainVars.CurrentAirport].aircraftData.Count - 1;
 				}
-				s.setAircraft(true,0);
+				setAircraft(true,0);
 				break;
 			}
 		case "ButtonPlay":
@@ -447,7 +443,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
 				else if (page == 1)
 				{
 					MainVars.InputLocked = true;
-					s.saveAircraftSelected();
+					saveAircraftSelected();
 					MainVars.CurrentPage = 0;
     				transition.SetTrigger("MainMenu");
 				}
@@ -463,8 +459,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
 	
 	private void setAirport()
 	{
-		MainMenu s = this;
-		s.setAirport(false);
+		setAirport(false);
 	}
 	
 	private void setAirport( bool forceUnlocked)
@@ -505,7 +500,6 @@ public class MainMenu : UnityEngine.MonoBehaviour
 	
 	private void nextAirport()
 	{
-		MainMenu s = this;
 		int lv = MainVars.CurrentAirport;
 		if (lv < 4)
 		{
@@ -513,19 +507,18 @@ public class MainMenu : UnityEngine.MonoBehaviour
 		}
 		
 		MainVars.CurrentAirport = lv;
-		s.setAirport();
+		setAirport();
 	}
 	
 	private void prevAirport()
 	{
-		MainMenu s = this;
 		int lv = MainVars.CurrentAirport;
 		if (lv > 0)
 		{
 			lv--;
 		}
 		MainVars.CurrentAirport = lv;
-		s.setAirport();
+		setAirport();
 	}
 	
 	public virtual void  nextScreen()
@@ -549,13 +542,12 @@ public class MainMenu : UnityEngine.MonoBehaviour
 	
 	public virtual void  transitionEnd()
 	{
-		MainMenu s = this;
 		int page = MainVars.CurrentPage;
 		if (page == 0)
 		{
 			exitBtn.SetActive(true);
 			backBtn.SetActive(false);
-			s.aircraftClear();
+			aircraftClear();
 			aptList.Clear();
 			liveryListEngine.Clear();
 			fleetListEngine.Clear();
@@ -565,7 +557,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
 			exitBtn.SetActive(false);
 			backBtn.SetActive(true);
 			fleetListEngine.ListFill(aptList.Count, true);
-			s.setAircraft(true, 0);
+			setAircraft(true, 0);
 		}
 		MainVars.InputLocked = false;
 	}
@@ -581,18 +573,17 @@ public class MainMenu : UnityEngine.MonoBehaviour
 	
 	private void setAircraft( bool startIndex,  int currentLivery)
 	{
-		MainMenu s = this;
 		if (startIndex)
 		{
 			liveryIndex = currentLivery;
 		}
-		s.aircraftClear();
+		aircraftClear();
 		
 		aircraftShow = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(mainMeshes[sceneData[MainVars.CurrentAirport].aircraftData[aircraftIndex].meshIndex])));
 		
 		liveryListEngine.ListFill(sceneData[MainVars.CurrentAirport].aircraftData[aircraftIndex].liveries.Count,  startIndex);
 		
-		s.setLivery();
+		setLivery();
 		
 		aircraftShow.transform.position = new UnityEngine.Vector3(0, 100, 0);
 		
@@ -609,7 +600,6 @@ public class MainMenu : UnityEngine.MonoBehaviour
 	
 	private void setLivery()
 	{
-		MainMenu s = this;
 		UnityEngine.Renderer renderer = ((UnityEngine.Renderer)(aircraftShow.GetComponent("Renderer")));
 		if (renderer != null)
 		{
@@ -621,7 +611,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
 				}
 				else
 				{
-					UnityEngine.GameObject go = s.getObjectIn(aircraftShow,  this.sceneData[MainVars.CurrentAirport].aircraftData[aircraftIndex].liveries[liveryIndex].Textures[i].@object);
+					UnityEngine.GameObject go = getObjectIn(aircraftShow,  this.sceneData[MainVars.CurrentAirport].aircraftData[aircraftIndex].liveries[liveryIndex].Textures[i].@object);
 					UnityEngine.Renderer renderer1 = ((UnityEngine.Renderer)(go.GetComponent("Renderer")));
 					renderer1.materials[this.sceneData[MainVars.CurrentAirport].aircraftData[aircraftIndex].liveries[liveryIndex].Textures[i].materialIndex].SetTexture("_MainTex",  this.sceneData[MainVars.CurrentAirport].aircraftData[aircraftIndex].liveries[liveryIndex].Textures[i].texture);
 				}
@@ -695,7 +685,6 @@ public class MainMenu : UnityEngine.MonoBehaviour
 	
 	private void readAircraftSelected()
 	{
-		MainMenu s = this;
 				
 		bool own = false;
 		int indexas = MainVars.CurrentAirport + 1;
@@ -772,7 +761,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
 				}
 			}
 		}
-		s.recalcIncome();
+		recalcIncome();
 	}
 
 	private void saveAircraftSelected()
@@ -826,13 +815,12 @@ public class MainMenu : UnityEngine.MonoBehaviour
 	
 	private void liverySelect( int itemIndex)
 	{
-		MainMenu s = this;
 		if (clickSnd != null)
 		{
 			clickSnd.Play();
 		}
 		liveryIndex = itemIndex;
-		s.setLivery();
+		setLivery();
 	}
 	
 	private void fleetDraw( int itemIndex)
@@ -859,7 +847,6 @@ public class MainMenu : UnityEngine.MonoBehaviour
 	
 	private void fleetSelect( int itemIndex)
 	{
-		MainMenu s = this;
 		if (clickSnd != null)
 		{
 			clickSnd.Play();
@@ -867,18 +854,17 @@ public class MainMenu : UnityEngine.MonoBehaviour
 		if (aptList[itemIndex].Aircraft != aircraftIndex)
 		{
 			aircraftIndex = aptList[itemIndex].Aircraft;
-			s.setAircraft(true, aptList[itemIndex].Livery);
+			setAircraft(true, aptList[itemIndex].Livery);
 		}
 		else
 		{
 			liveryIndex = aptList[itemIndex].Livery;
-			s.setLivery();
+			setLivery();
 		}
 	}
 	
 	private void fleetCheck( int itemIndex)
 	{
-		MainMenu m = this;
 		if (aptList[itemIndex].Selectable)
 		{
 			if (clickSnd != null)
@@ -895,7 +881,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
 			{
 				fleetListEngine.setChecked(itemIndex, checkOff);
 			}
-			m.recalcIncome();
+			recalcIncome();
 		}
 	}
 }

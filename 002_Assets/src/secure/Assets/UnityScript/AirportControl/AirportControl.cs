@@ -242,10 +242,9 @@ public class AirportControl : MonoBehaviour
 
   public virtual void Update()
   {
-    AirportControl self_ = this;
     if (MainVars.started)
     {
-      bool a_ = crashed || noseCrash;
+      bool crashing_ = crashed || noseCrash;
       if (!isInit)
       {
         isInit = true;
@@ -267,7 +266,7 @@ public class AirportControl : MonoBehaviour
         MainVars.AirportData[MainVars.CurrentAirport].Clear(achievementData);
         weather.startWeather();
         titleBar.setValues();
-        self_.gateFill();
+        gateFill();
       }
       if (!(exitCount < 0))
       {
@@ -290,7 +289,7 @@ public class AirportControl : MonoBehaviour
         titleBar.setValues();
         oldCash = currentCash;
       }
-      if (!a_ && !crashWindow) self_.controlCheck();
+      if (!crashing_ && !crashWindow) controlCheck();
       if (!MainVars.GamePaused && !crashWindow)
       {
         bool danger_ = false;
@@ -299,7 +298,7 @@ public class AirportControl : MonoBehaviour
         bool forceMissed_ = false;
         bool isAbort_ = false;
         bool trafficDelay_ = false;
-        if (!a_ && MainVars.AirportData[MainVars.CurrentAirport].CurrentLevel > 3)
+        if (!crashing_ && MainVars.AirportData[MainVars.CurrentAirport].CurrentLevel > 3)
         {
           currentAbort -= Time.deltaTime;
           if (!(currentAbort > 0))
@@ -324,20 +323,20 @@ public class AirportControl : MonoBehaviour
           wndNeeded.WindowOpen(gateNeeded);
         else if (gateNeeded == 0 && wndNeeded.isOpened()) wndNeeded.WindowClose();
         clickIndex = flightIndex;
-        self_.rainCheck();
-        self_.windCheck();
+        rainCheck();
+        windCheck();
         for (int i = 0; i < acfData.Count; i++)
         {
           if (acfData[i].listShow)
           {
-            int iD_ = self_.getIndex(i);
-            if (iD_ >= 0 && !(Mathf.Abs(acfData[i].serviceTime - acfData[i].serviceTimeShow) <= 1))
+            int listIndex_ = getIndex(i);
+            if (listIndex_ >= 0 && !(Mathf.Abs(acfData[i].serviceTime - acfData[i].serviceTimeShow) <= 1))
             {
-              listVars.setTimer(iD_, (int)acfData[i].aircraftStatus, acfData[i].serviceTime, acfData[i].serviceMaxTime);
+              listVars.setTimer(listIndex_, (int)acfData[i].aircraftStatus, acfData[i].serviceTime, acfData[i].serviceMaxTime);
               acfData[i].serviceTimeShow = acfData[i].serviceTime;
             }
             acfData[i].setEnvironment(weather.lightStatus(), weather.smokeColor());
-            if (flightIndex == i && cameraType == 2 && !acfData[i].canView) self_.setCamLook(flightIndex);
+            if (flightIndex == i && cameraType == 2 && !acfData[i].canView) setCamLook(flightIndex);
             if (flightIndex == i && !acfData[i].canGate && gateVars.isOpened()) gateVars.WindowClose();
             if (acfData[i].exitLocked) exitLock_ = true;
             if (!acfData[i].permitNewAircraft) showLand_ = false;
@@ -347,21 +346,21 @@ public class AirportControl : MonoBehaviour
             acfData[i].canShortLand = !noShort;
             acfData[i].forceMissed = forceMissed;
             acfData[i].canAbort = isAbort_;
-            if (acfData[i].forcedToView && !listVars.refreshing && !a_ && i != flightIndex)
+            if (acfData[i].forcedToView && !listVars.refreshing && !crashing_ && i != flightIndex)
             {
-              self_.setCamLook(i);
+              setCamLook(i);
               acfData[i].forcedToView = false;
-              self_.setIndexPosition();
+              setIndexPosition();
             }
-            if (iD_ >= 0 && !listVars.refreshing)
+            if (listIndex_ >= 0 && !listVars.refreshing)
             {
               bool alert_ = acfData[i].getAlert();
-              if (alert_ != acfData[i].isAlert) listVars.setAlert(iD_, alert_);
+              if (alert_ != acfData[i].isAlert) listVars.setAlert(listIndex_, alert_);
               acfData[i].isAlert = alert_;
               if (acfData[i].isDelayed != acfData[i].isDelayedShow)
               {
                 acfData[i].isDelayedShow = acfData[i].isDelayed;
-                listVars.setFlightStatus(iD_, acfData[i].isDelayed);
+                listVars.setFlightStatus(listIndex_, acfData[i].isDelayed);
               }
             }
             if (acfData[i].isDelayed) trafficDelay_ = true;
@@ -376,14 +375,14 @@ public class AirportControl : MonoBehaviour
             {
               acfData[i].newStatus = false;
               float stat_ = acfData[i].aircraftStatus;
-              if (iD_ >= 0 && !listVars.refreshing) listVars.setFlightFlag(iD_, (int)acfData[i].aircraftStatus, acfData[i].canLand, acfData[i].gateName);
+              if (listIndex_ >= 0 && !listVars.refreshing) listVars.setFlightFlag(listIndex_, (int)acfData[i].aircraftStatus, acfData[i].canLand, acfData[i].gateName);
               if (stat_ == 0)
               {
               }
               else if (stat_ == 1)
               {
                 wndVoice.playMessage(acfData[i].pilotVoice, acfData[i].companyCode, acfData[i].flightCode, 1);
-                if (!a_)
+                if (!crashing_)
                 {
                   MainVars.AirportData[MainVars.CurrentAirport].AddMissed();
                   titleBar.setValues();
@@ -400,7 +399,7 @@ public class AirportControl : MonoBehaviour
               }
               else if (stat_ == 6)
               {
-                listVars.setTimer(iD_, (int)acfData[i].aircraftStatus, acfData[i].serviceTime, acfData[i].serviceMaxTime);
+                listVars.setTimer(listIndex_, (int)acfData[i].aircraftStatus, acfData[i].serviceTime, acfData[i].serviceMaxTime);
                 wndVoice.playMessage(acfData[i].pilotVoice, acfData[i].companyCode, acfData[i].flightCode, 3);
               }
               else if (stat_ == 7)
@@ -424,7 +423,7 @@ public class AirportControl : MonoBehaviour
               }
               else if (stat_ == 14)
               {
-                if (!a_)
+                if (!crashing_)
                 {
                   bool showDanger_ = false;
                   if (!noDanger)
@@ -444,12 +443,12 @@ public class AirportControl : MonoBehaviour
                       dangerSnd.Play();
                     msgDanger.msgStart(4);
                     MainVars.AirportData[MainVars.CurrentAirport].resetNoMissed();
-                    self_.setCamLook(i);
+                    setCamLook(i);
                   }
                   else
                   {
                     MainVars.AirportData[MainVars.CurrentAirport].AddAircraft(acfData[i].cycleValue, gateNeeded == 0);
-                    self_.checkGates();
+                    checkGates();
                     titleBar.setValues();
                   }
                 }
@@ -468,8 +467,8 @@ public class AirportControl : MonoBehaviour
                     msgCrash.msgStart(0);
                   else if (noseCrash)
                     msgNose.msgStart(0);
-                  self_.setCamLook(i);
-                  self_.setIndexPosition();
+                  setCamLook(i);
+                  setIndexPosition();
                   crashAction = true;
                   crashTimer = crashTime;
                 }
@@ -492,17 +491,17 @@ public class AirportControl : MonoBehaviour
         }
         if (danger_) refreshList = true;
         if (acfData.Count < maxAircrafts)
-          if (showLand_ && !a_) self_.calcStart();
-        if (refreshList && !listVars.refreshing && !a_) self_.calcList();
+          if (showLand_ && !crashing_) calcStart();
+        if (refreshList && !listVars.refreshing && !crashing_) calcList();
         if (MainVars.AirportData[MainVars.CurrentAirport].LevelAdd && !crashed && !noseCrash)
         {
           MainVars.AirportData[MainVars.CurrentAirport].LevelAdd = false;
-          self_.closeWindows();
+          closeWindows();
           wndLevel.startAnimation(MainVars.AirportData[MainVars.CurrentAirport].CurrentLevel);
         }
-        if (MainVars.AirportData[MainVars.CurrentAirport].LevelFail && !a_)
+        if (MainVars.AirportData[MainVars.CurrentAirport].LevelFail && !crashing_)
         {
-          self_.closeWindows();
+          closeWindows();
           if (crashSnd != null)
             crashSnd.Play();
           crashed = true;
@@ -510,18 +509,17 @@ public class AirportControl : MonoBehaviour
           crashTimer = crashTime;
           msgMissed.msgStart(0);
         }
-        self_.menuCheck();
+        menuCheck();
       }
     }
   }
 
   private void setCamNull()
   {
-    AirportControl self_ = this;
     if ((cameraType > 0) || flightFocus)
     {
       camLabel.setText(camData[cameraIndex].getTitle());
-      self_.closeWindows();
+      closeWindows();
       cameraType = 0;
       if (camFollow.target != null)
         camFollow.target = null;
@@ -534,12 +532,11 @@ public class AirportControl : MonoBehaviour
 
   private void setCamLook(int tIndex)
   {
-    AirportControl self_ = this;
     if (tIndex < acfData.Count)
     {
       Time.timeScale = 1;
       camLabel.setText(camData[cameraIndex].getTitle());
-      self_.closeWindows();
+      closeWindows();
       cameraType = 1;
       cameraZoom = false;
       flightIndex = tIndex;
@@ -556,14 +553,13 @@ public class AirportControl : MonoBehaviour
 
   private void setCamFollow(int tIndex)
   {
-    AirportControl self_ = this;
     if ((tIndex >= 0) && (tIndex < acfData.Count))
     {
       Time.timeScale = 1;
       camLabel.setText(acfData[tIndex].flightCode);
       Vector3 tmp_ = acfData[tIndex].mainObject.transform.position;
       tmp_.y = tmp_.y + 10;
-      self_.closeWindows();
+      closeWindows();
       cameraType = 2;
       cameraZoom = false;
       flightIndex = tIndex;
@@ -586,7 +582,6 @@ public class AirportControl : MonoBehaviour
 
   private void gateBuyStore()
   {
-    AirportControl self_ = this;
     float tmpPrice_ = MainVars.getPrice(gates.gateList[gateBuyIndex].storeName);
     if (!(tmpPrice_ <= currentCash))
       wndPurchase.WindowOpen(tmpPrice_ - currentCash);
@@ -594,7 +589,7 @@ public class AirportControl : MonoBehaviour
     {
       if (cashSnd != null)
         cashSnd.Play();
-      self_.gateUnlock(gateBuyIndex);
+      gateUnlock(gateBuyIndex);
     }
   }
 
@@ -792,7 +787,6 @@ public class AirportControl : MonoBehaviour
 
   private void calcList()
   {
-    AirportControl self_ = this;
     bool changeMade_ = false;
     List<int> oldList_ = new List<int>();
     for (int i = 0; i < showList.Count; i++)
@@ -805,7 +799,7 @@ public class AirportControl : MonoBehaviour
         if (flightIndex == i)
         {
           flightIndex = -1;
-          self_.setCamNull();
+          setCamNull();
         }
         else if (flightIndex > i)
           flightIndex--;
@@ -835,8 +829,7 @@ public class AirportControl : MonoBehaviour
 
   private void setIndexPosition()
   {
-    AirportControl self_ = this;
-    int index_ = self_.getIndex(flightIndex);
+    int index_ = getIndex(flightIndex);
     if (index_ >= 0)
       listVars.setPosition(index_);
   }
@@ -857,13 +850,12 @@ public class AirportControl : MonoBehaviour
 
   private void aircraftClick(int index)
   {
-    AirportControl self_ = this;
     if (index < showList.Count)
       if (!crashed && !noseCrash)
       {
         if (showList[index] < acfData.Count)
         {
-          self_.setCamLook(showList[index]);
+          setCamLook(showList[index]);
           listVars.setPosition(index);
         }
       }
@@ -871,7 +863,6 @@ public class AirportControl : MonoBehaviour
 
   private void calcStart()
   {
-    AirportControl self_ = this;
     if (!(lastFlightTime >= 0))
     {
       List<int> tmpNeed_ = new List<int>();
@@ -934,15 +925,15 @@ public class AirportControl : MonoBehaviour
         {
           int tmpI = UnityEngine.Random.Range(0, tmpNeed_.Count);
           if (tmpI > tmpNeed_.Count - 1) tmpI = tmpNeed_.Count - 1;
-          int iBD_ = tmpNeed_[tmpI];
-          float tmpIncome_ = Liveries.aircraftData[liveryList[iBD_].aircraft].incomeLand * incomeFactor;
-          GameObject tmpObj_ = (GameObject)Instantiate(mainMeshes[Liveries.aircraftData[liveryList[iBD_].aircraft].meshIndex]);
+          int liveryIndex_ = tmpNeed_[tmpI];
+          float tmpIncome_ = Liveries.aircraftData[liveryList[liveryIndex_].aircraft].incomeLand * incomeFactor;
+          GameObject tmpObj_ = (GameObject)Instantiate(mainMeshes[Liveries.aircraftData[liveryList[liveryIndex_].aircraft].meshIndex]);
           tmpObj_.SetActive(true);
           AircraftControl tmpScript_ = (AircraftControl)tmpObj_.GetComponent("AircraftControl");
-          tmpScript_.create(Liveries.aircraftData[liveryList[iBD_].aircraft].liveries[liveryList[iBD_].livery], Liveries.aircraftData[liveryList[iBD_].aircraft].landingType, tmpIncome_, self_.getFlight(Liveries.aircraftData[liveryList[iBD_].aircraft].liveries[liveryList[iBD_].livery]), Liveries.aircraftData[liveryList[iBD_].aircraft].camDistance, Liveries.aircraftData[liveryList[iBD_].aircraft].camHeight, Liveries.aircraftData[liveryList[iBD_].aircraft].lightMap, Liveries.aircraftData[liveryList[iBD_].aircraft].landingMap);
+          tmpScript_.create(Liveries.aircraftData[liveryList[liveryIndex_].aircraft].liveries[liveryList[liveryIndex_].livery], Liveries.aircraftData[liveryList[liveryIndex_].aircraft].landingType, tmpIncome_, getFlight(Liveries.aircraftData[liveryList[liveryIndex_].aircraft].liveries[liveryList[liveryIndex_].livery]), Liveries.aircraftData[liveryList[liveryIndex_].aircraft].camDistance, Liveries.aircraftData[liveryList[liveryIndex_].aircraft].camHeight, Liveries.aircraftData[liveryList[liveryIndex_].aircraft].lightMap, Liveries.aircraftData[liveryList[liveryIndex_].aircraft].landingMap);
           acfData.Add(tmpScript_);
           tmpScript_.pilotVoice = wndVoice.getVoice();
-          tmpScript_.companyCode = Liveries.aircraftData[liveryList[iBD_].aircraft].liveries[liveryList[iBD_].livery].CompanyCode;
+          tmpScript_.companyCode = Liveries.aircraftData[liveryList[liveryIndex_].aircraft].liveries[liveryList[liveryIndex_].livery].CompanyCode;
           tmpScript_.flightStart(runway);
           minTime = minTime * 0.95f;
           if (!(minTime >= 50)) minTime = 50;
@@ -956,7 +947,6 @@ public class AirportControl : MonoBehaviour
 
   private void gateFill()
   {
-    AirportControl self_ = this;
     int startGates_ = 0;
     List<int> shortLiveries_ = new List<int>();
     List<int> mediumLiveries_ = new List<int>();
@@ -965,7 +955,7 @@ public class AirportControl : MonoBehaviour
     List<int> freeMedium_ = new List<int>();
     List<int> freeLong_ = new List<int>();
     List<LiveryList> freeList_ = new List<LiveryList>();
-    self_.readAircraftSelected();
+    readAircraftSelected();
     freeShort_.Clear();
     freeMedium_.Clear();
     freeLong_.Clear();
@@ -1026,35 +1016,35 @@ public class AirportControl : MonoBehaviour
     float tmpTime_ = UnityEngine.Random.Range(15, 20);
     for (int i = 0; i < gates.gateList.Length; i++)
     {
-      int indAP_ = -1;
+      int liveryIndex_ = -1;
       int gateType_ = gates.gateList[i].gateType;
       if (gateType_ == 0)
       {
         if (shortLiveries_.Count > 0)
-          indAP_ = shortLiveries_[UnityEngine.Random.Range(0, shortLiveries_.Count)];
+          liveryIndex_ = shortLiveries_[UnityEngine.Random.Range(0, shortLiveries_.Count)];
       }
       else if (gateType_ == 1)
       {
         if (mediumLiveries_.Count > 0)
-          indAP_ = mediumLiveries_[UnityEngine.Random.Range(0, mediumLiveries_.Count)];
+          liveryIndex_ = mediumLiveries_[UnityEngine.Random.Range(0, mediumLiveries_.Count)];
       }
       else if (gateType_ == 2)
         if (longLiveries_.Count > 0)
-          indAP_ = longLiveries_[UnityEngine.Random.Range(0, longLiveries_.Count)];
-      if ((indAP_ >= 0) && (flightsLeft_ > 0))
+          liveryIndex_ = longLiveries_[UnityEngine.Random.Range(0, longLiveries_.Count)];
+      if ((liveryIndex_ >= 0) && (flightsLeft_ > 0))
       {
-        if (indAP_ > liveryList.Count - 1) indAP_ = liveryList.Count - 1;
-        float tmpIncome_ = Liveries.aircraftData[liveryList[indAP_].aircraft].incomeLand * incomeFactor;
+        if (liveryIndex_ > liveryList.Count - 1) liveryIndex_ = liveryList.Count - 1;
+        float tmpIncome_ = Liveries.aircraftData[liveryList[liveryIndex_].aircraft].incomeLand * incomeFactor;
         if ((!gates.gateList[i].gateLocked()) || (gates.gateList[i].gateLocked() && (MainVars.graphicQuality == 2)))
         {
-          GameObject tmpObj_ = (GameObject)Instantiate(mainMeshes[Liveries.aircraftData[liveryList[indAP_].aircraft].meshIndex]);
+          GameObject tmpObj_ = (GameObject)Instantiate(mainMeshes[Liveries.aircraftData[liveryList[liveryIndex_].aircraft].meshIndex]);
           tmpObj_.SetActive(true);
           AircraftControl tmpScript_ = (AircraftControl)tmpObj_.GetComponent("AircraftControl");
-          tmpScript_.create(Liveries.aircraftData[liveryList[indAP_].aircraft].liveries[liveryList[indAP_].livery], Liveries.aircraftData[liveryList[indAP_].aircraft].landingType, tmpIncome_, self_.getFlight(Liveries.aircraftData[liveryList[indAP_].aircraft].liveries[liveryList[indAP_].livery]), Liveries.aircraftData[liveryList[indAP_].aircraft].camDistance, Liveries.aircraftData[liveryList[indAP_].aircraft].camHeight, Liveries.aircraftData[liveryList[indAP_].aircraft].lightMap, Liveries.aircraftData[liveryList[indAP_].aircraft].landingMap);
+          tmpScript_.create(Liveries.aircraftData[liveryList[liveryIndex_].aircraft].liveries[liveryList[liveryIndex_].livery], Liveries.aircraftData[liveryList[liveryIndex_].aircraft].landingType, tmpIncome_, getFlight(Liveries.aircraftData[liveryList[liveryIndex_].aircraft].liveries[liveryList[liveryIndex_].livery]), Liveries.aircraftData[liveryList[liveryIndex_].aircraft].camDistance, Liveries.aircraftData[liveryList[liveryIndex_].aircraft].camHeight, Liveries.aircraftData[liveryList[liveryIndex_].aircraft].lightMap, Liveries.aircraftData[liveryList[liveryIndex_].aircraft].landingMap);
           acfData.Add(tmpScript_);
           tmpScript_.pilotVoice = wndVoice.getVoice();
-          tmpScript_.companyCode = Liveries.aircraftData[liveryList[indAP_].aircraft].liveries[liveryList[indAP_].livery].CompanyCode;
-          if (i == 0) self_.setCamLook(acfData.Count - 1);
+          tmpScript_.companyCode = Liveries.aircraftData[liveryList[liveryIndex_].aircraft].liveries[liveryList[liveryIndex_].livery].CompanyCode;
+          if (i == 0) setCamLook(acfData.Count - 1);
           showList_.Add(acfData.Count - 1);
           if (!gates.gateList[i].gateLocked())
           {
@@ -1089,16 +1079,15 @@ public class AirportControl : MonoBehaviour
         }
         else if (showList_[i] >= 0)
           acfData[showList_[i]].darkStart(runway, i, 0, false);
-    self_.checkGates();
-    self_.calcList();
+    checkGates();
+    calcList();
   }
 
   private void gateUnlock(int gateIndex)
   {
-    AirportControl self_ = this;
     gates.gateList[gateIndex].gateUnlock();
     gateCount++;
-    self_.checkGates();
+    checkGates();
     if (gates.gateList[gateIndex].gateFull())
     {
       for (int i = 0; i < acfData.Count; i++)
@@ -1107,7 +1096,7 @@ public class AirportControl : MonoBehaviour
           float tmp_ = UnityEngine.Random.Range(minTime, minTime * 1.5f);
           acfData[i].darkStart(runway, gateIndex, tmp_, true);
         }
-      self_.calcList();
+      calcList();
     }
   }
 
@@ -1203,8 +1192,8 @@ public class AirportControl : MonoBehaviour
       {
         if (!(acfData[colIndex].currentSpeed >= 3))
         {
-          Vector3 sensorPosition_ = acfData[colIndex].stopSensors[0].transform.forward;
-          Vector3 sensorDirection_ = acfData[colIndex].stopSensors[0].transform.position;
+          Vector3 sensorDirection_ = acfData[colIndex].stopSensors[0].transform.forward;
+          Vector3 sensorPosition_ = acfData[colIndex].stopSensors[0].transform.position;
           float sensorAngle_ = acfData[colIndex].sensorAngle;
           for (int i = 0; i < acfData.Count; i++)
           {
@@ -1220,17 +1209,17 @@ public class AirportControl : MonoBehaviour
                 for (int j = acfData[i].stopSensors.Length - 1; j >= 0; j--)
                 {
                   Vector3 bPos_ = acfData[i].stopSensors[j].transform.position;
-                  if (!(Vector3.Distance(sensorDirection_, bPos_) >= radAux_))
+                  if (!(Vector3.Distance(sensorPosition_, bPos_) >= radAux_))
                   {
-                    float bAngle_ = Mathf.Abs(Vector3.Angle(sensorPosition_, bPos_ - sensorDirection_));
+                    float bAngle_ = Mathf.Abs(Vector3.Angle(sensorDirection_, bPos_ - sensorPosition_));
                     if (!(bAngle_ >= sensorAngle_))
                     {
                       ret_ = true;
                       if (j == 0)
                       {
-                        Vector3 aPos_ = acfData[i].stopSensors[0].transform.forward;
-                        float bAngle2_ = Mathf.Abs(Vector3.Angle(aPos_, sensorDirection_ - bPos_));
-                        float bDist_ = Vector3.Distance(bPos_, sensorDirection_);
+                        Vector3 bDirection_ = acfData[i].stopSensors[0].transform.forward;
+                        float bAngle2_ = Mathf.Abs(Vector3.Angle(bDirection_, sensorPosition_ - bPos_));
+                        float bDist_ = Vector3.Distance(bPos_, sensorPosition_);
                         if (!(bDist_ >= radAux_) && !(bAngle2_ >= acfData[i].sensorAngle))
                         {
                           acfData[colIndex].setNoseCrash();
@@ -1330,7 +1319,6 @@ public class AirportControl : MonoBehaviour
 
   private void controlCheck()
   {
-    AirportControl self_ = this;
     if (MainVars.WindowLocked || MainVars.GamePaused)
     {
       touchFinger = -1;
@@ -1340,8 +1328,7 @@ public class AirportControl : MonoBehaviour
     else
     {
       bool flight_ = false;
-      Vector3 inputPos_;
-      inputPos_ = default(Vector3);
+      Vector3 camAngles_ = default(Vector3);
       Vector3 posit_ = inputData.getPosition();
       float ispX_ = posit_.x;
       float ispY_ = Screen.height - posit_.y;
@@ -1353,8 +1340,7 @@ public class AirportControl : MonoBehaviour
         {
           Ray touchCam_ = mainCamera.ScreenPointToRay(posit_);
           Ray menuCam_ = windowCamera.ScreenPointToRay(posit_);
-          RaycastHit targetHit_;
-          targetHit_ = default(RaycastHit);
+          RaycastHit targetHit_ = default(RaycastHit);
           if (Physics.Raycast(menuCam_.origin, menuCam_.direction, out targetHit_, 1000))
           {
             for (int i = 0; i < controlKeysScript.Length; i++)
@@ -1392,10 +1378,10 @@ public class AirportControl : MonoBehaviour
                   if (showList[i] < acfData.Count)
                     if ((showList[i] != flightIndex) || (!flightFocus))
                     {
-                      if ((cameraType == 2) && acfData[showList[i]].canView) self_.setCamFollow(showList[i]);
+                      if ((cameraType == 2) && acfData[showList[i]].canView) setCamFollow(showList[i]);
                       else
-                        self_.setCamLook(showList[i]);
-                      self_.setIndexPosition();
+                        setCamLook(showList[i]);
+                      setIndexPosition();
                       flight_ = true;
                     }
           }
@@ -1425,9 +1411,9 @@ public class AirportControl : MonoBehaviour
             {
               cameraIndex++;
               if (cameraIndex >= camData.Length) cameraIndex = 0;
-              self_.setCamLook(flightIndex);
+              setCamLook(flightIndex);
             }
-            self_.setCamLook(flightIndex);
+            setCamLook(flightIndex);
             break;
           case 1:
             Time.timeScale = 1;
@@ -1444,19 +1430,19 @@ public class AirportControl : MonoBehaviour
           case 3:
             cameraZoom = false;
             if (flightIndex >= 0)
-              self_.setCamFollow(flightIndex);
+              setCamFollow(flightIndex);
             break;
           case 4:
             cameraZoom = false;
             cameraIndex = 0;
             if (flightIndex >= 0)
-              self_.setCamLook(flightIndex);
+              setCamLook(flightIndex);
             else
-              self_.setCamNull();
+              setCamNull();
             break;
           case 99:
             exitMode = 0;
-            self_.closeWindows();
+            closeWindows();
             wndPause.WindowOpen();
             break;
         }
@@ -1470,32 +1456,32 @@ public class AirportControl : MonoBehaviour
       {
         touchX = ispX_;
         touchY = ispY_;
-        inputPos_ = mainCamera.transform.localEulerAngles;
+        camAngles_ = mainCamera.transform.localEulerAngles;
         if (cameraType == 1)
-          self_.setCamNull();
+          setCamNull();
         if (cameraType < 2)
           if (cameraZoom)
           {
-            inputPos_.x = inputPos_.x - moveY_ * 15 / tchH;
-            inputPos_.y = inputPos_.y - moveX_ * 15 / tchW;
+            camAngles_.x = camAngles_.x - moveY_ * 15 / tchH;
+            camAngles_.y = camAngles_.y - moveX_ * 15 / tchW;
           }
           else
           {
-            inputPos_.x = inputPos_.x - moveY_ * 80 / tchH;
-            inputPos_.y = inputPos_.y - moveX_ * 80 / tchW;
+            camAngles_.x = camAngles_.x - moveY_ * 80 / tchH;
+            camAngles_.y = camAngles_.y - moveX_ * 80 / tchW;
           }
         else
         {
-          inputPos_.x = inputPos_.x + moveY_ * 80 / tchH;
-          inputPos_.y = inputPos_.y + moveX_ * 80 / tchW;
+          camAngles_.x = camAngles_.x + moveY_ * 80 / tchH;
+          camAngles_.y = camAngles_.y + moveX_ * 80 / tchW;
         }
-        if (!(inputPos_.x >= 0)) inputPos_.x = inputPos_.x + 360;
-        if (!(inputPos_.y >= 0)) inputPos_.y = inputPos_.y + 360;
-        if (!(inputPos_.x < 360)) inputPos_.x = inputPos_.x - 360;
-        if (!(inputPos_.y < 360)) inputPos_.y = inputPos_.y - 360;
-        if (!(inputPos_.x > 180) && !(inputPos_.x <= 70)) inputPos_.x = 70;
-        if (!(inputPos_.x <= 180) && !(inputPos_.x >= 345)) inputPos_.x = 345;
-        mainCamera.transform.localEulerAngles = inputPos_;
+        if (!(camAngles_.x >= 0)) camAngles_.x = camAngles_.x + 360;
+        if (!(camAngles_.y >= 0)) camAngles_.y = camAngles_.y + 360;
+        if (!(camAngles_.x < 360)) camAngles_.x = camAngles_.x - 360;
+        if (!(camAngles_.y < 360)) camAngles_.y = camAngles_.y - 360;
+        if (!(camAngles_.x > 180) && !(camAngles_.x <= 70)) camAngles_.x = 70;
+        if (!(camAngles_.x <= 180) && !(camAngles_.x >= 345)) camAngles_.x = 345;
+        mainCamera.transform.localEulerAngles = camAngles_;
       }
     }
   }
