@@ -1,6 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class FadeControl : UnityEngine.MonoBehaviour
@@ -50,7 +48,7 @@ public class FadeControl : UnityEngine.MonoBehaviour
 
     public virtual void endFadeOut()
     {
-        if (!RuntimeServices.EqualityOperator(endFunction, null))
+        if (endFunction != null)
         {
             endFunction.Call(new object[0]);
         }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Boo.Lang;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class ResetWindow : MonoBehaviour{

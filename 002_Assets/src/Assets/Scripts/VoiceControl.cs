@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 public class RadioMessage

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Text;
 using UnityEngine;
-using UnityScript.Lang;
 using Boo.Lang;
 
 [Serializable()]

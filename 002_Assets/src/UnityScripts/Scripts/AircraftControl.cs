@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Aircraft control.
@@ -1419,7 +1417,7 @@ public class AircraftControl : MonoBehaviour
 		
 		float vSens = 0;
 		
-		for (int i = 0; i < Extensions.get_length (mBox); i++) {	 
+		for (int i = 0; i < mBox.Length; i++) {	 
 			BoxCollider mColl = (BoxCollider)mBox [i];			
 			if (!(mColl.size.x <= vSens))
 				vSens = mColl.size.x;
@@ -1570,11 +1568,11 @@ public class AircraftControl : MonoBehaviour
 			
 			tChilds = mGearCtrl.gameObject.GetComponentsInChildren (typeof(Transform));
 			
-			for (int i1 = 0; i1 < Extensions.get_length (tChilds); i1++) {
+			for (int i1 = 0; i1 < tChilds.Length; i1++) {
 				Transform mLeg = tChilds [i1].transform.FindChild ("Leg");
 				if (mLeg != null) {
 					Component[] lChilds = mLeg.gameObject.GetComponentsInChildren (typeof(Transform));
-					for (int i2 = 0; i2 < Extensions.get_length (lChilds); i2++)
+					for (int i2 = 0; i2 < lChilds.Length; i2++)
 					if (((Transform)lChilds [i2]).name == "Gear")
 					if (lChilds [i2] != null)	
 						gearObject.Add (((Transform)lChilds [i2]).gameObject);
@@ -1931,7 +1929,7 @@ public class AircraftControl : MonoBehaviour
 	#region Signals
 	public virtual void killAll ()
 	{
-		for (int i1 = 0; i1 < Extensions.get_length (staff); i1++)
+		for (int i1 = 0; i1 < staff.Length; i1++)
 		if (staff [i1] != null)
 			staff [i1].forceKill ();
 		
@@ -1940,8 +1938,8 @@ public class AircraftControl : MonoBehaviour
 	
 	public virtual void setGateNeeded (bool isNeeded)
 	{
-		if (gateNeeded != isNeeded && !RuntimeServices.EqualityOperator (staff, null)) {
-			for (int i1 = 0; i1 < Extensions.get_length (staff); i1++)
+		if (gateNeeded != isNeeded && staff != null) {
+			for (int i1 = 0; i1 < staff.Length; i1++)
 			if (staff [i1] != null)
 				staff [i1].setGateNeeded (isNeeded);
 			
@@ -2181,13 +2179,13 @@ public class AircraftControl : MonoBehaviour
 		float retVal = 0.5f;
 		float qtd = 0;
 		
-		for (int i1 = 0; i1 < Extensions.get_length (gates.gateList); i1++)
+		for (int i1 = 0; i1 < gates.gateList.Length; i1++)
 		if (!gates.gateList [i1].gateLocked ())
 			qtd += 1;
 		
 		if (!(qtd <= 0))
-		if (Extensions.get_length (gates.gateList) > 0)
-			retVal = (0.5f / Extensions.get_length (gates.gateList)) * qtd;
+		if (gates.gateList.Length > 0)
+			retVal = (0.5f / gates.gateList.Length) * qtd;
 		
 		return retVal;
 	}

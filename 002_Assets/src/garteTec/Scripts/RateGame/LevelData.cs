@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class LevelData
@@ -58,7 +56,7 @@ public class LevelData
 
     public virtual void Clear(AchievementData[] achList)
     {
-        if (RuntimeServices.op_Equality(this.achievementList, null) && !RuntimeServices.EqualityOperator(MainVars.AchievementList, null) && !RuntimeServices.EqualityOperator(achList, null))
+        if (this.achievementList == null && MainVars.AchievementList != null && achList != null)
         {
             this.achievementList = achList;
             for (int i = 0; i < MainVars.AchievementList.Length; i = i + 1)
@@ -225,7 +223,7 @@ public class LevelData
     // Indica los logros completados por este nivel
     private void checkAchievements()
     {
-        if (!RuntimeServices.EqualityOperator(this.achievementList, null))
+        if (this.achievementList != null)
         {
             int aircraftID = -1;
             for (int i = 0; i < this.achievementList.Length; i = i + 1)

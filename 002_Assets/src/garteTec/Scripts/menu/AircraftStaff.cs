@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class AircraftStaff : MonoBehaviour
@@ -143,7 +141,7 @@ public class AircraftStaff : MonoBehaviour
 
 	public virtual void baggageKill () {
 		// Si hay carros lo matamos.
-		if(!RuntimeServices.EqualityOperator(baggageObj, null)) {
+		if(baggageObj != null) {
 			for (int counter=0; counter <baggageObj.Length; counter++) {
 				if (baggageObj[counter] != null) {
 					UnityEngine.Object.Destroy(baggageObj[counter]);

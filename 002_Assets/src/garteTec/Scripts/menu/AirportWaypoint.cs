@@ -1,6 +1,4 @@
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 using System;
 
 [Serializable]
@@ -31,7 +29,7 @@ public class AirportWaypoint : MonoBehaviour
 		Gizmos.DrawCube (transform.position, new Vector3 (5.0F, 1.0F, 5.0F));
 
 		// Dibujamos líneas a los posibles siguientes.
-		if(!RuntimeServices.EqualityOperator(Next, null)) {
+		if(Next != null) {
 			// Posición actual
 			Vector3 srcPos = transform.position; 
 			srcPos.y = srcPos.y + 0.16F;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 using System;
 
 [Serializable]
@@ -23,7 +21,7 @@ public class CarWaypoint : MonoBehaviour
 		Gizmos.DrawCube (transform.position, new Vector3 (0.5F, 0.3F, 0.5F));
 		
 		// Dibujamos líneas a los posibles siguientes.
-		if(!RuntimeServices.EqualityOperator(Next, null))
+		if(Next != null)
 		{
 			// Posición actual
 			srcPos = transform.position; 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 using System;
 
 [Serializable]
@@ -11,7 +9,7 @@ public class GateList : MonoBehaviour
 	public GateList() {}
 	// Mata todas las puertas.
 	public virtual void killAll() {
-		if(!RuntimeServices.EqualityOperator(gateList, null)) {
+		if(gateList != null) {
 			// Recorremos cada puerta.
 			for(int gateCounter=0; gateCounter < gateList.Length; gateCounter++) {
 				gateList[gateCounter].forceKill();
