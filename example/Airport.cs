@@ -430,7 +430,7 @@ namespace Example
 
 			// Scenery that follows the quality setting and the pause.
 			Obj("Trees", root).Add<QualityControl>().minGraphics = 2;
-			c buildings = Obj("Buildings", root).Add<c>();
+			QualityShadowControl buildings = Obj("Buildings", root).Add<QualityShadowControl>();
 			buildings.minGraphics = 1;
 			buildings.shadowCorrect = new[] { new ShadowList { shadowName = "Hangar", shadowSize = new Vector3(2, 1, 2) } };
 			Obj("Shadow", Obj("Shadow", Obj("MasterObject", Obj("Hangar", buildings.gameObject))));

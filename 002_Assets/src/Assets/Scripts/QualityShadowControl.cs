@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 
 [Serializable]
-public class c : MonoBehaviour {
+public class QualityShadowControl : MonoBehaviour {
 
 	public int minGraphics;
 	public ShadowList[] shadowCorrect;
