@@ -95,8 +95,8 @@ public class MenuCam : MonoBehaviour
 		float y = Screen.height - inputPos.y;
 		
 		if(inputData.getButtonDown()) {
-			if(!(x < tchX) && !(x >= tchX + tchW) &&
-			   !(y < tchY) && !(y >= tchY + tchH) &&
+			if(x >= tchX && x < tchX + tchW &&
+			   y >= tchY && y < tchY + tchH &&
 		       (touchFinger < 0)) {
 				touchFinger = 0;
 				selectedButton = (int)(x / (tchW / buttons.Length));

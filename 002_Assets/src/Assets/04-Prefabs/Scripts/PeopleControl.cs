@@ -42,12 +42,12 @@ public class PeopleControl : MonoBehaviour {
 
 					CarWaypoint tNext = getNext(currentWaypoint);
 					trackIndex += (delta/pointDistance)*trackList[(int)Mathf.Floor(trackIndex)].Speed;
-					while (!(trackIndex <= trackList.Count-1) && (tNext != null)) {
+					while (trackIndex > trackList.Count-1 && (tNext != null)) {
 						addPoint();
 						tNext = getNext(currentWaypoint);
 					}
 					if (tNext != null) {
-						if (!(trackIndex <= trackList.Count-1)) {
+						if (trackIndex > trackList.Count-1) {
 							noAddWaypoint = true;
 							trackIndex = (float)trackList.Count-1;
 						}
@@ -55,7 +55,7 @@ public class PeopleControl : MonoBehaviour {
 							lastIndex = trackIndex;
 							float lIndex = (float)Mathf.Floor(trackIndex);
 							Vector3 newPosition = new Vector3();
-							if (!(lIndex >= trackList.Count-1)) {
+							if (lIndex < trackList.Count-1) {
 								Vector3 getPoint = (Vector3)trackList[(int)lIndex].Position;
 								Vector3 getPoint2 = (Vector3)trackList[(int)lIndex+1].Position;
 								trackAng = calcAbsoluteAng(new Vector3(getPoint2.x, 0, getPoint2.z), new Vector3(getPoint.x, 0, getPoint.z));
@@ -147,7 +147,7 @@ public class PeopleControl : MonoBehaviour {
 			for (int i = 0; i < iDistance; i++) {
 				iSpeed += (float)iDrift;
 				cAlt += iAlt;
-				if (!(cAlt >= 0))
+				if (cAlt < 0)
 					cAlt = 0;
 				if (((iDrift < 0) && ((float)iSpeed < (float)nextWaypoint.Speed)) || ((iDrift > 0) && ((float)iSpeed > (float)nextWaypoint.Speed)))
 					iSpeed = (float)nextWaypoint.Speed;

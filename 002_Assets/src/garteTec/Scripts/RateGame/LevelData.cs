@@ -246,7 +246,7 @@ public class LevelData
                         {
                             result = (dataResult * 100) / this.achievementList[i].maxValue;
                         }
-                        if (!(result < 100))
+                        if (result >= 100)
                         {
                             result = 100;
                         }
@@ -258,7 +258,7 @@ public class LevelData
                     }
                     else if (tdataType == 1)
                     {
-                        if (!(this.TotalNoMissed < this.achievementList[i].maxValue))
+                        if (this.TotalNoMissed >= this.achievementList[i].maxValue)
                         {
                             this.achievementList[i].completed = true;
                             MainVars.unlockAchievement(id);
@@ -266,7 +266,7 @@ public class LevelData
                     }
                     else if (tdataType == 2)
                     {
-                        if (!(this.oneGameAircraft < this.achievementList[i].maxValue))
+                        if (this.oneGameAircraft >= this.achievementList[i].maxValue)
                         {
                             this.achievementList[i].completed = true;
                             MainVars.unlockAchievement(id);
@@ -274,7 +274,7 @@ public class LevelData
                     }
                     else if (tdataType == 3)
                     {
-                        if (!(this.oneGameAircraft < this.achievementList[i].maxValue) && !this.speedUp)
+                        if (this.oneGameAircraft >= this.achievementList[i].maxValue && !this.speedUp)
                         {
                             this.achievementList[i].completed = true;
                             MainVars.unlockAchievement(id);
@@ -282,7 +282,7 @@ public class LevelData
                     }
                     else if (tdataType == 4)
                     {
-                        if (!(this.oneGameAircraft < this.achievementList[i].maxValue) && !this.oneGameDelay)
+                        if (this.oneGameAircraft >= this.achievementList[i].maxValue && !this.oneGameDelay)
                         {
                             this.achievementList[i].completed = true;
                             MainVars.unlockAchievement(id);
@@ -290,7 +290,7 @@ public class LevelData
                     }
                     else if (tdataType == 5)
                     {
-                        if (!(this.oneGameAircraft < this.achievementList[i].maxValue) && !this.oneGameDelay && !this.speedUp)
+                        if (this.oneGameAircraft >= this.achievementList[i].maxValue && !this.oneGameDelay && !this.speedUp)
                         {
                             this.achievementList[i].completed = true;
                             MainVars.unlockAchievement(id);
@@ -298,7 +298,7 @@ public class LevelData
                     }
                     else if (tdataType == 6)
                     {
-                        if (!(this.oneGameLevel < this.achievementList[i].maxValue))
+                        if (this.oneGameLevel >= this.achievementList[i].maxValue)
                         {
                             this.achievementList[i].completed = true;
                             MainVars.unlockAchievement(id);

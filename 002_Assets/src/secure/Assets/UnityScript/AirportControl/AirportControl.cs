@@ -250,7 +250,7 @@ public class AirportControl : MonoBehaviour
         isInit = true;
         if (UnityEngine.Random.Range(0, 100) > 50) runway = 1;
         minTime = 200 - MainVars.AirportData[MainVars.CurrentAirport].CurrentLevel * 5;
-        if (!(minTime >= 50)) minTime = 50;
+        if (minTime < 50) minTime = 50;
         menuVars.SetProcess(new IndexActionCallable(menuClick));
         camLook = (SmoothLookAt)mainCamera.transform.GetComponent("SmoothLookAt");
         camFollow = (SmoothFollow)mainCamera.gameObject.transform.GetComponent("SmoothFollow");
@@ -268,10 +268,10 @@ public class AirportControl : MonoBehaviour
         titleBar.setValues();
         gateFill();
       }
-      if (!(exitCount < 0))
+      if (exitCount >= 0)
       {
         exitCount -= Time.deltaTime;
-        if (!(exitCount > 0))
+        if (exitCount <= 0)
         {
           exitCount = -1;
           if (exitMode == 0)
@@ -284,7 +284,7 @@ public class AirportControl : MonoBehaviour
       currentCash = MainVars.getCash();
       if (currentCash != oldCash)
       {
-        if (coinsSnd != null && !(oldCash >= currentCash) && !(oldCash < 0))
+        if (coinsSnd != null && oldCash < currentCash && oldCash >= 0)
           coinsSnd.Play();
         titleBar.setValues();
         oldCash = currentCash;
@@ -301,7 +301,7 @@ public class AirportControl : MonoBehaviour
         if (!crashing_ && MainVars.AirportData[MainVars.CurrentAirport].CurrentLevel > 3)
         {
           currentAbort -= Time.deltaTime;
-          if (!(currentAbort > 0))
+          if (currentAbort <= 0)
           {
             isAbort_ = true;
             currentAbort = 0;
@@ -310,7 +310,7 @@ public class AirportControl : MonoBehaviour
         if (crashAction && !crashWindow)
         {
           crashTimer -= Time.deltaTime;
-          if (!(crashTimer >= 0))
+          if (crashTimer < 0)
           {
             crashWindow = true;
             exitMode = 0;
@@ -480,10 +480,10 @@ public class AirportControl : MonoBehaviour
         forceMissed = forceMissed_;
         lastFlightTime -= Time.deltaTime;
         if (trafficDelay_) MainVars.AirportData[MainVars.CurrentAirport].setDelay();
-        if (!(timeAccel <= 0) && !(Time.timeScale <= 1))
+        if (timeAccel > 0 && Time.timeScale > 1)
         {
           timeAccel -= Time.deltaTime;
-          if (!(timeAccel >= 0))
+          if (timeAccel < 0)
           {
             timeAccel = 0;
             MainVars.AirportData[MainVars.CurrentAirport].setSpeedUp();
@@ -583,7 +583,7 @@ public class AirportControl : MonoBehaviour
   private void gateBuyStore()
   {
     float tmpPrice_ = MainVars.getPrice(gates.gateList[gateBuyIndex].storeName);
-    if (!(tmpPrice_ <= currentCash))
+    if (tmpPrice_ > currentCash)
       wndPurchase.WindowOpen(tmpPrice_ - currentCash);
     else if (MainVars.buyProduct(gates.gateList[gateBuyIndex].storeName))
     {
@@ -863,7 +863,7 @@ public class AirportControl : MonoBehaviour
 
   private void calcStart()
   {
-    if (!(lastFlightTime >= 0))
+    if (lastFlightTime < 0)
     {
       List<int> tmpNeed_ = new List<int>();
       int shortGate_ = 0;
@@ -936,7 +936,7 @@ public class AirportControl : MonoBehaviour
           tmpScript_.companyCode = Liveries.aircraftData[liveryList[liveryIndex_].aircraft].liveries[liveryList[liveryIndex_].livery].CompanyCode;
           tmpScript_.flightStart(runway);
           minTime = minTime * 0.95f;
-          if (!(minTime >= 50)) minTime = 50;
+          if (minTime < 50) minTime = 50;
           lastFlightTime = UnityEngine.Random.Range(minTime, minTime * 1.5f);
           wndVoice.playMessage(tmpScript_.pilotVoice, tmpScript_.companyCode, tmpScript_.flightCode, 0);
           refreshList = true;
@@ -1176,8 +1176,8 @@ public class AirportControl : MonoBehaviour
         else
           Liveries.aircraftData[n].liveries[m].Selected = false;
     incomeFactor = (setOverNum_ + 2) / 5;
-    if (!(incomeFactor >= 1)) incomeFactor = 1;
-    if (!(incomeFactor <= 5)) incomeFactor = 5;
+    if (incomeFactor < 1) incomeFactor = 1;
+    if (incomeFactor > 5) incomeFactor = 5;
   }
 
   public virtual bool trafficDetection(int colIndex)
@@ -1190,7 +1190,7 @@ public class AirportControl : MonoBehaviour
       bool flight_ = acfData[colIndex].onFlight;
       if ((stat_ == 0) && (!flight_) || ((stat_ == 2) || (stat_ == 9) || (stat_ == 11) || (stat_ == 13)))
       {
-        if (!(acfData[colIndex].currentSpeed >= 3))
+        if (acfData[colIndex].currentSpeed < 3)
         {
           Vector3 sensorDirection_ = acfData[colIndex].stopSensors[0].transform.forward;
           Vector3 sensorPosition_ = acfData[colIndex].stopSensors[0].transform.position;
@@ -1198,12 +1198,12 @@ public class AirportControl : MonoBehaviour
           for (int i = 0; i < acfData.Count; i++)
           {
             int stat2_ = (int)acfData[i].aircraftStatus;
-            if ((stat2_ < 15) && (i != colIndex) && !(acfData[i].currentSpeed >= 3))
+            if ((stat2_ < 15) && (i != colIndex) && acfData[i].currentSpeed < 3)
             {
               float radAux_ = acfData[colIndex].sensorRadius;
               int gate2_ = acfData[i].currentGate;
               float tmpRadius_ = acfData[i].sensorRadius;
-              if (!(tmpRadius_ <= radAux_)) radAux_ = tmpRadius_;
+              if (tmpRadius_ > radAux_) radAux_ = tmpRadius_;
               if (((stat_ == 2) && ((stat2_ == 2) || (stat2_ == 3) || (stat2_ == 4))) || (!(((stat_ != 2) || (gate_ < 0)) && ((stat_ == 3) || (stat_ == 4))) && (((stat2_ == 2) && (gate2_ >= 0)) || ((stat2_ >= 7) && (stat2_ <= 13)))))
               {
                 for (int j = acfData[i].stopSensors.Length - 1; j >= 0; j--)
@@ -1212,7 +1212,7 @@ public class AirportControl : MonoBehaviour
                   if (!(Vector3.Distance(sensorPosition_, bPos_) >= radAux_))
                   {
                     float bAngle_ = Mathf.Abs(Vector3.Angle(sensorDirection_, bPos_ - sensorPosition_));
-                    if (!(bAngle_ >= sensorAngle_))
+                    if (bAngle_ < sensorAngle_)
                     {
                       ret_ = true;
                       if (j == 0)
@@ -1220,7 +1220,7 @@ public class AirportControl : MonoBehaviour
                         Vector3 bDirection_ = acfData[i].stopSensors[0].transform.forward;
                         float bAngle2_ = Mathf.Abs(Vector3.Angle(bDirection_, sensorPosition_ - bPos_));
                         float bDist_ = Vector3.Distance(bPos_, sensorPosition_);
-                        if (!(bDist_ >= radAux_) && !(bAngle2_ >= acfData[i].sensorAngle))
+                        if (bDist_ < radAux_ && bAngle2_ < acfData[i].sensorAngle)
                         {
                           acfData[colIndex].setNoseCrash();
                           acfData[i].setNoseCrash();
@@ -1243,7 +1243,7 @@ public class AirportControl : MonoBehaviour
   private void windCheck()
   {
     windTime -= Time.deltaTime;
-    if (!(windTime >= 0))
+    if (windTime < 0)
     {
       windTime = UnityEngine.Random.Range(50, 100);
       windSpeed = UnityEngine.Random.Range(5, 16);
@@ -1252,10 +1252,10 @@ public class AirportControl : MonoBehaviour
       else
         windDir = UnityEngine.Random.Range(70, 120);
     }
-    if (!(windHeading >= windDir)) windHeading += 5 * Time.deltaTime;
-    if (!(windHeading <= windDir)) windHeading -= 5 * Time.deltaTime;
-    if (!(windHeading >= 0)) windHeading += 360;
-    if (!(windHeading < 360)) windHeading -= 360;
+    if (windHeading < windDir) windHeading += 5 * Time.deltaTime;
+    if (windHeading > windDir) windHeading -= 5 * Time.deltaTime;
+    if (windHeading < 0) windHeading += 360;
+    if (windHeading >= 360) windHeading -= 360;
     if (towerMonitor2 != null)
       towerMonitor2.setWind(windHeading, windSpeed, runway);
   }
@@ -1336,7 +1336,7 @@ public class AirportControl : MonoBehaviour
       float moveY_ = ispY_ - touchY;
       if (inputData.getButtonDown())
       {
-        if (!(ispX_ < tchX) && !(ispX_ >= tchX + tchW) && !(ispY_ < tchY) && !(ispY_ >= tchY + tchH))
+        if (ispX_ >= tchX && ispX_ < tchX + tchW && ispY_ >= tchY && ispY_ < tchY + tchH)
         {
           Ray touchCam_ = mainCamera.ScreenPointToRay(posit_);
           Ray menuCam_ = windowCamera.ScreenPointToRay(posit_);
@@ -1353,7 +1353,7 @@ public class AirportControl : MonoBehaviour
                     touchFinger = -1;
                     break;
                   }
-            if (!(controlSelected >= 0))
+            if (controlSelected < 0)
               if (targetHit_.transform.name == pauseButton.name)
                 if (pauseButton.getState() == 0)
                 {
@@ -1364,7 +1364,7 @@ public class AirportControl : MonoBehaviour
           }
           if (Physics.Raycast(touchCam_.origin, touchCam_.direction, out targetHit_, 1000))
           {
-            if (!(controlSelected >= 0))
+            if (controlSelected < 0)
               for (int i = 0; i < gates.gateList.Length; i++)
                 if (targetHit_.transform.name == "Pad" + i.ToString("0"))
                 {
@@ -1372,7 +1372,7 @@ public class AirportControl : MonoBehaviour
                   touchFinger = -1;
                   break;
                 }
-            if (!(controlSelected >= 0) && !(padSelected >= 0))
+            if (controlSelected < 0 && padSelected < 0)
               for (int i = 0; i < showList.Count; i++)
                 if (targetHit_.transform.name == acfData[showList[i]].flightCode)
                   if (showList[i] < acfData.Count)
@@ -1385,7 +1385,7 @@ public class AirportControl : MonoBehaviour
                       flight_ = true;
                     }
           }
-          if (!(controlSelected >= 0) && !(padSelected >= 0) && !flight_)
+          if (controlSelected < 0 && padSelected < 0 && !flight_)
           {
             touchX = ispX_;
             touchY = ispY_;
@@ -1398,7 +1398,7 @@ public class AirportControl : MonoBehaviour
       else if (inputData.getButtonUp())
       {
         touchFinger = -1;
-        if (!(padSelected < 0))
+        if (padSelected >= 0)
         {
           gateBuyIndex = (int)padSelected;
           gateBuy.WindowOpen(gates.gateList[gateBuyIndex].storeName, gates.gateList[gateBuyIndex].gateName);
@@ -1422,7 +1422,7 @@ public class AirportControl : MonoBehaviour
           case 2:
             cameraZoom = false;
             timeAccel = 10;
-            if (!(Time.timeScale <= 1))
+            if (Time.timeScale > 1)
               Time.timeScale = 1;
             else if (!wndVoice.isTalking)
               Time.timeScale = 3;
@@ -1452,7 +1452,7 @@ public class AirportControl : MonoBehaviour
         padSelected = -1;
         controlSelected = -1;
       }
-      else if (!(touchFinger < 0))
+      else if (touchFinger >= 0)
       {
         touchX = ispX_;
         touchY = ispY_;
@@ -1475,12 +1475,12 @@ public class AirportControl : MonoBehaviour
           camAngles_.x = camAngles_.x + moveY_ * 80 / tchH;
           camAngles_.y = camAngles_.y + moveX_ * 80 / tchW;
         }
-        if (!(camAngles_.x >= 0)) camAngles_.x = camAngles_.x + 360;
-        if (!(camAngles_.y >= 0)) camAngles_.y = camAngles_.y + 360;
-        if (!(camAngles_.x < 360)) camAngles_.x = camAngles_.x - 360;
-        if (!(camAngles_.y < 360)) camAngles_.y = camAngles_.y - 360;
-        if (!(camAngles_.x > 180) && !(camAngles_.x <= 70)) camAngles_.x = 70;
-        if (!(camAngles_.x <= 180) && !(camAngles_.x >= 345)) camAngles_.x = 345;
+        if (camAngles_.x < 0) camAngles_.x = camAngles_.x + 360;
+        if (camAngles_.y < 0) camAngles_.y = camAngles_.y + 360;
+        if (camAngles_.x >= 360) camAngles_.x = camAngles_.x - 360;
+        if (camAngles_.y >= 360) camAngles_.y = camAngles_.y - 360;
+        if (camAngles_.x <= 180 && camAngles_.x > 70) camAngles_.x = 70;
+        if (camAngles_.x > 180 && camAngles_.x < 345) camAngles_.x = 345;
         mainCamera.transform.localEulerAngles = camAngles_;
       }
     }
