@@ -211,9 +211,9 @@ public class CarControl : MonoBehaviour
 								if(nextWayPoint != null)
 								{
 									var tLeftPos = new Vector3();
-									var l_tLeftPos = new Vector3();
+									var tNewLeftPos = new Vector3();
 									var tRightPos = new Vector3();
-									var l_tRightPos = new Vector3();
+									var tNewRightPos = new Vector3();
 									var flTrackIndex = Mathf.Floor(trackIndex);
 									var tPt = Vector3.zero;
 									
@@ -245,7 +245,7 @@ public class CarControl : MonoBehaviour
 										var fHeight = (tSrcPt.y + (tDstPt.y - tSrcPt.y) * (trackIndex - flTrackIndex));
 
 										if((fHeight < tDstPt.y && tDstPt.y < tSrcPt.y) 
-											|| (fHeight > tDstPt.y && !(tDstPt.y <= tSrcPt.y)))
+											|| (fHeight > tDstPt.y && tDstPt.y > tSrcPt.y))
 										{
 											fHeight = tDstPt.y;
 										}
@@ -285,17 +285,17 @@ public class CarControl : MonoBehaviour
 									{
 										float tAng = 0;
 										
-										l_tLeftPos = new Vector3(leftLegObject.transform.position.x, 0, leftLegObject.transform.position.z);
-										if(!l_tLeftPos.Equals(tLeftPos))
+										tNewLeftPos = new Vector3(leftLegObject.transform.position.x, 0, leftLegObject.transform.position.z);
+										if(!tNewLeftPos.Equals(tLeftPos))
 										{
 											tAng = 0;
 											if(nextWayPoint.isInverted)
 											{
-												tAng = calcGearAng(tLeftPos, l_tLeftPos) * 1.2f;
+												tAng = calcGearAng(tLeftPos, tNewLeftPos) * 1.2f;
 											}
 											else
 											{	
-												tAng = calcGearAng(l_tLeftPos, tLeftPos) * 1.2f;
+												tAng = calcGearAng(tNewLeftPos, tLeftPos) * 1.2f;
 											}
 											gearLeftBufferWrite(tAng);
 											leftLegObject.transform.localEulerAngles = new Vector3(0, gearLeftBufferRead(), 0);
@@ -305,17 +305,17 @@ public class CarControl : MonoBehaviour
 									if(rightLegObject != null)
 									{
 										float tAng = 0;
-										l_tRightPos = new Vector3(rightLegObject.transform.position.x, 0, rightLegObject.transform.position.z);
-										if(!l_tRightPos.Equals(tRightPos))
+										tNewRightPos = new Vector3(rightLegObject.transform.position.x, 0, rightLegObject.transform.position.z);
+										if(!tNewRightPos.Equals(tRightPos))
 										{
 											tAng = 0;
 											if(nextWayPoint.isInverted)
 											{
-												tAng = calcGearAng(tRightPos, l_tRightPos) * 1.2f;
+												tAng = calcGearAng(tRightPos, tNewRightPos) * 1.2f;
 											}
 											else
 											{
-												tAng = calcGearAng(l_tRightPos, tRightPos) * 1.2f;
+												tAng = calcGearAng(tNewRightPos, tRightPos) * 1.2f;
 											}
 											gearRightBufferWrite(tAng);
 											rightLegObject.transform.localEulerAngles = new Vector3(0, gearRightBufferRead(), 0);
@@ -391,9 +391,9 @@ public class CarControl : MonoBehaviour
 		if(isPulled)
 		{
 			var tLeftPos = new Vector3();
-			var l_tLeftPos = new Vector3();
+			var tNewLeftPos = new Vector3();
 			var tRightPos = new Vector3();
-			var l_tRightPos = new Vector3();
+			var tNewRightPos = new Vector3();
 			
 			var tPt1 = masterPivot.transform.position;
 			var tPt2 = transform.position;	
@@ -441,17 +441,17 @@ public class CarControl : MonoBehaviour
 				{
 					float tLegAng = 0;
 					
-					l_tLeftPos = new Vector3(leftLegObject.transform.position.x, 0, leftLegObject.transform.position.z);
-					if(!l_tLeftPos.Equals(tLeftPos))
+					tNewLeftPos = new Vector3(leftLegObject.transform.position.x, 0, leftLegObject.transform.position.z);
+					if(!tNewLeftPos.Equals(tLeftPos))
 					{
 						tLegAng = 0;
 						if(wagonInvert)
 						{
-							tLegAng = calcGearAng(tLeftPos, l_tLeftPos) * 1.2f;
+							tLegAng = calcGearAng(tLeftPos, tNewLeftPos) * 1.2f;
 						}
 						else
 						{	
-							tLegAng = calcGearAng(l_tLeftPos, tLeftPos) * 1.2f;
+							tLegAng = calcGearAng(tNewLeftPos, tLeftPos) * 1.2f;
 						}
 						gearLeftBufferWrite(tLegAng);
 						leftLegObject.transform.localEulerAngles = new Vector3(0, gearLeftBufferRead(), 0);
@@ -461,17 +461,17 @@ public class CarControl : MonoBehaviour
 				if(rightLegObject != null)
 				{
 					float tLegAng = 0;
-					l_tRightPos = new Vector3(rightLegObject.transform.position.x, 0, rightLegObject.transform.position.z);
-					if(!l_tRightPos.Equals(tRightPos))
+					tNewRightPos = new Vector3(rightLegObject.transform.position.x, 0, rightLegObject.transform.position.z);
+					if(!tNewRightPos.Equals(tRightPos))
 					{
 						tLegAng = 0;
 						if(wagonInvert)
 						{
-							tLegAng = calcGearAng(tRightPos, l_tRightPos) * 1.2f;
+							tLegAng = calcGearAng(tRightPos, tNewRightPos) * 1.2f;
 						}
 						else
 						{
-							tLegAng = calcGearAng(l_tRightPos, tRightPos) * 1.2f;
+							tLegAng = calcGearAng(tNewRightPos, tRightPos) * 1.2f;
 						}
 						gearRightBufferWrite(tLegAng);
 						rightLegObject.transform.localEulerAngles = new Vector3(0, gearRightBufferRead(), 0);
@@ -712,7 +712,7 @@ public class CarControl : MonoBehaviour
 				{
 					currentSpeed += changeValue;
 					if((changeValue < 0 && currentSpeed < ptN.Speed) 
-						|| (changeValue > 0 && !(currentSpeed <= ptN.Speed)))
+						|| (changeValue > 0 && currentSpeed > ptN.Speed))
 					{
 						currentSpeed = ptN.Speed;
 					}

@@ -142,7 +142,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
 				menuScript = new MenuButton[this.menuButton.Length];
 				for (int i=0;i<this.menuButton.Length;i++)
 				{
-					menuScript[i] = ((MenuButton)(object)(this.menuButton[i].GetComponent("MenuButton")));
+					menuScript[i] = (MenuButton)this.menuButton[i].GetComponent("MenuButton");
 				}
 			}
 			if (!object.ReferenceEquals(windowsButton, null))
@@ -150,10 +150,10 @@ public class MainMenu : UnityEngine.MonoBehaviour
 				windowsScript = new MenuButton[this.windowsButton.Length];
 				for (int i=0;i<this.windowsButton.Length;i++)
 				{
-					windowsScript[i] = ((MenuButton)(object)(this.windowsButton[i].GetComponent("MenuButton")));
+					windowsScript[i] = (MenuButton)this.windowsButton[i].GetComponent("MenuButton");
 				}
 			}
-			transition = ((UnityEngine.Animator)(object)(this.gameObject.GetComponent("Animator")));
+			transition = (UnityEngine.Animator)this.gameObject.GetComponent("Animator");
 			
 			liveryListEngine.SetProcess(new IndexActionCallable(this.liverySelect), new IndexActionCallable(this.liveryDraw));
 			fleetListEngine.SetProcess(new IndexActionCallable(this.fleetSelect), new IndexActionCallable(this.fleetDraw), new IndexActionCallable(this.fleetCheck));			

@@ -247,8 +247,7 @@ public class MainVars : MonoBehaviour
 	{
 		int index = 0;
 		string data = "0;";
-		float airportCount = default(float);
-		airportCount = AirportData.Length;
+		float airportCount = AirportData.Length;
 		data = data + airportCount.ToString("0") + ";";
 		index = 0;
 		while (index < AirportData.Length)
@@ -529,7 +528,7 @@ public class MainVars : MonoBehaviour
 
 	public static float getCash()
 	{
-		float result = default(float);
+		float result = 0f;
 		if (started)
 		{
 			try
@@ -580,7 +579,7 @@ public class MainVars : MonoBehaviour
 
 	public static float getPrice(string product)
 	{
-		float result = default(float);
+		float result = 0f;
 		if (started)
 		{
 			try
@@ -601,7 +600,7 @@ public class MainVars : MonoBehaviour
 
 	public static bool isOwn(string product)
 	{
-		bool result = default(bool);
+		bool result = false;
 		if (started)
 		{
 			if (getPrice(product) == 0f)
@@ -718,7 +717,7 @@ public class MainVars : MonoBehaviour
 
 	public static bool setAchievementValue(string achID, float newValue)
 	{
-		bool result = default(bool);
+		bool result = false;
 		if (Social.localUser.authenticated && AchievementList != null)
 		{
 			int index = 0;

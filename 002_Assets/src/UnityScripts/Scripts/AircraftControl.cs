@@ -583,15 +583,15 @@ public class AircraftControl : MonoBehaviour
 		if ((isWaiting && canWait) || (applyBrakes && !(trackList [(int)Mathf.Floor (trackIndex)].Speed > 2.5f)))
 			tBrake = 1;
 
-		if (!(brakePressure >= tBrake)) { //0.5
+		if (brakePressure < tBrake) { //0.5
 			brakePressure += (deltaTime * 0.5f);
-			if (!(brakePressure <= tBrake))
+			if (brakePressure > tBrake)
 				brakePressure = tBrake;
 		}
 		
-		if (!(brakePressure <= tBrake)) { //0.1
+		if (brakePressure > tBrake) { //0.1
 			brakePressure -= (deltaTime * 0.1f);
-			if (!(brakePressure >= tBrake))
+			if (brakePressure < tBrake)
 				brakePressure = tBrake;
 		}
 		
@@ -604,9 +604,9 @@ public class AircraftControl : MonoBehaviour
 			
 			checkService ();
 			
-			if (!(serviceEnd <= 0)) {
+			if (serviceEnd > 0) {
 				serviceEnd -= deltaTime;
-				if (!(serviceEnd > 0)) {
+				if (serviceEnd <= 0) {
 					serviceEnd = 0;
 					if (currentGate >= 0)
 						gates.gateList [currentGate].freeGate ();
@@ -614,14 +614,14 @@ public class AircraftControl : MonoBehaviour
 			}
 		}
 		
-		while (!(trackIndex <= trackList.Count - 1) && destination != null) {
+		while (trackIndex > trackList.Count - 1 && destination != null) {
 			addPoint ();
 			destination = getNext (currentWaypoint);
 			if (destination != null)
 				trackAng = calcAbsoluteAng (new Vector3 (destination.transform.position.x, 0, destination.transform.position.z), new Vector3 (currentWaypoint.transform.position.x, 0, currentWaypoint.transform.position.z));
 		}
 		
-		if (!(trackIndex <= trackList.Count - 1)) {
+		if (trackIndex > trackList.Count - 1) {
 			noAddWaypoint = true;
 			trackIndex = trackList.Count - 1;
 		}
@@ -645,7 +645,7 @@ public class AircraftControl : MonoBehaviour
 					po = new Vector3 (frontLegObject.transform.position.x, 0, frontLegObject.transform.position.z);
 				}
 				
-				if (!(tInd >= trackList.Count - 1)) {
+				if (tInd < trackList.Count - 1) {
 					
 					Vector3 po2 = trackList [(int)tInd].Position;
 					Vector3 pd2 = trackList [(int)tInd + 1].Position;
@@ -657,10 +657,10 @@ public class AircraftControl : MonoBehaviour
 					
 					float calcAlt = po2.y + ((pd2.y - po2.y) * (trackIndex - tInd));
 
-					if (!(calcAlt >= pd2.y) && pd2.y < po2.y || !(calcAlt <= pd2.y) && !(pd2.y <= po2.y))
+					if (calcAlt < pd2.y && pd2.y < po2.y || calcAlt > pd2.y && pd2.y > po2.y)
 						calcAlt = pd2.y;
 
-					if (!(calcAlt >= groundAlt))
+					if (calcAlt < groundAlt)
 						calcAlt = groundAlt;
 					
 					poInv.y = calcAlt;
@@ -673,10 +673,10 @@ public class AircraftControl : MonoBehaviour
 					poInv = trackList [(int)tInd].Position;
 				}
 
-				if (!(poInv.y <= groundAlt + 0.1f))
+				if (poInv.y > groundAlt + 0.1f)
 					onFlight = true;
 
-				if (!(poInv.y > groundAlt + 0.1f) && onFlight) {
+				if (poInv.y <= groundAlt + 0.1f && onFlight) {
 					onFlight = false;
 					if (leftSmoke != null)
 						leftSmoke.SetTrigger ("Smoke");
@@ -714,10 +714,10 @@ public class AircraftControl : MonoBehaviour
 				else
 					gyroGear += ((trackList [(int)Mathf.Floor (trackIndex)].Speed * 800) * deltaTime);
 				
-				if (!(gyroGear < 360))
+				if (gyroGear >= 360)
 					gyroGear -= 360;
 				
-				if (!(gyroGear >= 0))
+				if (gyroGear < 0)
 					gyroGear += 360;
 				
 				if (gearObject.Count > 0) {
@@ -769,7 +769,7 @@ public class AircraftControl : MonoBehaviour
 		if (!timeLocked)
 			if (tBrake > 0 || aircraftStatus == 3 || aircraftStatus == 4 || aircraftStatus == 6 || aircraftStatus == 8 || aircraftStatus == 10 || aircraftStatus == 12) {
 				flightHour -= deltaTime;
-				if (!(flightHour >= 0)) {
+				if (flightHour < 0) {
 					flightHour = 0;
 					isDelayed = true;
 				}
@@ -1007,7 +1007,7 @@ public class AircraftControl : MonoBehaviour
 		canView = true;
 		
 		flightHour = 500 - (MainVars.AirportData [MainVars.CurrentAirport].CurrentLevel * 20);
-		if (!(flightHour >= 50))
+		if (flightHour < 50)
 			flightHour = 50;
 
 		isStarted = true;
@@ -1061,7 +1061,7 @@ public class AircraftControl : MonoBehaviour
 		listShow = true;
 		
 		flightHour = 500 - (MainVars.AirportData [MainVars.CurrentAirport].CurrentLevel * 20);
-		if (!(flightHour >= 50))
+		if (flightHour < 50)
 			flightHour = 50;
 
 		if (engines != null)
@@ -1135,7 +1135,7 @@ public class AircraftControl : MonoBehaviour
 
 			float arcDistance = (distance - calcCurve) / pointDistance;
 			
-			if (!(arcDistance > 0))
+			if (arcDistance <= 0)
 				arcDistance = 0.1f;
 			
 			float altDelta = (tpDestination.y - tpSource.y) / arcDistance;
@@ -1151,10 +1151,10 @@ public class AircraftControl : MonoBehaviour
 				altValue += altDelta;
 				pitchValue += pitchDelta;
 
-				if (!(pitchValue >= 0))
+				if (pitchValue < 0)
 					pitchValue = 0;
 
-				if (!(altValue >= 0))
+				if (altValue < 0)
 					altValue = 0;
 
 				tpSource = DegreesXY (mAng, pointDistance, tpSource);
@@ -1200,7 +1200,7 @@ public class AircraftControl : MonoBehaviour
 				float velVal = currentWaypoint.Speed;
 				for (int i = tLastCount; i < trackList.Count; i++) {
 					velVal += tStep;
-					if (!(tStep >= 0) && velVal < targetWay.Speed || !(tStep <= 0) && !(velVal <= targetWay.Speed))
+					if (tStep < 0 && velVal < targetWay.Speed || tStep > 0 && velVal > targetWay.Speed)
 						velVal = targetWay.Speed;
 
 					trackList [i].Speed = velVal;
@@ -1242,7 +1242,7 @@ public class AircraftControl : MonoBehaviour
 		
 		float retVal = vSign * vAngle;
 
-		if (!(retVal >= 0))
+		if (retVal < 0)
 			retVal += 360;
 
 		return new Vector3 (0, retVal, 0);
@@ -1258,7 +1258,7 @@ public class AircraftControl : MonoBehaviour
 	
 	private void gearBufferWrite (float tValue)
 	{
-		if (!(gearBuffer.Count < maxGearBuffer))
+		if (gearBuffer.Count >= maxGearBuffer)
 			gearBuffer.RemoveAt (0);
 		
 		gearBuffer.Add (tValue);
@@ -1419,7 +1419,7 @@ public class AircraftControl : MonoBehaviour
 		
 		for (int i = 0; i < mBox.Length; i++) {	 
 			BoxCollider mColl = (BoxCollider)mBox [i];			
-			if (!(mColl.size.x <= vSens))
+			if (mColl.size.x > vSens)
 				vSens = mColl.size.x;
 		}
 		
@@ -1587,10 +1587,7 @@ public class AircraftControl : MonoBehaviour
 	{
 		
 		bool tGate = currentWaypoint.canGate;
-		bool tView = currentWaypoint.canView;
-		
-		if (tView)
-			tView = listShow;
+		bool tView = currentWaypoint.canView && listShow;
 		
 		bool tWait = currentWaypoint.canWait;
 		
@@ -1621,11 +1618,7 @@ public class AircraftControl : MonoBehaviour
 		case "GATEWAIT":
 			{
 				
-				bool t_gt = currentWaypoint.canGate;
-				if (t_gt)
-					t_gt = currentGate < 0;
-				
-				tGate = t_gt;
+				tGate = currentWaypoint.canGate && currentGate < 0;
 				
 				if (currentGate < 0)
 					aircraftStatus = 4;
@@ -1655,12 +1648,12 @@ public class AircraftControl : MonoBehaviour
 		case "GATE":
 			{
 				
-				if (!(aircraftStatus >= 5)) {
+				if (aircraftStatus < 5) {
 					gates.gateList [currentGate].fingerStop ();
 					
-					if (!isDelayed && !(flightHour <= 0)) {
+					if (!isDelayed && flightHour > 0) {
 						flightHour = 500 - (MainVars.AirportData [MainVars.CurrentAirport].CurrentLevel * 20);
-						if (!(flightHour >= 50))
+						if (flightHour < 50)
 							flightHour = 50;
 					}
 					
@@ -1702,7 +1695,7 @@ public class AircraftControl : MonoBehaviour
 		case "WTAKEOFF":
 			{
 				
-				if (!(aircraftStatus >= 10))
+				if (aircraftStatus < 10)
 					aircraftStatus = 10;
 				
 			} break;
@@ -1721,7 +1714,7 @@ public class AircraftControl : MonoBehaviour
 				
 				if (canAbort) {
 					float vRand = UnityEngine.Random.Range (0, 1000);
-					if (!(vRand <= 980)) {
+					if (vRand > 980) {
 						aborted = true;
 						abortMsg = true;
 						forcedToView = true;
@@ -1734,7 +1727,7 @@ public class AircraftControl : MonoBehaviour
 		case "ONAIR":
 			{
 				
-				if (!(aircraftStatus >= 14)) {
+				if (aircraftStatus < 14) {
 					aircraftStatus = 14;
 	
 					if (gearAnimation != null)
@@ -1887,30 +1880,30 @@ public class AircraftControl : MonoBehaviour
 					switch (landingType) {
 					case 0:	
 						{
-							if (canShortLand && !(tRand <= 500))
+							if (canShortLand && tRand > 500)
 								currentExit = 0;
 						} break;
 					case 1:
 						{
 							if (canShortLand) {
-								if (!(tRand >= 650))
+								if (tRand < 650)
 									currentExit = 2;
 									
-								if (!(tRand >= 350))
+								if (tRand < 350)
 									currentExit = 0;
 							} else {
-								if (!(tRand <= 500))
+								if (tRand > 500)
 									currentExit = 2;
 							}
 						} break;
 					case 2: 
 						{
-							if (!(tRand <= 500))
+							if (tRand > 500)
 								currentExit = 2;
 						} break; 
 					case 3: 
 						{
-							if (!(tRand <= 500))
+							if (tRand > 500)
 								currentExit = 2;
 						} break;
 					}
@@ -1985,7 +1978,7 @@ public class AircraftControl : MonoBehaviour
 					
 					serviceTime -= Time.deltaTime;
 					
-					if (!(serviceTime >= 0)) {
+					if (serviceTime < 0) {
 						serviceTime = 0;		
 						serviceTimeShow += 5;
 					}
@@ -2034,7 +2027,7 @@ public class AircraftControl : MonoBehaviour
 		if (staff [0] != null)
 			staff [0].carStart (0, 0, tMark, string.Empty, fDir);
 		
-		if (!(cTime <= 120)) {
+		if (cTime > 120) {
 			
 			if (doors != null)
 				doors.setDoors (tMark);
@@ -2183,7 +2176,7 @@ public class AircraftControl : MonoBehaviour
 		if (!gates.gateList [i1].gateLocked ())
 			qtd += 1;
 		
-		if (!(qtd <= 0))
+		if (qtd > 0)
 		if (gates.gateList.Length > 0)
 			retVal = (0.5f / gates.gateList.Length) * qtd;
 		

@@ -21,8 +21,8 @@ public class PercentBar : MonoBehaviour {
 	}
 
 	public virtual void  Start () {
-		Component t1 = (Component)transform.FindChild("levelbar_min");
-		Component t2 = (Component)transform.FindChild("levelbar_max");
+		Component t1 = transform.FindChild("levelbar_min");
+		Component t2 = transform.FindChild("levelbar_max");
 		if (t1 != null)
 			greenBar = (GameObject)t1.gameObject;
 		if (t2 != null)
