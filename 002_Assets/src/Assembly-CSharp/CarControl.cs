@@ -762,9 +762,9 @@ public class CarControl : MonoBehaviour
     private Vector3 DegreesXY(double Degs, double Rad, Vector3 tPos)
 	{
 		return new Vector3(
-					(float)(tPos.x + System.Math.Cos((Degs-90)*0.017453292519943295) * Rad), 
+					(float)(tPos.x + System.Math.Cos((Degs-90)*(System.Math.PI/180)) * Rad), 
 					tPos.y, 
-					(float)(tPos.z - System.Math.Sin((Degs-90)*0.017453292519943295) * Rad));
+					(float)(tPos.z - System.Math.Sin((Degs-90)*(System.Math.PI/180)) * Rad));
     }
 
 	private void gearLeftBufferWrite(float tValue)

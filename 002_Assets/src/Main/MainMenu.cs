@@ -303,7 +303,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
 			}
 		case "ButtonBuyAirport":
 			{
-				price = (float)(MainVars.getPrice("airport_" + i));
+				price = MainVars.getPrice("airport_" + i);
 				if (currentCash < (float)price)
 				{
 					wndPurchase.WindowOpen(price - currentCash);
@@ -465,7 +465,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
 	private void setAirport( bool forceUnlocked)
 	{
 		int lv = MainVars.CurrentAirport;
-		float price = (float)(MainVars.getPrice("airport_" + lv));
+		float price = MainVars.getPrice("airport_" + lv);
 		if (forceUnlocked)
 		{
 			price = 0;

@@ -894,9 +894,7 @@ public class MainVars : MonoBehaviour
 			string s = "UATC" + setStringData() + "UATC";
 			byte[] bytes = System.Text.Encoding.ASCII.GetBytes(s);
 			GooglePlayGames.BasicApi.SavedGame.ISavedGameClient savedGame = GooglePlayGames.PlayGamesPlatform.Instance.SavedGame;
-			GooglePlayGames.BasicApi.SavedGame.SavedGameMetadataUpdate.Builder builder = default(GooglePlayGames.BasicApi.SavedGame.SavedGameMetadataUpdate.Builder);
-			GooglePlayGames.BasicApi.SavedGame.SavedGameMetadataUpdate.Builder builder2 = builder.WithUpdatedPlayedTime(playedTime).WithUpdatedDescription("DorteVan Studios");
-			GooglePlayGames.BasicApi.SavedGame.SavedGameMetadataUpdate updateForMetadata = builder2.Build();
+			GooglePlayGames.BasicApi.SavedGame.SavedGameMetadataUpdate updateForMetadata = new GooglePlayGames.BasicApi.SavedGame.SavedGameMetadataUpdate.Builder().WithUpdatedPlayedTime(playedTime).WithUpdatedDescription("DorteVan Studios").Build();
 			savedGame.CommitUpdate(game, updateForMetadata, bytes, GC_SendDataCallback);
 		}
 	}

@@ -1251,8 +1251,8 @@ public class AircraftControl : MonoBehaviour
 	private Vector3 DegreesXY (double Degs, double Rad, Vector3 tPos)
 	{
 		return new Vector3 (tPos.x, tPos.y, tPos.z) {
-			x = (float)(tPos.x + (Math.Cos ((Degs - 90) * 0.017453292519943295) * Rad)), 
-			z = (float)(tPos.z - (Math.Sin ((Degs - 90) * 0.017453292519943295) * Rad))
+			x = (float)(tPos.x + (Math.Cos ((Degs - 90) * (Math.PI / 180)) * Rad)), 
+			z = (float)(tPos.z - (Math.Sin ((Degs - 90) * (Math.PI / 180)) * Rad))
 		};
 	}
 	

@@ -357,8 +357,8 @@ public class GateControl : MonoBehaviour
 	private Vector3 DegreesXY(double Degs, double Rad, Vector3 tPos)
 	{
 		Vector3 ret = tPos;
-		ret.x = (float)(tPos.x + Math.Cos((Degs - 90.0) * 0.017453292519943295) * Rad);
-		ret.z = (float)(tPos.z - Math.Sin((Degs - 90.0) * 0.017453292519943295) * Rad);
+		ret.x = (float)(tPos.x + Math.Cos((Degs - 90.0) * (Math.PI / 180)) * Rad);
+		ret.z = (float)(tPos.z - Math.Sin((Degs - 90.0) * (Math.PI / 180)) * Rad);
 		return ret;
 	}
 }
