@@ -112,7 +112,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
 
 	public virtual void  Start()
 	{
-		UnityEngine.Time.timeScale = ((float) 1);
+		UnityEngine.Time.timeScale = 1;
 		MainVars.GamePaused = false;
 		if (MainVars.started)
 		{
@@ -124,8 +124,8 @@ public class MainMenu : UnityEngine.MonoBehaviour
 			
 			UnityEngine.Resources.UnloadUnusedAssets();
 			
-			UnityEngine.Time.timeScale = ((float) 1);
-			UnityEngine.AudioListener.volume = ((float) 1);
+			UnityEngine.Time.timeScale = 1;
+			UnityEngine.AudioListener.volume = 1;
 			UnityEngine.AudioListener.pause = MainVars.masterVolume == 0;
 			
 			MainVars.GamePaused = false;
@@ -304,7 +304,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
 		case "ButtonBuyAirport":
 			{
 				price = MainVars.getPrice("airport_" + i);
-				if (currentCash < (float)price)
+				if (currentCash < price)
 				{
 					wndPurchase.WindowOpen(price - currentCash);
 				}

@@ -49,30 +49,30 @@ public class PeopleControl : MonoBehaviour {
 					if (tNext != null) {
 						if (trackIndex > trackList.Count-1) {
 							noAddWaypoint = true;
-							trackIndex = (float)trackList.Count-1;
+							trackIndex = trackList.Count-1;
 						}
 						if (lastIndex != trackIndex) {
 							lastIndex = trackIndex;
-							float lIndex = (float)Mathf.Floor(trackIndex);
+							float lIndex = Mathf.Floor(trackIndex);
 							Vector3 newPosition = new Vector3();
 							if (lIndex < trackList.Count-1) {
-								Vector3 getPoint = (Vector3)trackList[(int)lIndex].Position;
-								Vector3 getPoint2 = (Vector3)trackList[(int)lIndex+1].Position;
+								Vector3 getPoint = trackList[(int)lIndex].Position;
+								Vector3 getPoint2 = trackList[(int)lIndex+1].Position;
 								trackAng = calcAbsoluteAng(new Vector3(getPoint2.x, 0, getPoint2.z), new Vector3(getPoint.x, 0, getPoint.z));
 								newPosition = DegreesXY(trackAng, (trackIndex-lIndex)*pointDistance, getPoint);
-								float tAlt = getPoint.y + (float)(getPoint2.y - getPoint.y)*(trackIndex-lIndex);
+								float tAlt = getPoint.y + (getPoint2.y - getPoint.y)*(trackIndex-lIndex);
 								if (((tAlt < getPoint2.y) && (getPoint2.y < getPoint.y)) || ((tAlt > getPoint2.y) && (getPoint2.y > getPoint.y)))
-									tAlt = (float)getPoint2.y;
-								newPosition.y = (float)tAlt;
+									tAlt = getPoint2.y;
+								newPosition.y = tAlt;
 							} else {
-								newPosition = (Vector3)trackList[(int)lIndex].Position;
+								newPosition = trackList[(int)lIndex].Position;
 							}
 							newPosition.y += altTilt;
-							transform.position = (Vector3)newPosition;
+							transform.position = newPosition;
 							transform.eulerAngles = new Vector3(0, trackAng, 0);
 							if (controlDistance) {
-								float rDistance = Vector3.Distance(mainCamera.transform.position, (Vector3)newPosition);
-								if (rDistance > (float)viewDistance[MainVars.graphicQuality]) {
+								float rDistance = Vector3.Distance(mainCamera.transform.position, newPosition);
+								if (rDistance > viewDistance[MainVars.graphicQuality]) {
 									if (charObject.activeSelf)
 										charObject.SetActive(false);
 								} else {
@@ -91,7 +91,7 @@ public class PeopleControl : MonoBehaviour {
 
 	public virtual void paxStart (int startType, CarWaypoint startPoint, float startDrift) {
 		if (startDrift > 0)
-			currentDrift = 0-(float)startDrift+UnityEngine.Random.Range((float)0, (float)startDrift*2);
+			currentDrift = 0-startDrift+UnityEngine.Random.Range(0f, startDrift*2);
 		else
 			currentDrift = 0;
 		trackIndex = 0;
@@ -106,7 +106,7 @@ public class PeopleControl : MonoBehaviour {
 	void addPoint () {
 		CarWaypoint nextWaypoint = getNext(currentWaypoint);
 		if (nextWaypoint != null) {
-			trackIndex -= (float)trackList.Count-1;
+			trackIndex -= trackList.Count-1;
 			trackList.RemoveRange(0, trackList.Count-1);
 			if (!noAddWaypoint) {
 				currentWaypoint = nextWaypoint;
@@ -126,32 +126,32 @@ public class PeopleControl : MonoBehaviour {
 		if (trackList.Count == 0)
 			cPosition = currentWaypoint.transform.position;
 		else
-			cPosition = (Vector3)trackList[trackList.Count-1].Position;
+			cPosition = trackList[trackList.Count-1].Position;
 		nextWaypoint = getNext(currentWaypoint);
 		if (nextWaypoint != null) {
 			wPosition = nextWaypoint.transform.position;
 			if (currentDrift != 0) {
 				if (trackList.Count == 0)
-					cPosition = DegreesXY(((float)calcAbsoluteAng(new Vector3(wPosition.x, 0, wPosition.z), new Vector3(cPosition.x, 0, cPosition.z))+90), (float)currentDrift, cPosition);
-				wPosition = DegreesXY(((float)calcAbsoluteAng(new Vector3(wPosition.x, 0, wPosition.z), new Vector3(cPosition.x, 0, cPosition.z))+90), (float)currentDrift, wPosition);
+					cPosition = DegreesXY(calcAbsoluteAng(new Vector3(wPosition.x, 0, wPosition.z), new Vector3(cPosition.x, 0, cPosition.z))+90, currentDrift, cPosition);
+				wPosition = DegreesXY(calcAbsoluteAng(new Vector3(wPosition.x, 0, wPosition.z), new Vector3(cPosition.x, 0, cPosition.z))+90, currentDrift, wPosition);
 			}
 			float sAngle = calcStartAng(new Vector3(wPosition.x, 0, wPosition.z), new Vector3(cPosition.x, 0, cPosition.z)).y;
 			float dDistance = Vector3.Distance(cPosition, wPosition);
 			float iDistance = dDistance/pointDistance;
 			if (iDistance <= 0)
 				iDistance = 0.1f;
-			float iDrift = (nextWaypoint.Speed-currentWaypoint.Speed)/(float)iDistance;
-			float iSpeed = (float)currentWaypoint.Speed;
-			float iAlt = ((Vector3)wPosition - cPosition).y/(float)iDistance;
-			float cAlt = (float)cPosition.y;
+			float iDrift = (nextWaypoint.Speed-currentWaypoint.Speed)/iDistance;
+			float iSpeed = currentWaypoint.Speed;
+			float iAlt = (wPosition - cPosition).y/iDistance;
+			float cAlt = cPosition.y;
 			for (int i = 0; i < iDistance; i++) {
-				iSpeed += (float)iDrift;
+				iSpeed += iDrift;
 				cAlt += iAlt;
 				if (cAlt < 0)
 					cAlt = 0;
-				if (((iDrift < 0) && ((float)iSpeed < (float)nextWaypoint.Speed)) || ((iDrift > 0) && ((float)iSpeed > (float)nextWaypoint.Speed)))
-					iSpeed = (float)nextWaypoint.Speed;
-				cPosition = DegreesXY(sAngle, pointDistance, (Vector3)cPosition);
+				if (((iDrift < 0) && (iSpeed < nextWaypoint.Speed)) || ((iDrift > 0) && (iSpeed > nextWaypoint.Speed)))
+					iSpeed = nextWaypoint.Speed;
+				cPosition = DegreesXY(sAngle, pointDistance, cPosition);
 				cPosition.y = cAlt;
 				TrackPoint newTrack = new TrackPoint();
 				newTrack.Position = cPosition;
@@ -162,15 +162,15 @@ public class PeopleControl : MonoBehaviour {
 	}
 
 	float calcAbsoluteAng (Vector3 src, Vector3 dst) {
-		float angle = Vector3.Angle((Vector3)(src-dst), Vector3.forward);
-		float sign = Mathf.Sign(Vector3.Dot(Vector3.up, Vector3.Cross((Vector3)(src-dst), Vector3.forward))) * -1;
-		return (float)sign*angle;
+		float angle = Vector3.Angle(src-dst, Vector3.forward);
+		float sign = Mathf.Sign(Vector3.Dot(Vector3.up, Vector3.Cross(src-dst, Vector3.forward))) * -1;
+		return sign*angle;
 	}
 
 	Vector3 calcStartAng (Vector3 src, Vector3 dst) {
-		float angle = Vector3.Angle((Vector3)(src-dst), Vector3.forward);
-		float sign = Mathf.Sign(Vector3.Dot(Vector3.up, Vector3.Cross((Vector3)(src-dst), Vector3.forward))) * -1;
-		float tAngle = (float)sign*angle;
+		float angle = Vector3.Angle(src-dst, Vector3.forward);
+		float sign = Mathf.Sign(Vector3.Dot(Vector3.up, Vector3.Cross(src-dst, Vector3.forward))) * -1;
+		float tAngle = sign*angle;
 		if (tAngle < 0)
 			tAngle += 360;
 		return new Vector3(0, tAngle, 0);
@@ -178,8 +178,8 @@ public class PeopleControl : MonoBehaviour {
 
 	Vector3 DegreesXY(double Degs, double Rad, Vector3 tPos) {
 		Vector3 NewPos = tPos;
-		NewPos.x = (float)(tPos.x + (System.Math.Cos(((double)(Degs-90)*System.Math.PI/180)) * Rad));
-		NewPos.z = (float)(tPos.z - (System.Math.Sin(((double)(Degs-90)*System.Math.PI/180)) * Rad));
+		NewPos.x = (float)(tPos.x + (System.Math.Cos((Degs-90)*System.Math.PI/180) * Rad));
+		NewPos.z = (float)(tPos.z - (System.Math.Sin((Degs-90)*System.Math.PI/180) * Rad));
 		return NewPos;
 	}
 
@@ -201,8 +201,6 @@ public class PeopleControl : MonoBehaviour {
 	}
 
 	CarWaypoint getNext (CarWaypoint currentPoint) {
-		CarWaypoint nextWaypoint = null;
-		nextWaypoint = currentPoint.Next[0];
-		return nextWaypoint;
+		return currentPoint.Next[0];
 	}
 }
