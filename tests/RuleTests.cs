@@ -1,4 +1,4 @@
-// The rules the jobs rest on, grouped by the part that holds them.
+// The rules the game follows, grouped by the part that holds them.
 using System;
 using System.IO;
 using System.Linq;
