@@ -241,13 +241,13 @@ public class MainMenu : UnityEngine.MonoBehaviour
 			if (UnityEngine.Physics.Raycast(ray.origin, ray.direction, out hit, 1000f) && !object.ReferenceEquals(menuButton, null))
 			{
 				for (int i=0;i<this.menuButton.Length;i++)
-					if (((UnityEngine.Object)hit.transform).name == ((UnityEngine.Object)menuButton[i].transform).name  && menuScript[i].getState() == 0)
+					if (hit.transform.name == menuButton[i].transform.name  && menuScript[i].getState() == 0)
 					{
 						if (clickSnd != null)
 						{
 							clickSnd.Play();
 						}
-						buttonName = ((UnityEngine.Object)menuButton[i].transform).name;
+						buttonName = menuButton[i].transform.name;
 						menuScript[i].setState(1);
 						break;
 					}
@@ -256,13 +256,13 @@ public class MainMenu : UnityEngine.MonoBehaviour
 			if (UnityEngine.Physics.Raycast(ray1.origin, ray1.direction, out hit, 1000f) && !object.ReferenceEquals(menuButton, null))
 			{
 				for (int i=0;i<this.windowsButton.Length;i++)
-					if (((UnityEngine.Object)hit.transform).name == ((UnityEngine.Object)windowsButton[i].transform).name  && windowsScript[i].getState() == 0)
+					if (hit.transform.name == windowsButton[i].transform.name  && windowsScript[i].getState() == 0)
 					{
 						if (clickSnd != null)
 						{
 							clickSnd.Play();
 						}
-						buttonName = ((UnityEngine.Object)windowsButton[i].transform).name;
+						buttonName = windowsButton[i].transform.name;
 						windowsScript[i].setState(1);
 						break;
 					}
